@@ -18,6 +18,7 @@ public partial class EventManager : MonoBehaviour
     public partial class CEventFlow
     {
         // Constructors.
+        public CEventFlow() { }
         public CEventFlow(CEventFlow aCloner)
         {
             // Copy constructor. The source must have a non-null EventScenes array, and every scene

@@ -123,13 +123,13 @@ public partial class EventManager : MonoBehaviour
 				NGameConstants.EPlayerColor IntPlayer1 = GameManager.Instance.ActivePlayers[0];
 				NGameConstants.EPlayerColor IntPlayer2 = GameManager.Instance.ActivePlayers[0];
 				
-				int EventFound = GetInteractive_C_Event(EventList, ref PlayerToPlay, ref IntPlayer1, ref IntPlayer2);
-				aEventChosen = EventFound;
+				int EventFoundC = GetInteractive_C_Event(EventList, ref PlayerToPlay, ref IntPlayer1, ref IntPlayer2);
+				aEventChosen = EventFoundC;
 				aEnumPlayerToPlay = (int) PlayerToPlay;
 				aEnumInteractivePlayer1 = (int) IntPlayer1;
 				aEnumInteractivePlayer2 = (int) IntPlayer2;
 				
-				if (EventFound == LastStandardEvent + 1)
+				if (EventFoundC == LastStandardEvent + 1)
 				{
 					GeneralManager.Instance.LogToFileOrConsole("...NOT FOUND INTERACTIVE EVENT, PLAYING FIXED (TEMPORARY!)", false, true);
 					bool Found=false;

@@ -2,8 +2,6 @@ using UnityEngine;
 
 public partial class EventManager : MonoBehaviour
 {
-	public static EventManager Instance;
-
 	private UIButton mBoxOption1Button;
 
 	private UIButton mBoxOption2Button;
@@ -15,8 +13,6 @@ public partial class EventManager : MonoBehaviour
 	private int mThisChosenEvent = -1;
 
 	private int mThisChosenStandardEvent = -1;
-
-	private int mThisChosenChallenge = -1;
 
 	private int mThisChosenFinalEnding = -1;
 
@@ -164,13 +160,7 @@ public partial class EventManager : MonoBehaviour
 	public int Shopkeeper_Ending;
 
 	[SerializeField]
-	public CEventFlow[] Events;
-
-	[SerializeField]
 	public CSecretEndingConditions[] SecretEndingsConditions;
-
-	[SerializeField]
-	public CTextArray[] Challenges;
 
 	[SerializeField]
 	public CAward[] Awards;
@@ -318,98 +308,6 @@ public partial class EventManager : MonoBehaviour
 
 	public UI2DSprite UISprite_BG;
 
-	public UI2DSprite UISprite_FG;
-
-	[HideInInspector]
-	public UI2DSprite UISprite_Player;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Solo_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Duo_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Duo_2;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Trio_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Trio_2;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Trio_3;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Quartet_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Quartet_2;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Quartet_3;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Quartet_4;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team1to2_T1_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team1to2_T2_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team1to2_T2_2;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team2to1_T1_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team2to1_T1_2;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team2to1_T2_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team2to2_T1_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team2to2_T1_2;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team2to2_T2_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team2to2_T2_2;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team1to3_T1_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team1to3_T2_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team1to3_T2_2;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team1to3_T2_3;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team3to1_T1_1;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team3to1_T1_2;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team3to1_T1_3;
-
-	[HideInInspector]
-	public CNPCSprite UISprite_NPC_Team3to1_T2_1;
-
-	[HideInInspector]
-	public CTransitionSprite[] UISprite_NPC_Transitions;
-
 	[HideInInspector]
 	public UI2DSprite WhoSpeaksSticker;
 
@@ -424,12 +322,6 @@ public partial class EventManager : MonoBehaviour
 	private UI2DSprite StatFeedbackHeartBreak;
 
 	private TypewriterEffect mEventTypewriterText;
-
-	private bool mEventActive;
-
-	private int mEventIndexActive;
-
-	private int mEventSceneCounter;
 
 	private int mSelectedEventOption;
 
@@ -462,8 +354,6 @@ public partial class EventManager : MonoBehaviour
 	private System.Collections.Generic.List<int> mStandardEventsOccurredInThisRun_Bathrooms;
 
 	private System.Collections.Generic.List<int> mStandardEventsOccurredInThisRun_Library;
-
-	private System.Collections.Generic.List<int> mChallengesOccurredInThisRun;
 
 	private System.Collections.Generic.List<int> mPastProgressEventsFailed;
 
@@ -510,8 +400,6 @@ public partial class EventManager : MonoBehaviour
 	private System.Collections.Generic.List<CNPCSprite> mSpritesToCheckTransition;
 
 	private System.Collections.Generic.List<CNPCSprite> mSpritesWaitingForLayoutTransition;
-
-	private System.Collections.Generic.Dictionary<CNPCSprite, CTransitionSprite> mTransitionSpritesCorrespondency;
 
 	private GameObject mCurrentStandardAnimationGO;
 
@@ -744,7 +632,7 @@ public partial class EventManager : MonoBehaviour
 		return true;
 	}
 
-	private void SetEventContainerActive(bool aActive, bool aSkipBackgroundReset)
+	private void SetEventContainerActive(bool aActive, bool aSkipBackgroundReset = false)
 	{
 		if (!GameManager.Instance)
 		{

@@ -79,6 +79,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 	}
 
 	private void WriteUnlockablesConditionsArray (EventManager aEventManager, List<GeneralManager.CUnlockableConditions> aListToWrite) {
+		GeneralManager.Instance.UnlockablesConditions = aListToWrite.ToArray ();
 	}
 
 	public void ParseChallenges (EventManager aEventManager) {

@@ -805,7 +805,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
         }
         else
         {
-            aEventManager.SecretEndingsConditions = null;
+            GeneralManager.Instance.UnlockablesConditions = null;
 
             // Else, warn about errors
             Debug.LogWarning("<color=red>FAILURE WRITING UNLOCKABLES CONDITIONS.</color>");

@@ -168,7 +168,7 @@ public class FaderManager : MonoBehaviour
     #endregion
 
     #region Fader Scene Load management methods
-    public void FadeOutAndLoadScene(float aSpeed /*How fast the fade should be*/, string aScene /*scene to load*/, bool aAlsoStopTimeScale /*wether it also should slow down the time for the fading*/, bool aAlsoStopMusic = false /*wether it also should stop the music*/)
+    public void FadeOutAndLoadScene(float aSpeed /*How fast the fade should be*/, string aScene /*scene to load*/, bool aAlsoStopTimeScale = false /*wether it also should slow down the time for the fading*/, bool aAlsoStopMusic = false /*wether it also should stop the music*/)
     {
         EndPreviousFadings();
 

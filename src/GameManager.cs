@@ -2425,7 +2425,7 @@ public class GameManager : MonoBehaviour {
                     }
                     else
                     {
-                        GeneralManager.Instance.LogToFileOrConsole("This should be a secret ending! " + possibleSecretEnding[k], debugLogger: true);
+                        GeneralManager.Instance.LogToFileOrConsole("This should be a secret ending! " + possibleSecretEnding[k], aIsError: true);
                         mEndingPlayerOrder.Add(possibleSecretEnding[k]);
                         mPlayersEndings.Add(possibleSecretEnding[k], EventManager.Instance.GetEndingFailureEventForNpc("NONE"));
                         mPlayersWithSuccesOrSecretEnding.Add(possibleSecretEnding[k]);
@@ -2716,7 +2716,7 @@ public class GameManager : MonoBehaviour {
                 }
                 else
                 {
-                    GeneralManager.Instance.LogToFileOrConsole("This should be a secret ending! " + possibleSecretEnding[i], debugLogger: true);
+                    GeneralManager.Instance.LogToFileOrConsole("This should be a secret ending! " + possibleSecretEnding[i], aIsError: true);
                     mEndingPlayerOrder.Add(possibleSecretEnding[i]);
                     mPlayersEndings.Add(possibleSecretEnding[i], EventManager.Instance.GetEndingFailureEventForNpc(mPlayersEndingNpcChosen[possibleSecretEnding[i]]));
                     mPlayersWithSuccesOrSecretEnding.Add(possibleSecretEnding[i]);
@@ -2867,7 +2867,7 @@ public class GameManager : MonoBehaviour {
 
         if (mTurnRoadmapFrameSprites.Length < mTurnRoadmapForIcons.Count)
         {
-            GeneralManager.Instance.LogToFileOrConsole("Not enough roadmap sprites!", debugLogger: true);
+            GeneralManager.Instance.LogToFileOrConsole("Not enough roadmap sprites!", aIsError: true);
             yield break;
         }
 
@@ -3032,7 +3032,7 @@ public class GameManager : MonoBehaviour {
 
         if (mCheatSheetTurnRoadmapFrameSprites.Length < mTurnRoadmapForIcons.Count)
         {
-            GeneralManager.Instance.LogToFileOrConsole("Not enough roadmap sprites!", debugLogger: true);
+            GeneralManager.Instance.LogToFileOrConsole("Not enough roadmap sprites!", aIsError: true);
             return;
         }
 
@@ -4435,7 +4435,7 @@ public class GameManager : MonoBehaviour {
         }
         catch (Exception e)
         {
-            GeneralManager.Instance.LogToFileOrConsole("Error with thanksforplaying image! " + e, debugLogger: false);
+            GeneralManager.Instance.LogToFileOrConsole("Error with thanksforplaying image! " + e, aIsError: false);
         }
     }
     

@@ -6,8 +6,6 @@ using System;
 
 public partial class MapNavigation : MonoBehaviour 
 {
-  private enum ENavigationMode { School, Cafeteria, Shop, ChallengePlayerOrder, None };
-
   public void ConfirmChallengePlayer4()
   {
     if (GeneralManager.Instance.IsInOnlineMode && !GeneralManager.Instance.IsOnlineServer)

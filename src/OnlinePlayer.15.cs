@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Networking;
 
-public class OnlinePlayer : NetworkBehaviour
+public partial class OnlinePlayer : NetworkBehaviour
 {
   #region ISyncServer
 

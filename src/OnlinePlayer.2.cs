@@ -9,7 +9,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 	private void RpcSetPlayers_4()
 	{
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 
 		PrepareGameManager.Instance.L_SetPlayers_4();
 	}
@@ -34,21 +34,21 @@ public partial class OnlinePlayer : NetworkBehaviour
 		}
 		if(!CheckOnline()) {yield break;}
 
-		CmdShowGameMode();
+		CallCmdShowGameMode();
 	}
 
 	[Command]
 	private void CmdShowGameMode()
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(string.Empty, false);
-		RpcShowGameMode();
+		CallRpcShowGameMode();
 	}
 
 	[ClientRpc]
 	private void RpcShowGameMode()
 	{
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 
 		PrepareGameManager.Instance.ShowGameMode();
 	}
@@ -73,21 +73,21 @@ public partial class OnlinePlayer : NetworkBehaviour
 		}
 		if(!CheckOnline()) {yield break;}
 
-		CmdShowControllerMode();
+		CallCmdShowControllerMode();
 	}
 
 	[Command]
 	private void CmdShowControllerMode()
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(string.Empty, false);
-		RpcShowControllerMode();
+		CallRpcShowControllerMode();
 	}
 
 	[ClientRpc]
 	private void RpcShowControllerMode()
 	{
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 
 		PrepareGameManager.Instance.ShowControllerMode();
 	}
@@ -112,21 +112,21 @@ public partial class OnlinePlayer : NetworkBehaviour
 		}
 		if(!CheckOnline()) {yield break;}
 
-		CmdStartPrologueEvent();
+		CallCmdStartPrologueEvent();
 	}
 
 	[Command]
 	private void CmdStartPrologueEvent()
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(string.Empty, false);
-		RpcStartPrologueEvent();
+		CallRpcStartPrologueEvent();
 	}
 
 	[ClientRpc]
 	private void RpcStartPrologueEvent()
 	{
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 
 		PrepareGameManager.Instance.StartPrologueEvent();
 	}
@@ -137,14 +137,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdSetCurrentPlayerCharacter_Blue(Network.player.guid);
+		CallCmdSetCurrentPlayerCharacter_Blue(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdSetCurrentPlayerCharacter_Blue(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcSetCurrentPlayerCharacter_Blue();
+		CallRpcSetCurrentPlayerCharacter_Blue();
 	}
 
 	[ClientRpc]
@@ -153,7 +153,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_SetCurrentPlayerCharacter_Blue();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
     /////
@@ -162,14 +162,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdSetCurrentPlayerCharacter_Green(Network.player.guid);
+		CallCmdSetCurrentPlayerCharacter_Green(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdSetCurrentPlayerCharacter_Green(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcSetCurrentPlayerCharacter_Green();
+		CallRpcSetCurrentPlayerCharacter_Green();
 	}
 
 	[ClientRpc]
@@ -178,7 +178,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_SetCurrentPlayerCharacter_Green();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -187,14 +187,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdSetCurrentPlayerCharacter_Red(Network.player.guid);
+		CallCmdSetCurrentPlayerCharacter_Red(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdSetCurrentPlayerCharacter_Red(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcSetCurrentPlayerCharacter_Red();
+		CallRpcSetCurrentPlayerCharacter_Red();
 	}
 
 	[ClientRpc]
@@ -203,7 +203,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_SetCurrentPlayerCharacter_Red();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -212,14 +212,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdSetCurrentPlayerCharacter_Yellow(Network.player.guid);
+		CallCmdSetCurrentPlayerCharacter_Yellow(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdSetCurrentPlayerCharacter_Yellow(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcSetCurrentPlayerCharacter_Yellow();
+		CallRpcSetCurrentPlayerCharacter_Yellow();
 	}
 
 	[ClientRpc]
@@ -228,7 +228,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_SetCurrentPlayerCharacter_Yellow();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
     /////
@@ -237,21 +237,21 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdCancelPlayerCharacterBlue(Network.player.guid);
+		CallCmdCancelPlayerCharacterBlue(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdCancelPlayerCharacterBlue(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcCancelPlayerCharacterBlue();
+		CallRpcCancelPlayerCharacterBlue();
 	}
 
 	[ClientRpc]
 	private void RpcCancelPlayerCharacterBlue()
 	{
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 
 		PrepareGameManager.Instance.L_CancelPlayerCharacterBlue();
 	}
@@ -262,21 +262,21 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdCancelPlayerCharacterGreen(Network.player.guid);
+		CallCmdCancelPlayerCharacterGreen(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdCancelPlayerCharacterGreen(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcCancelPlayerCharacterGreen();
+		CallRpcCancelPlayerCharacterGreen();
 	}
 
 	[ClientRpc]
 	private void RpcCancelPlayerCharacterGreen()
 	{
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 
 		PrepareGameManager.Instance.L_CancelPlayerCharacterGreen();
 	}
@@ -287,21 +287,21 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdCancelPlayerCharacterRed(Network.player.guid);
+		CallCmdCancelPlayerCharacterRed(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdCancelPlayerCharacterRed(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcCancelPlayerCharacterRed();
+		CallRpcCancelPlayerCharacterRed();
 	}
 
 	[ClientRpc]
 	private void RpcCancelPlayerCharacterRed()
 	{
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 
 		PrepareGameManager.Instance.L_CancelPlayerCharacterRed();
 	}
@@ -312,21 +312,21 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdCancelPlayerCharacterYellow(Network.player.guid);
+		CallCmdCancelPlayerCharacterYellow(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdCancelPlayerCharacterYellow(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcCancelPlayerCharacterYellow();
+		CallRpcCancelPlayerCharacterYellow();
 	}
 
 	[ClientRpc]
 	private void RpcCancelPlayerCharacterYellow()
 	{
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 
 		PrepareGameManager.Instance.L_CancelPlayerCharacterYellow();
 	}
@@ -337,14 +337,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomizeNameBlue(Network.player.guid);
+		CallCmdOpenCustomizeNameBlue(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomizeNameBlue(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomizeNameBlue();
+		CallRpcOpenCustomizeNameBlue();
 	}
 
 	[ClientRpc]
@@ -353,7 +353,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomizeNameBlue();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -362,14 +362,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomizeNameGreen(Network.player.guid);
+		CallCmdOpenCustomizeNameGreen(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomizeNameGreen(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomizeNameGreen();
+		CallRpcOpenCustomizeNameGreen();
 	}
 
 	[ClientRpc]
@@ -378,7 +378,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomizeNameGreen();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -387,14 +387,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomizeNameRed(Network.player.guid);
+		CallCmdOpenCustomizeNameRed(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomizeNameRed(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomizeNameRed();
+		CallRpcOpenCustomizeNameRed();
 	}
 
 	[ClientRpc]
@@ -403,7 +403,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomizeNameRed();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -412,14 +412,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomizeNameYellow(Network.player.guid);
+		CallCmdOpenCustomizeNameYellow(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomizeNameYellow(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomizeNameYellow();
+		CallRpcOpenCustomizeNameYellow();
 	}
 
 	[ClientRpc]
@@ -428,7 +428,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomizeNameYellow();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -437,14 +437,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomInputNameBlue(Network.player.guid);
+		CallCmdOpenCustomInputNameBlue(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomInputNameBlue(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomInputNameBlue();
+		CallRpcOpenCustomInputNameBlue();
 	}
 
 	[ClientRpc]
@@ -453,7 +453,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomInputNameBlue();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -462,14 +462,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomInputNameGreen(Network.player.guid);
+		CallCmdOpenCustomInputNameGreen(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomInputNameGreen(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomInputNameGreen();
+		CallRpcOpenCustomInputNameGreen();
 	}
 
 	[ClientRpc]
@@ -478,7 +478,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomInputNameGreen();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -487,14 +487,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomInputNameRed(Network.player.guid);
+		CallCmdOpenCustomInputNameRed(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomInputNameRed(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomInputNameRed();
+		CallRpcOpenCustomInputNameRed();
 	}
 
 	[ClientRpc]
@@ -503,7 +503,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomInputNameRed();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -512,14 +512,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomInputNameYellow(Network.player.guid);
+		CallCmdOpenCustomInputNameYellow(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomInputNameYellow(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomInputNameYellow();
+		CallRpcOpenCustomInputNameYellow();
 	}
 
 	[ClientRpc]
@@ -528,7 +528,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomInputNameYellow();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -537,14 +537,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomizePronounBlue(Network.player.guid);
+		CallCmdOpenCustomizePronounBlue(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomizePronounBlue(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomizePronounBlue();
+		CallRpcOpenCustomizePronounBlue();
 	}
 
 	[ClientRpc]
@@ -553,7 +553,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomizePronounBlue();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -562,14 +562,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomizePronounGreen(Network.player.guid);
+		CallCmdOpenCustomizePronounGreen(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomizePronounGreen(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomizePronounGreen();
+		CallRpcOpenCustomizePronounGreen();
 	}
 
 	[ClientRpc]
@@ -578,7 +578,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomizePronounGreen();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -587,14 +587,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomizePronounRed(Network.player.guid);
+		CallCmdOpenCustomizePronounRed(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomizePronounRed(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomizePronounRed();
+		CallRpcOpenCustomizePronounRed();
 	}
 
 	[ClientRpc]
@@ -603,7 +603,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomizePronounRed();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -612,14 +612,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdOpenCustomizePronounYellow(Network.player.guid);
+		CallCmdOpenCustomizePronounYellow(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdOpenCustomizePronounYellow(string aClientId)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcOpenCustomizePronounYellow();
+		CallRpcOpenCustomizePronounYellow();
 	}
 
 	[ClientRpc]
@@ -628,7 +628,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_OpenCustomizePronounYellow();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -637,14 +637,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdConfirmCustomizePronounBlue(Network.player.guid, aPronoun);
+		CallCmdConfirmCustomizePronounBlue(Network.player.guid, aPronoun);
 	}
 
 	[Command]
 	private void CmdConfirmCustomizePronounBlue(string aClientId, string aPronoun)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcConfirmCustomizePronounBlue(aPronoun);
+		CallRpcConfirmCustomizePronounBlue(aPronoun);
 	}
 
 	[ClientRpc]
@@ -653,7 +653,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_ConfirmCustomizePronounBlue(aPronoun);
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -662,14 +662,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdConfirmCustomizePronounGreen(Network.player.guid, aPronoun);
+		CallCmdConfirmCustomizePronounGreen(Network.player.guid, aPronoun);
 	}
 
 	[Command]
 	private void CmdConfirmCustomizePronounGreen(string aClientId, string aPronoun)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcConfirmCustomizePronounGreen(aPronoun);
+		CallRpcConfirmCustomizePronounGreen(aPronoun);
 	}
 
 	[ClientRpc]
@@ -678,7 +678,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log("==R== RPC. " + Network.player.guid);}
 
 		PrepareGameManager.Instance.L_ConfirmCustomizePronounGreen(aPronoun);
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 	}
 
 	/////
@@ -687,13 +687,13 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if(!CheckOnline()) {return;}
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");}
-		CmdConfirmCustomizePronounRed(Network.player.guid, aPronoun);
+		CallCmdConfirmCustomizePronounRed(Network.player.guid, aPronoun);
 	}
 
 	[Command]
 	private void CmdConfirmCustomizePronounRed(string aClientId, string aPronoun)
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcConfirmCustomizePronounRed(aPronoun);
+		CallRpcConfirmCustomizePronounRed(aPronoun);
 	}
 }

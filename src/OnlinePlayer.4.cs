@@ -11,14 +11,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 		while( ! GeneralManager.Instance.IsOnlineSceneAllClientsLoaded() )
 			yield return null;
 		yield return new WaitForSeconds( 2.0f );
-		RpcWaitAndStartPopQuiz();		//// CalcRPC. 1 of 2
+		CallRpcWaitAndStartPopQuiz();		//// CalcRPC. 1 of 2
 	}
 	[ClientRpc]
 	void RpcWaitAndStartPopQuiz()
 	{
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( "==R== RPC. " + Network.player.guid );
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback( Network.player.guid );
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback( Network.player.guid );
 		if( isServer )
 			StartCoroutine( CoStartPopQuiz() );
 	}
@@ -28,7 +28,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 			yield return null;
 		yield return new WaitForSeconds( 0.5f );
 		if( ! CheckOnline() ) yield break;
-		CmdStartPopQuiz();		//// CalcRPC. 2 of 2
+		CallCmdStartPopQuiz();		//// CalcRPC. 2 of 2
 	}
 	[Command]
 	void CmdStartPopQuiz()
@@ -42,7 +42,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 																	out questIndex2, out answIndex2_1, out answIndex2_2, out answIndex2_3,
 																	out questIndex3, out answIndex3_1, out answIndex3_2, out answIndex3_3, out answIndex3_4, out answIndex3_5, out answIndex3_6 );
 
-		RpcStartPopQuiz( questIndex1, answIndex1_1, answIndex1_2, answIndex1_3,
+		CallRpcStartPopQuiz( questIndex1, answIndex1_1, answIndex1_2, answIndex1_3,
 							 questIndex2, answIndex2_1, answIndex2_2, answIndex2_3,
 							 questIndex3, answIndex3_1, answIndex3_2, answIndex3_3, answIndex3_4, answIndex3_5, answIndex3_6 );
 	}
@@ -53,7 +53,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( "==R== RPC. " + Network.player.guid );
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback( Network.player.guid );
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback( Network.player.guid );
 		PopQuizManager.Instance.Online_SetPrecalculatedQuestionIndices( aQuestionIndex1, aAnswerIndex1_1, aAnswerIndex1_2, aAnswerIndex1_3,
 																		aQuestionIndex2, aAnswerIndex2_1, aAnswerIndex2_2, aAnswerIndex2_3,
 																		aQuestionIndex3, aAnswerIndex3_1, aAnswerIndex3_2, aAnswerIndex3_3, aAnswerIndex3_4, aAnswerIndex3_5, aAnswerIndex3_6 );
@@ -65,13 +65,13 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void N_PopQuizChooseAndDecreaseStat( int aPlayerIndex, int aStatEnumExcluded )
 	{
-		CmdPopQuizChooseAndDecreaseStat( aPlayerIndex, aStatEnumExcluded );
+		CallCmdPopQuizChooseAndDecreaseStat( aPlayerIndex, aStatEnumExcluded );
 	}
 	[Command]
 	void CmdPopQuizChooseAndDecreaseStat( int aPlayerIndex, int aStatEnumExcluded )
 	{
 		int statEnumToDecrease = PopQuizManager.Instance.GetStatEnumToDecrease( aPlayerIndex, aStatEnumExcluded );
-		RpcPopQuizChooseAndDecreaseStat( aPlayerIndex, statEnumToDecrease );
+		CallRpcPopQuizChooseAndDecreaseStat( aPlayerIndex, statEnumToDecrease );
 	}
 	[ClientRpc]
 	void RpcPopQuizChooseAndDecreaseStat( int aPlayerIndex, int aStatEnumToDecrease )
@@ -89,20 +89,20 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( ! CheckOnline() ) return;
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( ">>R>> Send RESET callback (" + Network.player.guid + ")" );
-		CmdAdvanceStepCurrentEvent( Network.player.guid, aForceNextScene, aNewSceneIndex );
+		CallCmdAdvanceStepCurrentEvent( Network.player.guid, aForceNextScene, aNewSceneIndex );
 	}
 	[Command]
 	void CmdAdvanceStepCurrentEvent( string aClientId, bool aForceNextScene, int aNewSceneIndex )
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter( aClientId, false );
-		RpcAdvanceStepCurrentEvent( aForceNextScene, aNewSceneIndex );
+		CallRpcAdvanceStepCurrentEvent( aForceNextScene, aNewSceneIndex );
 	}
 	[ClientRpc]
 	void RpcAdvanceStepCurrentEvent( bool aForceNextScene, int aNewSceneIndex )
 	{
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( "==R== RPC. " + Network.player.guid );
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback( Network.player.guid );
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback( Network.player.guid );
 		EventManager.Instance.L_AdvanceStepCurrentEvent( aForceNextScene, aNewSceneIndex );
 	}
 
@@ -114,7 +114,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( ! CheckOnline() ) return;
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( ">>R>> ¿? Send RESET callback ¿? (only works for focus client) (" + Network.player.guid + ")" );
-		CmdShowEventChoiceOptions( aClientId, aOptionSceneIndex );
+		CallCmdShowEventChoiceOptions( aClientId, aOptionSceneIndex );
 	}
 	[Command]
 	void CmdShowEventChoiceOptions( string aClientId, int aOptionSceneIndex )
@@ -127,14 +127,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 		while( ! GeneralManager.Instance.AreAllClientsReady() )
 			yield return null;
 		GeneralManager.Instance.ResetRpcCallbackCounter( aClientId, false );
-		RpcShowEventChoiceOptions( aOptionSceneIndex );
+		CallRpcShowEventChoiceOptions( aOptionSceneIndex );
 	}
 	[ClientRpc]
 	void RpcShowEventChoiceOptions( int aOptionSceneIndex )
 	{
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( "==R== RPC. " + Network.player.guid );
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback( Network.player.guid );
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback( Network.player.guid );
 		EventManager.Instance.L_ShowEventChoiceOptions( aOptionSceneIndex );
 	}
 
@@ -147,7 +147,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( ! CheckOnline() ) return;
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( ">>R>> ¿? Send RESET callback ¿? (only works for focus client) (" + Network.player.guid + ")" );
-		CmdConfirmEventChoice( aClientId, aChoiceSelected );
+		CallCmdConfirmEventChoice( aClientId, aChoiceSelected );
 	}
 	[Command]
 	void CmdConfirmEventChoice( string aClientId, int aChoiceSelected )
@@ -160,14 +160,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 		while( ! GeneralManager.Instance.AreAllClientsReady() )
 			yield return null;
 		GeneralManager.Instance.ResetRpcCallbackCounter( aClientId, false );
-		RpcConfirmEventChoice( aChoiceSelected );
+		CallRpcConfirmEventChoice( aChoiceSelected );
 	}
 	[ClientRpc]
 	void RpcConfirmEventChoice( int aChoiceSelected )
 	{
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( "==R== RPC. " + Network.player.guid );
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback( Network.player.guid );
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback( Network.player.guid );
 		EventManager.Instance.L_ConfirmEventChoice( aChoiceSelected );
 	}
 
@@ -179,7 +179,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( ! CheckOnline() ) return;
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( ">>R>> ¿? Send RESET callback ¿? (only works for focus client) (" + Network.player.guid + ")" );
-		CmdOnEventEnd( aClientId, aEventEnded );
+		CallCmdOnEventEnd( aClientId, aEventEnded );
 	}
 	[Command]
 	void CmdOnEventEnd( string aClientId, int aEventEnded )
@@ -192,14 +192,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 		while( ! GeneralManager.Instance.AreAllClientsReady() )
 			yield return null;
 		GeneralManager.Instance.ResetRpcCallbackCounter( aClientId, false );
-		RpcOnEventEnd( aEventEnded );
+		CallRpcOnEventEnd( aEventEnded );
 	}
 	[ClientRpc]
 	void RpcOnEventEnd( int aEventEnded )
 	{
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( "==R== RPC. " + Network.player.guid );
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback( Network.player.guid );
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback( Network.player.guid );
 		EventManager.Instance.L_OnEventEnd( aEventEnded );
 	}
 
@@ -208,12 +208,12 @@ public partial class OnlinePlayer : NetworkBehaviour
 	public void N_TryFixOnlineInconsistency()
 	{
 		if( ! CheckOnline() ) return;
-		CmdTryFixOnlineInconsistency();
+		CallCmdTryFixOnlineInconsistency();
 	}
 	[Command]
 	void CmdTryFixOnlineInconsistency()
 	{
-		RpcTryFixOnlineInconsistency();
+		CallRpcTryFixOnlineInconsistency();
 	}
 	[ClientRpc]
 	void RpcTryFixOnlineInconsistency()
@@ -234,14 +234,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 	public void N_SetNavigationAndEvent( string aClientId, MapNavigation.ENavigationMode aNavMode, string aEventActive, int aEventScene )
 	{
 		if( ! CheckOnline() ) return;
-		CmdSetNavigationAndEvent( aClientId, aNavMode, aEventActive, aEventScene );
+		CallCmdSetNavigationAndEvent( aClientId, aNavMode, aEventActive, aEventScene );
 	}
 	[Command]
 	void CmdSetNavigationAndEvent( string aClientId, MapNavigation.ENavigationMode aNavMode, string aEventActive, int aEventScene )
 	{
 		if( aClientId == GeneralManager.Instance.GetCurrentOnlineClientOnFocus() )
 		{
-			RpcSetNavigationAndEvent( aNavMode, aEventActive, aEventScene );
+			CallRpcSetNavigationAndEvent( aNavMode, aEventActive, aEventScene );
 		}
 	}
 	[ClientRpc]
@@ -267,7 +267,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( ! CheckOnline() ) return;
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( ">>R>> Send RESET callback (" + Network.player.guid + ")" );
-		CmdCheckFixOnlineInconsistency( Network.player.guid );
+		CallCmdCheckFixOnlineInconsistency( Network.player.guid );
 	}
 	[Command]
 	void CmdCheckFixOnlineInconsistency( string aClientId )
@@ -278,7 +278,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 			GeneralManager.Instance.ResetRpcInputLockCallbackCounter( true );
 			GeneralManager.Instance.ResetRpcCallbackCounter( aClientId, true );
 			StartCoroutine( CoWaitToFixOnlineInconsistency() );
-			RpcCheckFixOnlineInconsistency();
+			CallRpcCheckFixOnlineInconsistency();
 		}
 	}
 	[ClientRpc]
@@ -286,7 +286,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 	{
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( "==R== RPC. " + Network.player.guid );
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback( Network.player.guid );
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback( Network.player.guid );
 	}
 	private IEnumerator CoWaitToFixOnlineInconsistency()
 	{
@@ -301,7 +301,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void N_SetRandomShopLocationForThisTurn( string aClientId )
 	{
-		CmdSetRandomShopLocationForThisTurn( aClientId );
+		CallCmdSetRandomShopLocationForThisTurn( aClientId );
 	}
 	[Command]
 	void CmdSetRandomShopLocationForThisTurn( string aClientId )
@@ -309,7 +309,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( aClientId == GeneralManager.Instance.GetCurrentOnlineClientOnFocus() )
 		{
 			NGameConstants.ESchoolLocation currentTurnShopLocation = GameManager.Instance.CalculateRandomShopLocationForThisTurn();
-			RpcSetRandomShopLocationForThisTurn( (int)currentTurnShopLocation );
+			CallRpcSetRandomShopLocationForThisTurn( (int)currentTurnShopLocation );
 		}
 	}
 	[ClientRpc]
@@ -324,7 +324,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void N_SetCafeteriaEventsAndNpcsForThisTurn( string aClientId )
 	{
-		CmdSetCafeteriaEventsAndNpcsForThisTurn( aClientId );
+		CallCmdSetCafeteriaEventsAndNpcsForThisTurn( aClientId );
 	}
 	[Command]
 	void CmdSetCafeteriaEventsAndNpcsForThisTurn( string aClientId )
@@ -339,7 +339,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 																			 out stringListSpeakersPerTable, out stringSpeakersPerTableSeats,
 																			 out shopCafeteriaTableThisTurn, out shopCafeteriaSeat,
 																			 out freeLocationTable1, out freeLocationTable2, out freeLocationTable3, out freeLocationTable4, out freeLocationTable5 );
-			RpcSetCafeteriaEventsAndNpcsForThisTurn( tableSpecial1, tableSpecial2, tableSpecial3, tableSpecial4, tableSpecial5,
+			CallRpcSetCafeteriaEventsAndNpcsForThisTurn( tableSpecial1, tableSpecial2, tableSpecial3, tableSpecial4, tableSpecial5,
 														 stringListSpeakersPerTable, stringSpeakersPerTableSeats,
 														 shopCafeteriaTableThisTurn, shopCafeteriaSeat,
 														 freeLocationTable1, freeLocationTable2, freeLocationTable3, freeLocationTable4, freeLocationTable5 );
@@ -363,7 +363,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void N_AskServerForCafeteriaData( string aClientId )
 	{
-		CmdAskServerForCafeteriaData( aClientId );
+		CallCmdAskServerForCafeteriaData( aClientId );
 	}
 	[Command]
 	void CmdAskServerForCafeteriaData( string aClientId )
@@ -379,7 +379,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 		if( tableSpecial1 != -1 )
 		{
-			RpcAskServerForCafeteriaData( aClientId, tableSpecial1, tableSpecial2, tableSpecial3, tableSpecial4, tableSpecial5,
+			CallRpcAskServerForCafeteriaData( aClientId, tableSpecial1, tableSpecial2, tableSpecial3, tableSpecial4, tableSpecial5,
 												stringListSpeakersPerTable, stringSpeakersPerTableSeats,
 												shopCafeteriaTableThisTurn, shopCafeteriaSeat,
 												freeLocationTable1, freeLocationTable2, freeLocationTable3, freeLocationTable4, freeLocationTable5 );
@@ -406,14 +406,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void N_SetPlayerLocation( string aClientId, NGameConstants.EPlayerColor aPlayerColor, NGameConstants.ESchoolLocation aPlayerLocation )
 	{
-		CmdSetPlayerLocation( aClientId, (int)aPlayerColor, (int)aPlayerLocation );
+		CallCmdSetPlayerLocation( aClientId, (int)aPlayerColor, (int)aPlayerLocation );
 	}
 	[Command]
 	void CmdSetPlayerLocation( string aClientId, int aEnumPlayerColor, int aEnumPlayerLocation )
 	{
 		if( aClientId == GeneralManager.Instance.GetCurrentOnlineClientOnFocus() )
 		{
-			RpcSetPlayerLocation( aEnumPlayerColor, aEnumPlayerLocation );
+			CallRpcSetPlayerLocation( aEnumPlayerColor, aEnumPlayerLocation );
 		}
 	}
 	[ClientRpc]
@@ -429,14 +429,14 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void N_SetPlayerCafeteriaLocation( string aClientId, NGameConstants.EPlayerColor aPlayerColor, string aPlayerCafeteriaLocation )
 	{
-		CmdSetPlayerCafeteriaLocation( aClientId, (int)aPlayerColor, aPlayerCafeteriaLocation );
+		CallCmdSetPlayerCafeteriaLocation( aClientId, (int)aPlayerColor, aPlayerCafeteriaLocation );
 	}
 	[Command]
 	void CmdSetPlayerCafeteriaLocation( string aClientId, int aEnumPlayerColor, string aPlayerCafeteriaLocation )
 	{
 		if( aClientId == GeneralManager.Instance.GetCurrentOnlineClientOnFocus() )
 		{
-			RpcSetPlayerCafeteriaLocation( aEnumPlayerColor, aPlayerCafeteriaLocation );
+			CallRpcSetPlayerCafeteriaLocation( aEnumPlayerColor, aPlayerCafeteriaLocation );
 		}
 	}
 	[ClientRpc]
@@ -451,7 +451,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void N_ChooseStandardEvent( string aClientId, int aEnumPlayerLocation )
 	{
-		CmdChooseStandardEvent( aClientId, aEnumPlayerLocation );
+		CallCmdChooseStandardEvent( aClientId, aEnumPlayerLocation );
 	}
 	[Command]
 	void CmdChooseStandardEvent( string aClientId, int aEnumPlayerLocation )
@@ -459,7 +459,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( aClientId == GeneralManager.Instance.GetCurrentOnlineClientOnFocus() )
 		{
 			int standardEventChosenByServer = EventManager.Instance.CalculateAndGetStandardEvent( (NGameConstants.ESchoolLocation)aEnumPlayerLocation );
-			RpcChooseStandardEvent( standardEventChosenByServer );
+			CallRpcChooseStandardEvent( standardEventChosenByServer );
 		}
 	}
 	[ClientRpc]
@@ -474,7 +474,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void N_ChooseSuitableEvent( string aClientId )
 	{
-		CmdChooseSuitableEvent( aClientId );
+		CallCmdChooseSuitableEvent( aClientId );
 	}
 	[Command]
 	void CmdChooseSuitableEvent( string aClientId )
@@ -482,7 +482,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( aClientId == GeneralManager.Instance.GetCurrentOnlineClientOnFocus() )
 		{
 			int eventChosenByServer = EventManager.Instance.CalculateAndGetSuitableEvent();
-			RpcChooseSuitableEvent( eventChosenByServer );
+			CallRpcChooseSuitableEvent( eventChosenByServer );
 		}
 	}
 	[ClientRpc]
@@ -500,20 +500,20 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( ! CheckOnline() ) return;
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( ">>R>> Send RESET callback (" + Network.player.guid + ")" );
-		CmdAdvanceStepChallenge( Network.player.guid, aIsSceneTextFinished );
+		CallCmdAdvanceStepChallenge( Network.player.guid, aIsSceneTextFinished );
 	}
 	[Command]
 	void CmdAdvanceStepChallenge( string aClientId, bool aIsSceneTextFinished )
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter( aClientId, false );
-		RpcAdvanceStepChallenge( aIsSceneTextFinished );
+		CallRpcAdvanceStepChallenge( aIsSceneTextFinished );
 	}
 	[ClientRpc]
 	void RpcAdvanceStepChallenge( bool aIsSceneTextFinished )
 	{
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( "==R== RPC. " + Network.player.guid );
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback( Network.player.guid );
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback( Network.player.guid );
 		MapNavigation.Instance.L_AdvanceStepChallenge( aIsSceneTextFinished );
 	}
 
@@ -526,20 +526,20 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( ! CheckOnline() ) return;
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( ">>R>> Send RESET callback (" + Network.player.guid + ")" );
-		CmdAdvanceStepShop( Network.player.guid, aIsSceneTextFinished );
+		CallCmdAdvanceStepShop( Network.player.guid, aIsSceneTextFinished );
 	}
 	[Command]
 	void CmdAdvanceStepShop( string aClientId, bool aIsSceneTextFinished )
 	{
 		GeneralManager.Instance.ResetRpcCallbackCounter( aClientId, false );
-		RpcAdvanceStepShop( aIsSceneTextFinished );
+		CallRpcAdvanceStepShop( aIsSceneTextFinished );
 	}
 	[ClientRpc]
 	void RpcAdvanceStepShop( bool aIsSceneTextFinished )
 	{
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( "==R== RPC. " + Network.player.guid );
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback( Network.player.guid );
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback( Network.player.guid );
 		MapNavigation.Instance.L_AdvanceStepShop( aIsSceneTextFinished );
 	}
 
@@ -550,7 +550,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 	public void N_ChooseItemsAvailable( string aClientId )
 	{
 		if( ! CheckOnline() ) return;
-		CmdChooseItemsAvailable( aClientId );
+		CallCmdChooseItemsAvailable( aClientId );
 	}
 	[Command]
 	void CmdChooseItemsAvailable( string aClientId )
@@ -559,7 +559,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		{
 			int[] shopAvailability = ShopManager.Instance.CalculateItemsAvailable( GeneralManager.Instance.LockedItems );
 			string shopAvailabilityString = ShopManager.Instance.ConvertToOnlineString_ItemsAvailableIndices( shopAvailability );
-			RpcItemsAvailable( shopAvailabilityString );
+			CallRpcItemsAvailable( shopAvailabilityString );
 		}
 	}
 	[ClientRpc]
@@ -575,7 +575,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void N_ChooseChallenge( string aClientId )
 	{
-		CmdChooseChallenge( aClientId );
+		CallCmdChooseChallenge( aClientId );
 	}
 	[Command]
 	void CmdChooseChallenge( string aClientId )
@@ -583,7 +583,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( aClientId == GeneralManager.Instance.GetCurrentOnlineClientOnFocus() )
 		{
 			int challengeChosenByServer = EventManager.Instance.CalculateAndGetChallenge();
-			RpcChooseChallenge( challengeChosenByServer );
+			CallRpcChooseChallenge( challengeChosenByServer );
 		}
 	}
 	[ClientRpc]
@@ -600,7 +600,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 										   NGameConstants.EPlayerColor aPlayerColorOrder1, NGameConstants.EPlayerColor aPlayerColorOrder2,
 										   NGameConstants.EPlayerColor aPlayerColorOrder3, NGameConstants.EPlayerColor aPlayerColorOrder4 )
 	{
-		CmdOnlineChangePlayerOrder( aClientId, aNumberOfPlayers, (int)aPlayerColorOrder1, (int)aPlayerColorOrder2, (int)aPlayerColorOrder3, (int)aPlayerColorOrder4 );
+		CallCmdOnlineChangePlayerOrder( aClientId, aNumberOfPlayers, (int)aPlayerColorOrder1, (int)aPlayerColorOrder2, (int)aPlayerColorOrder3, (int)aPlayerColorOrder4 );
 	}
 	[Command]
 	void CmdOnlineChangePlayerOrder( string aClientId, int aNumberOfPlayers,
@@ -609,7 +609,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		GeneralManager.Instance.ChangeOnlinePlayerOrderAndFocusToFirstOne( aNumberOfPlayers,
 																		   (NGameConstants.EPlayerColor)aEnumPlayerColorOrder1, (NGameConstants.EPlayerColor)aEnumPlayerColorOrder2,
 																		   (NGameConstants.EPlayerColor)aEnumPlayerColorOrder3, (NGameConstants.EPlayerColor)aEnumPlayerColorOrder4 );
-		RpcOnlineChangePlayerOrder( aNumberOfPlayers, aEnumPlayerColorOrder1, aEnumPlayerColorOrder2, aEnumPlayerColorOrder3, aEnumPlayerColorOrder4 );
+		CallRpcOnlineChangePlayerOrder( aNumberOfPlayers, aEnumPlayerColorOrder1, aEnumPlayerColorOrder2, aEnumPlayerColorOrder3, aEnumPlayerColorOrder4 );
 	}
 	[ClientRpc]
 	void RpcOnlineChangePlayerOrder( int aNumberOfPlayers,
@@ -628,7 +628,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( ! CheckOnline() ) return;
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( ">>R>> Send RESET callback (" + Network.player.guid + ")" );
-		CmdConfirmGoToPlayerOrderRandom( Network.player.guid );
+		CallCmdConfirmGoToPlayerOrderRandom( Network.player.guid );
 	}
 	[Command]
 	void CmdConfirmGoToPlayerOrderRandom( string aClientId )
@@ -637,7 +637,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		int chosenPlayerNumber;
 		int chosenEnumPlayerColor1, chosenEnumPlayerColor2, chosenEnumPlayerColor3, chosenEnumPlayerColor4;
 		MapNavigation.Instance.CalculateAndGetPlayerOrderRandom( out chosenPlayerNumber, out chosenEnumPlayerColor1, out chosenEnumPlayerColor2, out chosenEnumPlayerColor3, out chosenEnumPlayerColor4 );
-		RpcConfirmGoToPlayerOrderRandom( chosenPlayerNumber, chosenEnumPlayerColor1, chosenEnumPlayerColor2, chosenEnumPlayerColor3, chosenEnumPlayerColor4 );
+		CallRpcConfirmGoToPlayerOrderRandom( chosenPlayerNumber, chosenEnumPlayerColor1, chosenEnumPlayerColor2, chosenEnumPlayerColor3, chosenEnumPlayerColor4 );
 	}
 	[ClientRpc]
 	void RpcConfirmGoToPlayerOrderRandom( int aPlayerNumber, int aEnumPlayerColor1, int aEnumPlayerColor2, int aEnumPlayerColor3, int aEnumPlayerColor4 )
@@ -646,7 +646,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 			Debug.Log( "==R== RPC. " + Network.player.guid );
 		MapNavigation.Instance.OnlineSetChosenPlayerOrderRandom(aPlayerNumber, (NGameConstants.EPlayerColor)aEnumPlayerColor1, (NGameConstants.EPlayerColor)aEnumPlayerColor2, (NGameConstants.EPlayerColor)aEnumPlayerColor3, (NGameConstants.EPlayerColor)aEnumPlayerColor4 );
 		MapNavigation.Instance.L_ConfirmGoToPlayerOrderRandom();
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback( Network.player.guid );
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback( Network.player.guid );
 	}
 
 	public void N_ConfirmFinishPlayerOrderRandom()
@@ -654,6 +654,6 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if( ! CheckOnline() ) return;
 		if( GeneralManager.Instance.Debug_PrintOnlineRpcRequests )
 			Debug.Log( ">>R>> Send RESET callback (" + Network.player.guid + ")" );
-		CmdConfirmFinishPlayerOrderRandom( Network.player.guid );
+		CallCmdConfirmFinishPlayerOrderRandom( Network.player.guid );
 	}
 }

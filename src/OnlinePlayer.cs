@@ -40,7 +40,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 			GeneralManager.Instance.LocalOnlinePlayer = this;
 			GeneralManager.Instance.IsOnlineServer =  isServer;
 			GeneralManager.Instance.AddLocalOnlinePlayer();
-			CmdStartOnlineMode(aClientId, aIsServer);
+			CallCmdStartOnlineMode(aClientId, aIsServer);
 		}
 	}
 
@@ -65,7 +65,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 			}
 			case NGameConstants.EInitOnlinePlayerOutcome.ReadyToStartGame: {
 				GeneralManager.Instance.OnlineRandomSeedSynced = DateTime.Now.Millisecond;
-				RpcStartOnlineMode(GeneralManager.Instance.GetCurrentOnlineClientOnFocus(), GeneralManager.Instance.OnlineRandomSeedSynced);
+				CallRpcStartOnlineMode(GeneralManager.Instance.GetCurrentOnlineClientOnFocus(), GeneralManager.Instance.OnlineRandomSeedSynced);
 				GeneralManager.Instance.LoadSceneDirectly("Prologue_Start");
 				break;
 			}
@@ -80,7 +80,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void OnlineError_EndOnlineMode() {
 		GeneralManager.Instance.IsInOnlineMode = false;
-		CmdOnlineError_EndOnlineMode();
+		CallCmdOnlineError_EndOnlineMode();
 	}
 
 	[Command]
@@ -88,7 +88,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		GeneralManager.Instance.IsInOnlineMode = false;
 		GeneralManager.Instance.ResetOnlinePlayers();
 		
-		RpcOnlineError_EndOnlineMode();
+		CallRpcOnlineError_EndOnlineMode();
 	}
 
 	[ClientRpc]
@@ -145,7 +145,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void Online_NotifyPlayerFocusChangeAction() {
 		InputManager.Instance.IsFullyDisabled = true;
-		CmdOnline_NotifyPlayerFocusChangeAction();
+		CallCmdOnline_NotifyPlayerFocusChangeAction();
 	}
 
 	[Command]
@@ -155,7 +155,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void Online_ChangeFocusToPlayerColor(NGameConstants.EPlayerColor aPlayerColorToFocus) {
 		InputManager.Instance.IsFullyDisabled = true;
-		CmdOnline_ChangeFocusToPlayerColor((int) aPlayerColorToFocus);
+		CallCmdOnline_ChangeFocusToPlayerColor((int) aPlayerColorToFocus);
 	}
 
 	[Command]
@@ -165,7 +165,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	public void Online_ChangeFocusToServer() {
 		InputManager.Instance.IsFullyDisabled = true;
-		CmdOnline_ChangeFocusToServer();
+		CallCmdOnline_ChangeFocusToServer();
 	}
 
 	[Command]
@@ -174,17 +174,17 @@ public partial class OnlinePlayer : NetworkBehaviour
 	}
 
 	public void Online_RestoreControlToPlayerOnFocus() {
-		CmdOnline_RestoreControlToPlayerOnFocus();
+		CallCmdOnline_RestoreControlToPlayerOnFocus();
 	}
 
 	[Command]
 	private void CmdOnline_RestoreControlToPlayerOnFocus() {
 		if (GeneralManager.Instance.IsWaitingForRpcCallbacks()) { //We can't change the player until all RPCs have been received
-			RpcOnline_RestoreControlToPlayerOnFocus(string.Empty);
+			CallRpcOnline_RestoreControlToPlayerOnFocus(string.Empty);
 			StartCoroutine(CoWaitAndRestoreControlToPlayerOnFocus());
 		}
 		else {
-			RpcOnline_RestoreControlToPlayerOnFocus(GeneralManager.Instance.GetCurrentOnlineClientOnFocus());
+			CallRpcOnline_RestoreControlToPlayerOnFocus(GeneralManager.Instance.GetCurrentOnlineClientOnFocus());
 		}
 	}
 
@@ -199,7 +199,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		}
 		yield return new WaitForSeconds(1.0f);
 		if (!GeneralManager.Instance.IsWaitingForRpcCallbacks()) { //We can't change the player until all RPCs have been received
-			RpcOnline_RestoreControlToPlayerOnFocus(GeneralManager.Instance.GetCurrentOnlineClientOnFocus());
+			CallRpcOnline_RestoreControlToPlayerOnFocus(GeneralManager.Instance.GetCurrentOnlineClientOnFocus());
 		}
 		else {
 			Online_RestoreControlToPlayerOnFocus(); //Try again later
@@ -224,7 +224,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if (GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {
 			Debug.Log(">>IL>> Send InputLock (" + Network.player.guid + ")");
 		}
-		CmdInputLockWaitAction_ReachStartPoint(Network.player.guid);
+		CallCmdInputLockWaitAction_ReachStartPoint(Network.player.guid);
 	}
 
 	[Command]
@@ -234,7 +234,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		}
 		if (GeneralManager.Instance.CheckInputLockedCallbacks()) { //Only start when all the clients have arrived
 			GeneralManager.Instance.ResetRpcInputLockCallbackCounter(false);
-			RpcInputLockWaitAction_Start();
+			CallRpcInputLockWaitAction_Start();
 			GeneralManager.Instance.ReceiveRpcInputLockCallback();
 		}
 		else {
@@ -252,7 +252,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 
 	[Command]
 	public void CmdOnline_InputLockWaitAction_Unlock() {
-		RpcOnline_InputLockWaitAction_Unlock();
+		CallRpcOnline_InputLockWaitAction_Unlock();
 	}
 
 	[ClientRpc]
@@ -270,12 +270,12 @@ public partial class OnlinePlayer : NetworkBehaviour
 	#region Emojis
 
 	public void SendOnlineEmoji(int aEmojiId) {
-		CmdSendOnlineEmoji(aEmojiId);
+		CallCmdSendOnlineEmoji(aEmojiId);
 	}
 
 	[Command]
 	public void CmdSendOnlineEmoji(int aEmojiId) {
-		RpcSendOnlineEmoji(aEmojiId);
+		CallRpcSendOnlineEmoji(aEmojiId);
 	}
 
 	[ClientRpc]
@@ -294,19 +294,19 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if (GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {
 			Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
 		}
-		CmdOnClickButton(aClientId, aGOName);
+		CallCmdOnClickButton(aClientId, aGOName);
 	}
 
 	[Command]
 	private void CmdOnClickButton(string aClientId, string aGOName) {
 		if (!GeneralManager.Instance.IsWaitingForNonInputRpcCallbacks()) { //Only start when all the clients have arrived
 			GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-			RpcOnClickButton(aClientId, aGOName);
+			CallRpcOnClickButton(aClientId, aGOName);
 		}
 		else {
 			GeneralManager.Instance.QueueCallback(delegate() {
 				GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-				RpcOnClickButton(aClientId, aGOName);
+				CallRpcOnClickButton(aClientId, aGOName);
 			});
 		}
 	}
@@ -316,7 +316,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if (GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {
 			Debug.Log("==R== RPC. " + Network.player.guid);
 		}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 		
 		if (Network.player.guid != aClientId) {	
 			UIButton button = GeneralManager.Instance.GetOnlineButtonByName(aGOName);
@@ -330,12 +330,12 @@ public partial class OnlinePlayer : NetworkBehaviour
 	}
 
 	public void N_SetButtonState(string aClientId, string aGOName, int aStateEnum, bool aImmediateState) {
-		CmdSetButtonState(aClientId, aGOName, aStateEnum, aImmediateState);
+		CallCmdSetButtonState(aClientId, aGOName, aStateEnum, aImmediateState);
 	}
 	
 	[Command]
 	private void CmdSetButtonState(string aClientId, string aGOName, int aStateEnum, bool aImmediateState) {
-		RpcSetButtonState(aClientId, aGOName, aStateEnum, aImmediateState);
+		CallRpcSetButtonState(aClientId, aGOName, aStateEnum, aImmediateState);
 	}
 
 	[ClientRpc]
@@ -352,12 +352,12 @@ public partial class OnlinePlayer : NetworkBehaviour
 	}
 
 	public void N_SetUITriggerHover(string aClientId, string aGOName, bool aIsHoverOver) {
-		CmdSetUITriggerHover(aClientId, aGOName, aIsHoverOver);
+		CallCmdSetUITriggerHover(aClientId, aGOName, aIsHoverOver);
 	}
 
 	[Command]
 	private void CmdSetUITriggerHover(string aClientId, string aGOName, bool aIsHoverOver) {
-		RpcSetUITriggerHover(aClientId, aGOName, aIsHoverOver);
+		CallRpcSetUITriggerHover(aClientId, aGOName, aIsHoverOver);
 	}
 
 	[ClientRpc]
@@ -393,7 +393,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 			yield return null;
 		}
 		yield return new WaitForSeconds(2.0f);
-		RpcSetOnlinePlayers();
+		CallRpcSetOnlinePlayers();
 	}
 
 	[ClientRpc]
@@ -401,7 +401,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if (GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {
 			Debug.Log("==R== RPC. " + Network.player.guid);
 		}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 
 		if (isServer && !PrepareGameManager.Instance.ArePlayersSet()) {
 			StartCoroutine(CoSetOnlinePlayers());
@@ -420,7 +420,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if (GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {
 			Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
 		}
-		CmdSetOnlinePlayers(Network.player.guid);
+		CallCmdSetOnlinePlayers(Network.player.guid);
 	}
 
 	[Command]
@@ -428,18 +428,18 @@ public partial class OnlinePlayer : NetworkBehaviour
 		switch (GeneralManager.Instance.GetNumberOfOnlinePlayers()) {
 			case 2: {
 				GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-				RpcSetPlayers_2();
+				CallRpcSetPlayers_2();
 				break;
 			}
 			case 3: {
 				GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-				RpcSetPlayers_3();
+				CallRpcSetPlayers_3();
 				break;
 			}
 
 			case 4: {
 				GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-				RpcSetPlayers_4();
+				CallRpcSetPlayers_4();
 				break;
 			}
 		}
@@ -453,13 +453,13 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if (GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {
 			Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
 		}
-		CmdSetPlayers_2(Network.player.guid);
+		CallCmdSetPlayers_2(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdSetPlayers_2(string aClientId) {
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcSetPlayers_2();
+		CallRpcSetPlayers_2();
 	}
 
 	[ClientRpc]
@@ -467,7 +467,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if (GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {
 			Debug.Log("==R== RPC. " + Network.player.guid);
 		}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 
 		//Since we are in the local player, we will run it locally:
 		PrepareGameManager.Instance.L_SetPlayers_2();
@@ -481,13 +481,13 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if (GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {
 			Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
 		}
-		CmdSetPlayers_3(Network.player.guid);
+		CallCmdSetPlayers_3(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdSetPlayers_3(string aClientId) {
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcSetPlayers_3();
+		CallRpcSetPlayers_3();
 	}
 
 	[ClientRpc]
@@ -495,7 +495,7 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if (GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {
 			Debug.Log("==R== RPC. " + Network.player.guid);
 		}
-		GeneralManager.Instance.LocalOnlinePlayer.CmdRpcCallback(Network.player.guid);
+		GeneralManager.Instance.LocalOnlinePlayer.CallCmdRpcCallback(Network.player.guid);
 
 		//Since we are in the local player, we will run it locally:
 		PrepareGameManager.Instance.L_SetPlayers_3();
@@ -509,13 +509,13 @@ public partial class OnlinePlayer : NetworkBehaviour
 		if (GeneralManager.Instance.Debug_PrintOnlineRpcRequests) {
 			Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
 		}
-		CmdSetPlayers_4(Network.player.guid);
+		CallCmdSetPlayers_4(Network.player.guid);
 	}
 
 	[Command]
 	private void CmdSetPlayers_4(string aClientId) {
 		GeneralManager.Instance.ResetRpcCallbackCounter(aClientId, false);
-		RpcSetPlayers_4();
+		CallRpcSetPlayers_4();
 	}
 
 	#endregion

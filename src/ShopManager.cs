@@ -909,7 +909,7 @@ public class ShopManager : MonoBehaviour
         ActivateStatFeedbackFx(aStat, EStatFxType.GoUp, true, 0);
     }
 
-    public void ActivateStatFeedbackFx(EStat aStat, EStatFxType aStatFxType, bool aIncresingStat, int aStatFxReferenceIndex, float aVariationX = 0, float aVariationY = 0)
+    public void ActivateStatFeedbackFx(EStat aStat, EStatFxType aStatFxType, bool aIncresingStat, int aStatFxReferenceIndex = 0, float aVariationX = 0, float aVariationY = 0)
     {
         if (StatFeedbackReferences == null || aStatFxReferenceIndex >= StatFeedbackReferences.Length)
         {
@@ -1112,7 +1112,7 @@ public class ShopManager : MonoBehaviour
         }
     }
 
-    public void CustomStatFeedbackFx_Ups(EStat aStat, int aStatFxReferenceIndex)
+    public void CustomStatFeedbackFx_Ups(EStat aStat, int aStatFxReferenceIndex = 0)
     {
         StartCoroutine(CoFxUps(aStat, aStatFxReferenceIndex));
     }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Text.RegularExpressions;
-using EEventLayoutType = EventLayoutManager.EventLayout.EEventLayoutType;
+using EEventLayoutType = NGameConstants.EEventLayoutType;
 
 namespace NGameConstants
 {

@@ -1,0 +1,54 @@
+/*
+ * Runs the Credits scene: after a short wait it starts the epilogue events (EPILOGUE_INTRO, the
+ * custom lines, EPILOGUE_OUTRO); when the outro ends, EventManager calls
+ * FinishEpilogueEventAndPlayVideo, which plays the credits video and then fades back to Logo.
+ * Reaching the credits consumes the online "N_GameEnding" flag, so Logo does not send us here again.
+ */
+using System.Collections;
+using UnityEngine;
+
+public class CreditsManager : MonoBehaviour
+{
+    public static CreditsManager Instance = null;
+
+    public float StartEpilogueDelay = 1.0f;
+
+    // The credits video is art: its screen is shown for the video's length.
+    public UI2DSprite CreditsVideoSprite;
+    public float CreditsVideoDuration = 3.0f;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    void Start()
+    {
+        PlayerPrefs.DeleteKey("N_GameEnding");
+        CreditsVideoSprite.gameObject.SetActive(false);
+        StartCoroutine(CoStartEpilogue());
+    }
+
+    private IEnumerator CoStartEpilogue()
+    {
+        yield return new WaitForSeconds(StartEpilogueDelay);
+        EventManager.Instance.StartEpilogueEvent();
+    }
+
+    /// <summary>
+    /// Called once the EPILOGUE_OUTRO event ends.
+    /// </summary>
+    public void FinishEpilogueEventAndPlayVideo()
+    {
+        StartCoroutine(CoPlayVideoAndGoToLogo());
+    }
+
+    private IEnumerator CoPlayVideoAndGoToLogo()
+    {
+        CreditsVideoSprite.gameObject.SetActive(true);
+
+        yield return new WaitForSeconds(CreditsVideoDuration);
+
+        FaderManager.Instance.FadeOutAndLoadScene(1.0f, "Logo", false, true);
+    }
+}

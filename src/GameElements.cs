@@ -1,0 +1,8 @@
+// The GameElements namespace: EventManager.10.cs imports it and uses nothing from it.
+namespace GameElements
+{
+    /// <summary>Placeholder: nothing of this namespace is used.</summary>
+    internal static class Placeholder
+    {
+    }
+}

@@ -1,0 +1,39 @@
+// The Steam achievements the game sets.
+namespace NGameConstants
+{
+    public enum EAchievement
+    {
+        BOO,
+        ORGY_MANAGER,
+        I_WANNA_BUY_YOUR_HEART,
+        ENTER_THE_COVEN,
+        GO_BLOBERT,
+        LOVE_FROM_THE_DEPTHS,
+        CALCULESTER,
+        MONSTER_PROM_THE_MUSICAL,
+        SMALL_BLADDER,
+        NERD,
+        DODGEBALL_GOD,
+        BOOKWORM,
+        PARTY_24H,
+        PERV,
+        OUTCAST,
+        TRUE_TO_YOURSELF,
+        THE_WORST,
+        SHOPAHOLIC,
+        GOOD_ON_MY_OWN,
+        CASANOVA,
+        POLYAMOROUS,
+        FOREVER_ALONE,
+        EPIC_LOSER,
+        BEST_AT_FAILING,
+        THAT_WAS_UNEXPECTED,
+        TIGER_MILLIONAIRE,
+        BROKE,
+        ENDING_CONNOISSEUR,
+        ENDING_EXPLORER,
+        GO_PLAY_OUTSIDE,
+        WOAH_YOU_REALLY_LIKE_THIS_GAME,
+        HONEY_THIS_ISNT_HEALTHY
+    }
+}

@@ -1,0 +1,10 @@
+// The result of registering an online player with GeneralManager.
+namespace NGameConstants
+{
+    public enum EInitOnlinePlayerOutcome
+    {
+        PlayerInitCorrect,
+        ReadyToStartGame,
+        ErrorWithPlayers
+    }
+}

@@ -1,0 +1,129 @@
+// The scene setup: the plainest stand-in for Unity's scene and prefab files. For each scene, the objects that
+// the game's code finds by name or by type, with their components and the inspector values a job needs.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        /// <summary>Registers every scene and prefab with the engine stand-in.</summary>
+        public static void RegisterAll()
+        {
+            EngineHost.RegisterScene(Launcher.FirstScene, BuildBoot);
+            EngineHost.RegisterScene("LoadingScene", BuildLoadingScene);
+            EngineHost.RegisterPrefab("Prefabs/GeneralManager", BuildGeneralManagerPrefab);
+            RegisterMainMenu();
+            RegisterPrologue();
+            RegisterInGame();
+            RegisterEnding();
+            RegisterOnline();
+        }
+
+        // Scenes and prefabs that the other parts of the setup add, one partial file each.
+        static partial void RegisterMainMenu();
+        static partial void RegisterPrologue();
+        static partial void RegisterInGame();
+        static partial void RegisterEnding();
+        static partial void RegisterOnline();
+
+        // Build index 0: the manager instancer and the loader that boots into Logo.
+        static void BuildBoot()
+        {
+            GameObject lRoot = Root("Boot");
+            Add<GeneralManager_Instancer>(lRoot);
+            Add<LoadingSceneManager_Logo>(lRoot);
+            Activate(lRoot);
+        }
+
+        static void BuildLoadingScene()
+        {
+            GameObject lUi = UiRoot();
+            Add<LoadingSceneManager>(Child(lUi, "LoadingSceneManager"));
+            Activate(lUi);
+        }
+
+        // The persistent manager with the singletons that GeneralManager.Start reaches at once.
+        static GameObject BuildGeneralManagerPrefab()
+        {
+            GameObject lRoot = Root("GeneralManager");
+            Add<GeneralManager>(lRoot);
+            Add<FaderManager>(lRoot);
+            Add<InputManager>(lRoot);
+            Add<SteamWrapper>(lRoot);
+            Add<AudioController>(lRoot);
+            Activate(lRoot);
+            return lRoot;
+        }
+
+        #region Building blocks
+        /// <summary>A root object, inactive until Activate, so its components wake together with their fields set.</summary>
+        public static GameObject Root(string aName)
+        {
+            GameObject lObject = new GameObject(aName);
+            lObject.SetActive(false);
+            return lObject;
+        }
+
+        public static GameObject Child(GameObject aParent, string aName)
+        {
+            GameObject lObject = new GameObject(aName);
+            lObject.transform.SetParent(aParent.transform, false);
+            return lObject;
+        }
+
+        public static T Add<T>(GameObject aObject) where T : Component
+        {
+            return aObject.AddComponent<T>();
+        }
+
+        public static void Activate(GameObject aRoot)
+        {
+            aRoot.SetActive(true);
+        }
+
+        /// <summary>An NGUI root with its panel and the full-screen "Fader" sprite that FaderManager looks for.</summary>
+        public static GameObject UiRoot()
+        {
+            GameObject lRoot = Root("UI Root");
+            Add<UIRoot>(lRoot);
+            Add<UIPanel>(lRoot);
+            GameObject lFaderPanel = Child(lRoot, "FaderPanel");
+            Add<UIPanel>(lFaderPanel);
+            Add<UI2DSprite>(Child(lFaderPanel, "Fader")).alpha = 0f;
+            return lRoot;
+        }
+
+        /// <summary>A label object with its text.</summary>
+        public static UILabel Label(GameObject aParent, string aName, string aText = "")
+        {
+            UILabel lLabel = Add<UILabel>(Child(aParent, aName));
+            lLabel.text = aText;
+            return lLabel;
+        }
+
+        /// <summary>A clickable NGUI button whose onClick calls aMethod on aTarget, as the inspector wires it.</summary>
+        public static UIButton Button(GameObject aParent, string aName, MonoBehaviour aTarget, string aMethod)
+        {
+            GameObject lObject = Child(aParent, aName);
+            Add<BoxCollider>(lObject);
+            UIButton lButton = Add<UIButton>(lObject);
+            if (aTarget != null) lButton.onClick.Add(new EventDelegate(aTarget, aMethod));
+            return lButton;
+        }
+
+        /// <summary>Blank sprites named after their art, for the sprite arrays the code indexes.</summary>
+        public static Sprite[] Sprites(string aPrefix, int aCount)
+        {
+            Sprite[] lSprites = new Sprite[aCount];
+            for (int i = 0; i < aCount; i++)
+            {
+                lSprites[i] = Sprite.Create(null, new Rect(0f, 0f, 1f, 1f), Vector2.zero);
+                lSprites[i].name = aPrefix + "_" + i;
+            }
+            return lSprites;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,112 @@
+// Stand-in for the Unity engine: Input (keys and mouse fed by EngineHost.PressKey/SetMousePosition), Cursor, Event, GUI.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> sHeld = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> sDown = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> sUp = new HashSet<KeyCode>();
+        private static readonly List<KeyCode> sQueued = new List<KeyCode>();
+        private static readonly HashSet<KeyCode> sReleaseNext = new HashSet<KeyCode>();
+        internal static Vector3 sMousePosition;
+
+        public static Vector3 mousePosition => sMousePosition;
+        public static Vector2 mouseScrollDelta => Vector2.zero;
+        public static bool mousePresent => true;
+        public static bool touchSupported => false;
+        public static int touchCount => 0;
+        public static string inputString => string.Empty;
+        public static bool anyKey => sHeld.Count > 0;
+        public static bool anyKeyDown => sDown.Count > 0;
+
+        public static bool GetKey(KeyCode key) => sHeld.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => sDown.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => sUp.Contains(key);
+        public static bool GetKey(string name) => TryKey(name, out KeyCode k) && GetKey(k);
+        public static bool GetKeyDown(string name) => TryKey(name, out KeyCode k) && GetKeyDown(k);
+        public static bool GetKeyUp(string name) => TryKey(name, out KeyCode k) && GetKeyUp(k);
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
+
+        private static bool TryKey(string aName, out KeyCode k)
+        {
+            // Unity's key names: "a", "up", "return", "escape", "space"...
+            string n = aName.Trim().ToLowerInvariant();
+            switch (n)
+            {
+                case "up": k = KeyCode.UpArrow; return true;
+                case "down": k = KeyCode.DownArrow; return true;
+                case "left": k = KeyCode.LeftArrow; return true;
+                case "right": k = KeyCode.RightArrow; return true;
+                case "enter": k = KeyCode.KeypadEnter; return true;
+            }
+            return Enum.TryParse(n.Replace(" ", string.Empty), true, out k);
+        }
+
+        // No joystick and no axis source: axes read 0 and virtual buttons are up (keys are read through GetKey*).
+        public static float GetAxis(string axisName) => 0f;
+        public static float GetAxisRaw(string axisName) => 0f;
+        public static bool GetButton(string buttonName) => false;
+        public static bool GetButtonDown(string buttonName) => false;
+        public static bool GetButtonUp(string buttonName) => false;
+        public static string[] GetJoystickNames() => new string[0];
+
+        internal static void Press(KeyCode k) => sQueued.Add(k);
+
+        internal static void BeginFrame()
+        {
+            sDown.Clear();
+            sUp.Clear();
+            foreach (KeyCode k in sReleaseNext) { sHeld.Remove(k); sUp.Add(k); }
+            sReleaseNext.Clear();
+            foreach (KeyCode k in sQueued) { sHeld.Add(k); sDown.Add(k); sReleaseNext.Add(k); }
+            sQueued.Clear();
+        }
+
+        internal static void Reset()
+        {
+            sHeld.Clear(); sDown.Clear(); sUp.Clear(); sQueued.Clear(); sReleaseNext.Clear();
+            sMousePosition = Vector3.zero;
+        }
+    }
+
+    public enum CursorLockMode { None, Locked, Confined }
+
+    public static class Cursor
+    {
+        public static bool visible { get; set; } = true;
+        public static CursorLockMode lockState { get; set; }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
+    }
+
+    public enum CursorMode { Auto, ForceSoftware }
+
+    public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, Ignore = 11, Used = 12 }
+
+    public sealed class Event
+    {
+        internal static bool sInGUI;
+        private static readonly Event sCurrent = new Event();
+
+        /// The event being handled by OnGUI (null outside OnGUI, as in Unity).
+        public static Event current => sInGUI ? sCurrent : null;
+        public EventType type => EventType.Repaint;
+        public Vector2 mousePosition => new Vector2(Input.sMousePosition.x, Screen.height - Input.sMousePosition.y);
+        public KeyCode keyCode => KeyCode.None;
+        public bool isMouse => false;
+        public bool isKey => false;
+        public void Use() { }
+    }
+
+    public static class GUI
+    {
+        public static Color color { get; set; } = Color.white;
+        public static int depth { get; set; }
+        public static void DrawTexture(Rect position, Texture image) { }
+        public static void Label(Rect position, string text) { }
+    }
+}

@@ -28,6 +28,10 @@ namespace Start
         static partial void RegisterEnding();
         static partial void RegisterOnline();
 
+        /// <summary>InGame_School's parts for the weekend, the prom, the endings and the results page, added by the
+        /// ending part of the setup to the scene that the in-game part builds (called before the roots activate).</summary>
+        static partial void BuildInGameEndParts(GameObject aSceneRoot);
+
         // Build index 0: the manager instancer and the loader that boots into Logo.
         static void BuildBoot()
         {

@@ -1424,6 +1424,9 @@ public class GeneralManager : MonoBehaviour
         {
             Directory.Delete(lPath, true);
         }
+        Progress_EventsSeenAllTime_EventName = Progress_SuccessEndingsSeenAllTime_Npc = Progress_FailureEndingsSeenAllTime_Npc = Progress_SecretEndingsSeenAllTime_EventName = Progress_SecretEndingsSeenAllTime_Npc = Progress_ItemsBought_ItemName = Progress_EventsSeenWithCoven_EventName = Progress_UnlockablesUnlocked = Progress_BigPlotlinePenalties_EventName = Progress_ThanksForPlayingImagesSeen = null;
+        Progress_SuccessEndingsSeenAllTime_Count = Progress_FailureEndingsSeenAllTime_Count = Progress_SecretEndingsSeenAllTime_Count = Progress_ChallengesSeenAllTime = Progress_BigPlotlinePenalties_Penalty = null;
+        Progress_EventsSeenAllTime_Choices = null;
         SaveDataManager.SaveProgress();
     }
 

@@ -6,7 +6,8 @@
  * The lobby holds up to MaxLobbyPlayers players, shown in PlayerRows; when at least two are there
  * and all are ready, the server tells GeneralManager how many play and moves everyone to
  * LoadingScene_Online, where OnlinePlayer takes over. A lost link in the lobby shows a popup; a
- * lost link during the game ends online mode with the fatal error and goes back to Logo.
+ * lost link during the game shows the popup too, ends online mode with the fatal error and goes
+ * back to Logo.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -246,6 +247,7 @@ public class LobbyManager_Specific : NetworkManager
             return;
         }
 
+        ShowPopup(POPUP_CONNECTION_LOST);
         if (GeneralManager.Instance.IsInOnlineMode && GeneralManager.Instance.LocalOnlinePlayer != null)
         {
             GeneralManager.Instance.LocalOnlinePlayer.OnlineError_EndOnlineMode();
@@ -269,6 +271,7 @@ public class LobbyManager_Specific : NetworkManager
         }
         else
         {
+            ShowPopup(POPUP_CONNECTION_LOST);
             EndOnlineModeWithError();
         }
     }

@@ -36,6 +36,7 @@ public class PrepareGameManager : MonoBehaviour
     private Dictionary<EPlayerColor, string> mPronouns = new Dictionary<EPlayerColor, string>();
     private string mLoveInterestNpc = string.Empty;
     private string mLoveInterestEvent = string.Empty;
+    private bool mIsTypingName = false;
 
     void Awake()
     {
@@ -383,6 +384,7 @@ public class PrepareGameManager : MonoBehaviour
         CustomizePanel.SetActive(false);
         NamePanel.SetActive(true);
         NameInputLabel.text = mNames[mCurrentColor];
+        mIsTypingName = false;
     }
 
     public void OpenCustomInputName()
@@ -400,10 +402,39 @@ public class PrepareGameManager : MonoBehaviour
     }
 
     // The input starts empty; the player types into NameInputLabel.
-    public void L_OpenCustomInputNameBlue()   { NameInputLabel.text = string.Empty; }
-    public void L_OpenCustomInputNameGreen()  { NameInputLabel.text = string.Empty; }
-    public void L_OpenCustomInputNameRed()    { NameInputLabel.text = string.Empty; }
-    public void L_OpenCustomInputNameYellow() { NameInputLabel.text = string.Empty; }
+    public void L_OpenCustomInputNameBlue()   { OpenCustomInput(); }
+    public void L_OpenCustomInputNameGreen()  { OpenCustomInput(); }
+    public void L_OpenCustomInputNameRed()    { OpenCustomInput(); }
+    public void L_OpenCustomInputNameYellow() { OpenCustomInput(); }
+
+    private void OpenCustomInput()
+    {
+        NameInputLabel.text = string.Empty;
+        mIsTypingName = true;
+    }
+
+    // While the custom input is open, the characters typed go into NameInputLabel; Backspace deletes one.
+    void Update()
+    {
+        if (!mIsTypingName || !NamePanel.activeSelf)
+        {
+            return;
+        }
+        foreach (char lChar in Input.inputString)
+        {
+            if (lChar == '\b')
+            {
+                if (NameInputLabel.text.Length > 0)
+                {
+                    NameInputLabel.text = NameInputLabel.text.Substring(0, NameInputLabel.text.Length - 1);
+                }
+            }
+            else
+            {
+                NameInputLabel.text += lChar;
+            }
+        }
+    }
 
     public void CancelNameInput()
     {
@@ -420,10 +451,16 @@ public class PrepareGameManager : MonoBehaviour
     }
 
     // Drops what was typed and shows the current name again.
-    public void L_CancelNameInputBlue()   { NameInputLabel.text = mNames[EPlayerColor.Blue]; }
-    public void L_CancelNameInputGreen()  { NameInputLabel.text = mNames[EPlayerColor.Green]; }
-    public void L_CancelNameInputRed()    { NameInputLabel.text = mNames[EPlayerColor.Red]; }
-    public void L_CancelNameInputYellow() { NameInputLabel.text = mNames[EPlayerColor.Yellow]; }
+    public void L_CancelNameInputBlue()   { CancelInput(EPlayerColor.Blue); }
+    public void L_CancelNameInputGreen()  { CancelInput(EPlayerColor.Green); }
+    public void L_CancelNameInputRed()    { CancelInput(EPlayerColor.Red); }
+    public void L_CancelNameInputYellow() { CancelInput(EPlayerColor.Yellow); }
+
+    private void CancelInput(EPlayerColor aColor)
+    {
+        NameInputLabel.text = mNames[aColor];
+        mIsTypingName = false;
+    }
 
     // Takes the typed name; an empty one keeps the current name.
     public void ConfirmCustomizeName()
@@ -455,6 +492,7 @@ public class PrepareGameManager : MonoBehaviour
     private void SetName(EPlayerColor aColor, string aNameToSet)
     {
         mNames[aColor] = aNameToSet;
+        mIsTypingName = false;
         NamePanel.SetActive(false);
         ShowCustomizePanel();
     }

@@ -45,6 +45,7 @@ namespace Start
         {
             GameObject lUi = UiRoot();
             Add<LoadingSceneManager>(Child(lUi, "LoadingSceneManager"));
+            Label(lUi, "LoadingLabel", "Loading...");
             Activate(lUi);
         }
 
@@ -52,11 +53,16 @@ namespace Start
         static GameObject BuildGeneralManagerPrefab()
         {
             GameObject lRoot = Root("GeneralManager");
-            Add<GeneralManager>(lRoot);
+            GeneralManager lManager = Add<GeneralManager>(lRoot);
+            lManager.Online_Emojis_Rad = Sprites("emoji_rad", 4);
+            lManager.Online_Emojis_Sexy = Sprites("emoji_sexy", 4);
+            lManager.Online_Emojis_Lame = Sprites("emoji_lame", 4);
+            lManager.Online_Emojis_Insult = Sprites("emoji_insult", 4);
             Add<FaderManager>(lRoot);
             Add<InputManager>(lRoot);
             Add<SteamWrapper>(lRoot);
             Add<AudioController>(lRoot);
+            Add<AudioSource>(lRoot);
             Activate(lRoot);
             return lRoot;
         }

@@ -1,5 +1,6 @@
 // The start's settings: command-line options handed to the stand-ins and the lobby before the first scene.
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Start
 {
@@ -15,6 +16,33 @@ namespace Start
             LobbyManager_Specific.Port = Port;
             if (SteamId != null) SteamWrapper.UserId = SteamId;
             if (NetId != null) Network.playerGuid = NetId;
+            if (Host)
+            {
+                GameObject lHostStart = new GameObject("HostStart");
+                Object.DontDestroyOnLoad(lHostStart);
+                lHostStart.AddComponent<HostStart>();
+            }
+        }
+    }
+
+    /// <summary>"--host": once the menu (Logo) is up, opens the lobby there and hosts a match, as the lobby's host button does.</summary>
+    public class HostStart : MonoBehaviour
+    {
+        bool mLobbyAsked;
+
+        void Update()
+        {
+            string lScene = SceneManager.GetActiveScene().name;
+            if (!mLobbyAsked && lScene == "Logo")
+            {
+                mLobbyAsked = true;
+                GeneralManager.Instance.LoadSceneWithLoading("OnlineLobby");
+            }
+            else if (lScene == "OnlineLobby" && LobbyManager_Specific.Instance != null)
+            {
+                LobbyManager_Specific.Instance.CreateMatch();
+                Destroy(gameObject);
+            }
         }
     }
 }

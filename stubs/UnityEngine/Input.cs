@@ -18,7 +18,9 @@ namespace UnityEngine
         public static bool mousePresent => true;
         public static bool touchSupported => false;
         public static int touchCount => 0;
-        public static string inputString => string.Empty;
+        /// The characters typed this frame, as Unity gives them: letters (upper case while a Shift key is held), digits,
+        /// space, and '\b' for Backspace, in the order the keys were pressed.
+        public static string inputString { get; private set; } = string.Empty;
         public static bool anyKey => sHeld.Count > 0;
         public static bool anyKeyDown => sDown.Count > 0;
 
@@ -64,12 +66,21 @@ namespace UnityEngine
             foreach (KeyCode k in sReleaseNext) { sHeld.Remove(k); sUp.Add(k); }
             sReleaseNext.Clear();
             foreach (KeyCode k in sQueued) { sHeld.Add(k); sDown.Add(k); sReleaseNext.Add(k); }
+            bool lShift = sHeld.Contains(KeyCode.LeftShift) || sHeld.Contains(KeyCode.RightShift);
+            string lTyped = string.Empty;
+            foreach (KeyCode k in sQueued)
+            {
+                if (k >= KeyCode.A && k <= KeyCode.Z) lTyped += lShift ? char.ToUpperInvariant((char)k) : (char)k;
+                else if ((k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9) || k == KeyCode.Space || k == KeyCode.Backspace) lTyped += (char)k;
+            }
+            inputString = lTyped;
             sQueued.Clear();
         }
 
         internal static void Reset()
         {
             sHeld.Clear(); sDown.Clear(); sUp.Clear(); sQueued.Clear(); sReleaseNext.Clear();
+            inputString = string.Empty;
             sMousePosition = Vector3.zero;
         }
     }

@@ -15,6 +15,14 @@ public class AudioController : MonoBehaviour
     static List<AudioObject> mPlaying = new List<AudioObject>();
     static AudioObject mMusic;
 
+    /// <summary>A new controller (one a run, on the persistent manager) starts with nothing playing and full volumes.</summary>
+    void Awake()
+    {
+        mCategoryVolumes.Clear();
+        mPlaying.Clear();
+        mMusic = null;
+    }
+
     /// <summary>Starts a sound; a sound already playing under that name starts over.</summary>
     public static AudioObject Play(string aAudioID)
     {
@@ -65,6 +73,7 @@ public class AudioController : MonoBehaviour
     public static void SetCategoryVolume(string aCategory, float aVolume)
     {
         mCategoryVolumes[aCategory] = aVolume;
+        Debug.Log("Audio: " + aCategory + " volume " + aVolume.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
     }
 
     /// <summary>What is playing now (sounds are never over on their own here: they play until stopped).</summary>

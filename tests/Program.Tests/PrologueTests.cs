@@ -1,0 +1,129 @@
+// A new local game's start: the prologue (players, names, pronouns, game mode, love interests), the pop quiz intro and
+// the quiz, up to the request for InGame_School, with what they leave in PlayerPrefs for GameManager.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class PrologueTests
+    {
+        // Boots, opens the prologue through the loading scene and runs the script; returns what the script printed.
+        static string PlayPrologue(GameRun aRun, string aScript)
+        {
+            aRun.Play("wait 1\n", false);
+            StringWriter lOut = new StringWriter();
+            TextWriter lOld = Console.Out;
+            Console.SetOut(lOut);
+            try
+            {
+                GeneralManager.Instance.LoadSceneWithLoading("Prologue_Start");
+                Start.Launcher.RunScript(new StringReader("wait 3\nkey Return\nwait 1\n" + aScript), lOut);
+            }
+            finally
+            {
+                Console.SetOut(lOld);
+            }
+            return lOut.ToString();
+        }
+
+        // One player's character, with a typed name (lower-case keys) and a pronoun button, or the defaults.
+        static string Player(string aColour, string aName = null, string aPronoun = null)
+        {
+            string lScript = "click Character" + aColour + "\n";
+            if (aName != null)
+            {
+                lScript += "click CustomizeName\nclick NameCustomInput\n";
+                foreach (char c in aName) lScript += "key " + char.ToUpperInvariant(c) + "\n";
+                lScript += "click NameConfirm\n";
+            }
+            if (aPronoun != null) lScript += "click CustomizePronoun\nclick Pronoun" + aPronoun + "\n";
+            return lScript + "click ConfirmData\n";
+        }
+
+        [Fact]
+        public void TwoPlayersPlayPrologueAndQuizIntoSchool()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lScript = "click Players2\nclick GameModeShort\nclick ControllerShare\n"
+                    + Player("Red", "ann", "They") + Player("Blue", "bob", "He")
+                    + "wait 3\nkey Return\nwait 2\nkey Return\nwait 2\n";
+                for (int i = 0; i < 6; i++) lScript += "click LoveYes\nclick " + (i == 0 ? "LoveYes" : "LoveNo") + "\nwait 3\nkey Return\nwait 2\n";
+                lScript += "key Return\nwait 3\nkey Return\nwait 3\nkey Return\nwait 3\nlook\n";
+                for (int i = 0; i < 6; i++) lScript += "click Answer" + (i % 3 + 1) + "\nclick NextButton\n";
+                string lOut = PlayPrologue(lRun, lScript);
+
+                Assert.Contains("label UI Root/PopQuizManager/QuestionLabel: ann: ", lOut);
+                Assert.Equal("InGame_School", PlayerPrefs.GetString("SceneToLoad"));
+                Assert.Equal(2, PlayerPrefs.GetInt("Players"));
+                Assert.Equal("Red", PlayerPrefs.GetString("Player1"));
+                Assert.Equal("Blue", PlayerPrefs.GetString("Player2"));
+                Assert.Equal("ann", PlayerPrefs.GetString("Red_Name"));
+                Assert.Equal("THEY", PlayerPrefs.GetString("Red_Pronoun"));
+                Assert.Equal("bob", PlayerPrefs.GetString("Blue_Name"));
+                Assert.Equal("HE", PlayerPrefs.GetString("Blue_Pronoun"));
+                Assert.Equal("MultiShort", PlayerPrefs.GetString("GameMode"));
+                Assert.Equal(1, PlayerPrefs.GetInt("Red_LoveInt_MIRANDA"));
+                Assert.Equal(1, PlayerPrefs.GetInt("Blue_LoveInt_MIRANDA"));
+                Assert.Equal(0, PlayerPrefs.GetInt("Blue_LoveInt_VERA", -1));
+                foreach (string lColour in new[] { "Red", "Blue" })
+                {
+                    // Three answers of +3, and -1 to another stat with points after the last one (when there is one).
+                    int[] lStats = Enum.GetNames(typeof(NGameConstants.EStat)).Select(s => PlayerPrefs.GetInt(lColour + "_Stat_" + s, -99)).ToArray();
+                    Assert.All(lStats, v => Assert.InRange(v, 0, 9));
+                    Assert.InRange(lStats.Sum(), 8, 9);
+                }
+                Assert.DoesNotContain("Exception", lOut);
+                EngineHost.Shutdown();
+            }
+        }
+
+        [Fact]
+        public void FourPlayersTakeTheColoursInTheirOrderWithDefaultNames()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lOut = PlayPrologue(lRun, "click Players4\nclick GameModeRegular\nclick ControllerEach\n"
+                    + Player("Yellow") + Player("Green") + Player("Blue") + Player("Red") + "wait 3\nlook\n");
+
+                Assert.Equal(4, PlayerPrefs.GetInt("Players"));
+                Assert.Equal(new[] { "Yellow", "Green", "Blue", "Red" }, Enumerable.Range(1, 4).Select(i => PlayerPrefs.GetString("Player" + i)));
+                Assert.Equal("Yellow", PlayerPrefs.GetString("Yellow_Name"));
+                Assert.Equal("HE", PlayerPrefs.GetString("Green_Pronoun"));
+                Assert.Equal("SHE", PlayerPrefs.GetString("Blue_Pronoun"));
+                Assert.Equal("MultiRegular", PlayerPrefs.GetString("GameMode"));
+                Assert.Contains("EventTextLabel: Prom is coming and everyone wants a date.", lOut);
+                EngineHost.Shutdown();
+            }
+        }
+
+        [Fact]
+        public void NameInputCancelEmptyNameAndTakenColour()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lOut = PlayPrologue(lRun, "click Players2\nclick GameModeShort\nclick ControllerShare\nclick CharacterGreen\n"
+                    // Typing then cancelling the input shows the current name again; Backspace deletes a letter.
+                    + "click CustomizeName\nclick NameCustomInput\nkey Z\nkey X\nkey Backspace\nlook\nclick NameInputCancel\nlook\n"
+                    // An empty name keeps the current one.
+                    + "click NameCustomInput\nclick NameConfirm\nlook\n"
+                    // Leaving the name panel, then the colour, goes back to the colour choice.
+                    + "click CustomizeName\nclick NameCancel\nclick CancelCharacter\nclick CharacterGreen\nclick ConfirmData\nlook\n"
+                    // A colour already taken is switched off for the next player.
+                    + "click CharacterGreen\nlook\n");
+
+                Assert.Contains("NamePanel/NameInputLabel: z\n", lOut);
+                Assert.Contains("NamePanel/NameInputLabel: Green\n", lOut);
+                Assert.Contains("CurrentPlayerLabel: Player 1: Green (HE)", lOut);
+                Assert.Contains("CurrentPlayerLabel: Player 2: choose your character", lOut);
+                Assert.DoesNotContain("CurrentPlayerLabel: Player 2: Green", lOut);
+                Assert.False(PrepareGameManager.Instance.CharacterButtons[(int)NGameConstants.EPlayerColor.Green].isEnabled);
+                EngineHost.Shutdown();
+            }
+        }
+    }
+}

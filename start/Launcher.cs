@@ -14,6 +14,7 @@ namespace Start
         public static int Main(string[] aArgs)
         {
             string lScript = null;
+            int? lSeed = null;
             string lDir = Directory.GetCurrentDirectory();
             for (int i = 0; i < aArgs.Length; i++)
             {
@@ -24,6 +25,7 @@ namespace Start
                     case "--host": Settings.Host = true; break;
                     case "--steam-id": Settings.SteamId = aArgs[++i]; break;
                     case "--netid": Settings.NetId = aArgs[++i]; break;
+                    case "--seed": lSeed = int.Parse(aArgs[++i]); break;
                     default:
                         // "-lobby_<id>" and other Unity-style arguments are read by the game itself.
                         if (!aArgs[i].StartsWith("-")) lScript = aArgs[i];
@@ -32,6 +34,8 @@ namespace Start
             }
             TextReader lInput = lScript == null || lScript == "-" ? Console.In : new StreamReader(lScript);
             Start(lDir);
+            // A fixed seed for the game's UnityEngine.Random, so that a script plays the same each run.
+            if (lSeed != null) UnityEngine.Random.InitState(lSeed.Value);
             RunScript(lInput, Console.Out);
             EngineHost.Shutdown();
             return 0;

@@ -73,7 +73,32 @@ namespace Start
             if (lEventTypewriter.NextIcon == null)
                 lEventTypewriter.NextIcon = Add<UI2DSprite>(Child(lEvents.EventTextLabel.gameObject, "NextIcon"));
             BuildInGameEndParts(lRoot);
+            DropReplacedBlanks(lMap);
+            DropReplacedBlanks(lShop);
+            DropReplacedBlanks(lGame);
             Activate(lRoot);
+        }
+
+        /// <summary>
+        /// Removes the blank objects that the field filling left on a component's object for fields the setup then
+        /// pointed at built parts, so that finding an object by name (GameObject.Find, a script's `click`) gets the built one.
+        /// </summary>
+        static void DropReplacedBlanks(Component aOwner)
+        {
+            HashSet<GameObject> lKept = new HashSet<GameObject>();
+            HashSet<string> lFields = new HashSet<string>();
+            foreach (System.Reflection.FieldInfo lField in aOwner.GetType().GetFields(System.Reflection.BindingFlags.Instance
+                | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                lFields.Add(lField.Name);
+                object lValue = lField.GetValue(aOwner);
+                if (lValue is Component lComponent && lComponent) lKept.Add(lComponent.gameObject);
+                else if (lValue is GameObject lObject && lObject) lKept.Add(lObject);
+            }
+            List<GameObject> lBlanks = new List<GameObject>();
+            foreach (Transform lChild in aOwner.transform)
+                if (lFields.Contains(lChild.name) && !lKept.Contains(lChild.gameObject)) lBlanks.Add(lChild.gameObject);
+            foreach (GameObject lBlank in lBlanks) UnityEngine.Object.DestroyImmediate(lBlank);
         }
 
         static Sprite[] OutfitSprites()

@@ -1,5 +1,6 @@
 // The scene setup for the main menu: Logo (LogoMosaicManager's mosaic, menu and settings, the voice and delete-progress
-// popups, the logo by language, the small helper components there) and the prefabs MosaicIcon, UI/UnlockUI, DebugText.
+// popups, the logo by language, the small helper components there) and the prefabs MosaicIcon and DebugText
+// (Prefabs/UI/UnlockUI is built by the ending part, Scenes.Ending.cs).
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -12,7 +13,6 @@ namespace Start
         {
             EngineHost.RegisterScene("Logo", BuildLogo);
             EngineHost.RegisterPrefab("Prefabs/MosaicIcon", BuildMosaicIconPrefab);
-            EngineHost.RegisterPrefab("Prefabs/UI/UnlockUI", BuildUnlockUiPrefab);
             EngineHost.RegisterPrefab("DebugText", BuildDebugTextPrefab);
         }
 
@@ -251,18 +251,6 @@ namespace Start
         {
             GameObject lRoot = Root("MosaicIcon");
             Add<UI2DSprite>(lRoot);
-            Activate(lRoot);
-            return lRoot;
-        }
-
-        static GameObject BuildUnlockUiPrefab()
-        {
-            GameObject lRoot = Root("UnlockUI");
-            Add<UI2DSprite>(lRoot);
-            Add<BoxCollider>(lRoot);
-            UnlockScreenManager lUnlock = Add<UnlockScreenManager>(lRoot);
-            lUnlock.labelToChange.gameObject.name = "UnlockLabel";
-            lUnlock.spriteToChange.gameObject.name = "UnlockSprite";
             Activate(lRoot);
             return lRoot;
         }

@@ -24,7 +24,8 @@ namespace Start
             Buttons(lPrepare.PlayersNumberPanel, lPrepare,
                 "Players1", "L_SetPlayers_1", "Players2", "L_SetPlayers_2", "Players3", "L_SetPlayers_3", "Players4", "L_SetPlayers_4");
             Buttons(lPrepare.GameModePanel, lPrepare, "GameModeRegular", "SetGameModeRegular", "GameModeShort", "SetGameModeShort");
-            Buttons(lPrepare.ControllerModePanel, lPrepare, "ControllerShare", "SetControllerModeShare", "ControllerEach", "SetControllerModeEach");
+            UIButton[] lControllerButtons = Buttons(lPrepare.ControllerModePanel, lPrepare, "ControllerShare", "SetControllerModeShare", "ControllerEach", "SetControllerModeEach");
+            Add<CheckIsControllerEachPossible>(lControllerButtons[1].gameObject);
             lPrepare.CharacterButtons = Buttons(lPrepare.CharacterPanel, lPrepare,
                 "CharacterBlue", "SetCurrentPlayerCharacter_Blue", "CharacterGreen", "SetCurrentPlayerCharacter_Green",
                 "CharacterRed", "SetCurrentPlayerCharacter_Red", "CharacterYellow", "SetCurrentPlayerCharacter_Yellow");

@@ -136,10 +136,10 @@ namespace Program.Tests
     /// <summary>What the menu tests share: statics a fresh process would have, and the game folder's files.</summary>
     static class MenuRun
     {
-        /// <summary>SaveDataManager keeps the save folder of the first run in the process; each test run has its own folder.</summary>
+        /// <summary>NGUI's list of roots: a test that stopped before its shutdown leaves its roots there, and Logo's
+        /// mosaic goes under the first root.</summary>
         public static void ResetStatics()
         {
-            typeof(SaveDataManager).GetField("mSavedFilesPath", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, string.Empty);
             UIRoot.list.Clear();
         }
 

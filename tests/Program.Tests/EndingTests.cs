@@ -38,12 +38,16 @@ namespace Program.Tests
                 PlayerPrefs.SetString("Custom3", "Epilogue_Liam");
                 GeneralManager.Instance.LoadSceneWithLoading("Credits");
                 lOut += Run("wait 3\n" + Advance(20).Replace("wait 0.5\n", "wait 0.5\nlook\n") + "wait 10\nlook\n");
+                // A new game starts from the menu it came back to (first launch: the voice question first).
+                lOut += Run("click PlayButton\nwait 1.5\nclick VoiceYesButton\nwait 4\n");
+                string lScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
                 EngineHost.Shutdown();
                 Assert.DoesNotContain("Exception", lOut);
                 Assert.Contains("Prom is over. This is what happened next.", lOut);
                 Assert.Contains("I still talk about that prom night.", lOut);
                 Assert.Contains("sprite UI Root/CreditsManager/CreditsVideo: credits_video", lOut);
                 Assert.Contains("== look: scene Logo ==", lOut);
+                Assert.Equal("Prologue_Start", lScene);
             }
         }
     
@@ -68,18 +72,57 @@ namespace Program.Tests
             }
         }
     
-        // Boots, sets up a two-player short game (Blue, Red) as the prologue leaves it, and loads InGame_School.
+        // Runs game code outside the script with its output captured (a coroutine's first step prints at once).
+        static string Do(Action aAction)
+        {
+            TextWriter lOld = Console.Out;
+            StringWriter lOut = new StringWriter();
+            Console.SetOut(lOut);
+            try { aAction(); }
+            finally { Console.SetOut(lOld); }
+            return lOut.ToString();
+        }
+
+        // Boots, sets up a short multi-player game with the given colours as the prologue leaves it, and loads InGame_School.
+        static string StartGame(GameRun aRun, params string[] aColors)
+        {
+            string[] lNames = { "Ann", "Bob", "Cid", "Dee" };
+            string lOut = aRun.Play("wait 3\n", false);
+            PlayerPrefs.SetInt("Players", aColors.Length);
+            for (int i = 0; i < aColors.Length; i++)
+            {
+                PlayerPrefs.SetString("Player" + (i + 1), aColors[i]);
+                PlayerPrefs.SetString(aColors[i] + "_Name", lNames[i]);
+            }
+            GeneralManager.Instance.CurrentGameMode = NGameConstants.EGameMode.MultiShort;
+            lOut += Do(() => GeneralManager.Instance.LoadSceneWithLoading("InGame_School"));
+            return lOut + Run("wait 3\n");
+        }
+
         static string StartTwoPlayerGame(GameRun aRun)
         {
-            string lOut = aRun.Play("wait 3\n", false);
-            PlayerPrefs.SetInt("Players", 2);
-            PlayerPrefs.SetString("Player1", "Blue");
-            PlayerPrefs.SetString("Player2", "Red");
-            PlayerPrefs.SetString("Blue_Name", "Ann");
-            PlayerPrefs.SetString("Red_Name", "Bob");
-            GeneralManager.Instance.CurrentGameMode = NGameConstants.EGameMode.MultiShort;
-            GeneralManager.Instance.LoadSceneWithLoading("InGame_School");
-            return lOut + Run("wait 3\n");
+            return StartGame(aRun, "Blue", "Red");
+        }
+
+        // Puts the game on its last turn (the game's private turn counter, as the earlier turns leave it) and ends the
+        // round as the last player's turn does: the prom starts. Each player then picks aPicks[colour]; the endings are
+        // played with the advance key until the results page shows. Returns the output; aEndingsSeen gets the events played.
+        static string PlayPromAndEndings(System.Collections.Generic.Dictionary<NGameConstants.EPlayerColor, string> aPicks,
+            System.Collections.Generic.List<string> aEndingsSeen)
+        {
+            typeof(GameManager).GetProperty("mCurrentTurn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(GameManager.Instance, GameManager.Instance.TurnsCount - 1);
+            string lOut = Do(() => GameManager.Instance.AdvanceTurn(true));
+            lOut += Run("wait 6\n");
+            foreach (NGameConstants.EPlayerColor lPlayer in GameManager.Instance.ActivePlayers.ToArray())
+                lOut += Run("click Prom" + aPicks[lPlayer] + "\nwait 1\nlook\nclick PromConfirmYes\nwait 3\n");
+            for (int i = 0; i < 200 && MapNavigation.Instance.GetNavigationMode() != MapNavigation.ENavigationMode.ResultsPage; i++)
+            {
+                lOut += Run("key Return\nwait 0.5\n");
+                string lEvent = EventManager.Instance.GetCurrentActiveEventName();
+                if (lEvent != "" && !aEndingsSeen.Contains(lEvent.Substring(6))) aEndingsSeen.Add(lEvent.Substring(6));
+            }
+            return lOut;
         }
 
         [Fact]
@@ -127,24 +170,77 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void EndingsFollowStatsAndLoveArePlayedRecordedAndLoadedNextRun()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                StartGame(lRun, "Blue", "Red", "Green");
+                // Ann: enough stats to go alone (success); Bob: nothing (failure); Cid: the secret ending's event choice,
+                // Polly's love points and Polly at the prom.
+                StatsManager.Instance.IncreaseStat(NGameConstants.EPlayerColor.Blue, NGameConstants.EStat.Smarts, GameManager.Instance.StatsSumPointsNeededForSuccessEndingNone);
+                GameManager.Instance.ForceSetPlayer(NGameConstants.EPlayerColor.Green);
+                int lPollyEvent = Array.FindIndex(EventManager.Instance.Events, e => e.EventName.EndsWith(": Normal_Polly"));
+                GameManager.Instance.SetEventPlayedForCurrentPlayer(lPollyEvent, NGameConstants.EEventChoiceSelected.Option2Success);
+                for (int i = 0; i < 3; i++)
+                    GameManager.Instance.ApplyLoveModificatorsForPlayer(NGameConstants.EPlayerColor.Green, new[] { "POLLY" }, true, NGameConstants.EEventType.Normal);
+                var lPicks = new System.Collections.Generic.Dictionary<NGameConstants.EPlayerColor, string>
+                {
+                    { NGameConstants.EPlayerColor.Blue, "None" }, { NGameConstants.EPlayerColor.Red, "None" }, { NGameConstants.EPlayerColor.Green, "Polly" }
+                };
+                var lEndings = new System.Collections.Generic.List<string>();
+                string lOut = PlayPromAndEndings(lPicks, lEndings);
+                System.Collections.Generic.HashSet<NGameConstants.EAchievement> lAchievements = SteamWrapper.Instance.AchievementsSet;
+                EngineHost.Shutdown();
+                // On a first run (no progress file yet) the game's own try/catch logs that its list of thanks images
+                // seen is still null when a player has a success or secret ending with an NPC; nothing else may throw.
+                Assert.Equal(1, lOut.Split("Exception").Length - 1);
+                Assert.Contains("Error with thanksforplaying image! System.NullReferenceException", lOut);
+                Assert.Contains("Ending_Success_None", lEndings);
+                Assert.Contains("Ending_FinalSuccess_None", lEndings);
+                Assert.Contains("Ending_Failure_None", lEndings);
+                Assert.Contains("Ending_FinalFailure_None", lEndings);
+                Assert.Contains("SecretEnding_Polly_Rooftop", lEndings);
+                Assert.Contains(NGameConstants.EAchievement.GOOD_ON_MY_OWN, lAchievements);
+                Assert.Contains(NGameConstants.EAchievement.FOREVER_ALONE, lAchievements);
+                Assert.True(File.Exists(Path.Combine(lRun.Dir, "UserData", "0_GameProgress.xml")));
+
+                lRun.Play("wait 3\n", false);
+                GeneralManager lNext = GeneralManager.Instance;
+                EngineHost.Shutdown();
+                Assert.Contains("SecretEnding_Polly_Rooftop", lNext.Progress_SecretEndingsSeenAllTime_EventName);
+                Assert.Contains("POLLY", lNext.Progress_SecretEndingsSeenAllTime_Npc);
+                Assert.Contains("NONE", lNext.Progress_SuccessEndingsSeenAllTime_Npc);
+                Assert.Contains("NONE", lNext.Progress_FailureEndingsSeenAllTime_Npc);
+            }
+        }
+
+        [Fact]
         public void ResultsPageShowsTotalsAwardsAndBarsThenSkipsToTheEpilogue()
         {
             using (GameRun lRun = new GameRun())
             {
                 StartTwoPlayerGame(lRun);
                 GeneralManager.Instance.RegisterProgress_SeenEvent("Normal_Polly", 0);
-                MapNavigation.Instance.StartResultsPage();
-                string lOut = Run("wait 10\nlook\n");
-                Assert.True(MapNavigation.Instance.Results_TotalRuns_EventsBarFiller.transform.localScale.y > 0f);
+                var lPicks = new System.Collections.Generic.Dictionary<NGameConstants.EPlayerColor, string>
+                    { { NGameConstants.EPlayerColor.Blue, "Polly" }, { NGameConstants.EPlayerColor.Red, "Polly" } };
+                string lOut = PlayPromAndEndings(lPicks, new System.Collections.Generic.List<string>());
+                lOut += Run("wait 10\nlook\n");
+                float lBar = MapNavigation.Instance.Results_TotalRuns_EventsBarFiller.transform.localScale.y;
                 lOut += Run("key Return\nwait 3\nlook\n");
                 EngineHost.Shutdown();
                 Assert.DoesNotContain("Exception", lOut);
+                Assert.True(lBar > 0f);
                 string[] lLooks = lOut.Split("== look");
-                Assert.Contains("Results_TotalRunsBox/Events: 1/", lLooks[1]);
-                Assert.Contains("Results_TotalRunsBox/SecretEndings: 0/", lLooks[1]);
-                Assert.Contains("PlayerAwardName: ", lLooks[1]);
-                Assert.Contains("NpcAwardText: ", lLooks[1]);
-                Assert.Contains("scene Credits", lLooks[2]);
+                string lResults = lLooks[lLooks.Length - 2];
+                Assert.Contains("Results_TotalRunsBox/Events: 1/", lResults);
+                Assert.Contains("Results_TotalRunsBox/SecretEndings: 0/", lResults);
+                Assert.Contains("Go to the prom with Polly?", lLooks[1]);
+                Assert.Contains("Results_ThisRunBox/NewEvents: 1", lResults);
+                Assert.Matches("PlayerAwardName: (Ann|Bob)\n", lResults);
+                Assert.Matches("PlayerAwardText: .+", lResults);
+                Assert.Contains("NpcAwardName: Polly", lResults);
+                Assert.Matches("NpcAwardText: .+", lResults);
+                Assert.Contains("scene Credits", lLooks[lLooks.Length - 1]);
                 Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("Custom1", "")));
             }
         }

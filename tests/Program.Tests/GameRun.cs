@@ -1,6 +1,7 @@
 // Runs the game as the start does, in a fresh game folder, and returns what it printed.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,7 @@ namespace Program.Tests
             try
             {
                 EngineHost.Reset();
+                ResetGameStatics();
                 Start.Launcher.Start(Dir);
                 Start.Launcher.RunScript(new StringReader(aScript), lOut);
                 if (aShutdown) EngineHost.Shutdown();
@@ -35,6 +37,20 @@ namespace Program.Tests
                 Console.SetOut(lOld);
             }
             return lOut.ToString();
+        }
+
+        /// <summary>
+        /// Static state of the game's own that outlives EngineHost.Reset, put back as a fresh process has it:
+        /// SaveDataManager caches the save folder (UserData beside the first run's game folder) on its first use.
+        /// </summary>
+        internal static void ResetGameStatics()
+        {
+            Type lSave = typeof(SaveDataManager);
+            BindingFlags lFlags = BindingFlags.NonPublic | BindingFlags.Static;
+            lSave.GetField("mSavedFilesPath", lFlags).SetValue(null, string.Empty);
+            lSave.GetField("mSavedFilesPrefix", lFlags).SetValue(null, string.Empty);
+            lSave.GetField("mAccessError", lFlags).SetValue(null, false);
+            UIRoot.list.Clear();
         }
 
         public void Dispose()

@@ -2,22 +2,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using NGameConstants;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Program.Tests
 {
     public class InGameTests
     {
-        readonly ITestOutputHelper mOutput;
-
-        public InGameTests(ITestOutputHelper aOutput)
-        {
-            mOutput = aOutput;
-        }
-
         /// <summary>Boots the game, writes the players as the prologue does, opens InGame_School and runs the script.</summary>
         static string PlayInGame(GameRun aRun, string aScript, bool aShutdown = true, params string[] aColours)
         {
@@ -45,6 +38,25 @@ namespace Program.Tests
             return lOut.ToString();
         }
 
+        /// <summary>Runs the program as the README's start command does: `--dir <run folder> --seed N <script>`.</summary>
+        static string RunFromStart(GameRun aRun, string aScriptFile, int aSeed)
+        {
+            TextWriter lOld = Console.Out;
+            StringWriter lOut = new StringWriter();
+            Console.SetOut(lOut);
+            try
+            {
+                EngineHost.Reset();
+                GameRun.ResetGameStatics();
+                Start.Launcher.Main(new[] { "--dir", aRun.Dir, "--seed", aSeed.ToString(), aScriptFile });
+            }
+            finally
+            {
+                Console.SetOut(lOld);
+            }
+            return lOut.ToString();
+        }
+
         static void SetPlayers(string[] aColours)
         {
             PlayerPrefs.SetInt("Players", aColours.Length);
@@ -58,8 +70,24 @@ namespace Program.Tests
                 foreach (EStat lStat in Enum.GetValues(typeof(EStat)))
                     PlayerPrefs.SetInt(aColours[i] + "_Stat_" + lStat, lStat == EStat.Money ? 5 : 3);
             }
-            PlayerPrefs.SetInt("GameMode", (int)EGameMode.MultiRegular);
+            GeneralManager.Instance.CurrentGameMode = EGameMode.MultiRegular;
         }
+
+        // Script parts of a two-player game (seed 7): Ann (Blue) goes to class, Bob (Green) to the gym; each standard
+        // event is followed by a love-choice event.
+        static string Advance(int aTimes)
+        {
+            return string.Concat(Enumerable.Repeat("key Return\nwait 1\n", aTimes));
+        }
+
+        static readonly string kAnnToClassChoice = "wait 6\nhover ClassSign\nclick ClassSign\nwait 4\n" + Advance(6);
+        static readonly string kEndEvent = Advance(2) + "wait 6\n";
+        static readonly string kBobToGymChoice = "hover GymSign\nclick GymSign\nwait 4\n" + Advance(6);
+        static readonly string kRoundOne = kAnnToClassChoice + "click EventOption1\nwait 1\n" + kEndEvent
+            + kBobToGymChoice + "click EventOption2\nwait 1\n" + kEndEvent;
+        // Round two (cafeteria) after the challenge puts Bob first; the shop is at table 1, Damien at table 4.
+        static readonly string kRoundTwoBobFirst = kRoundOne + "click ChallengePlayer2\nwait 12\n";
+        static readonly string kBobIntoShop = "hover Table1Button\nclick Table1Button\nwait 5\nkey Return\nwait 2\n";
 
         [Fact]
         public void GameStartsWithFirstPlayersTurnAndStats()
@@ -85,30 +113,241 @@ namespace Program.Tests
                 GeneralManager.Instance.LoadSceneWithLoading("InGame_School");
                 string lOut = RunMore("wait 8\nlook\n", true);
                 Assert.Contains("FATAL ERROR! Players not initialized!", lOut);
-                // TODO: also assert "== look: scene Logo ==" once the Logo scene is registered (main-menu part).
+                Assert.Contains("== look: scene Logo ==", lOut);
             }
         }
 
+        // J19: hover and click a place; the icon's place and the map change, and the place's standard event plays.
         [Fact]
-        public void Probe()
+        public void PickingAPlacePlaysItsStandardEvent()
         {
-            string lScript = Environment.GetEnvironmentVariable("PROBE");
-            if (lScript == null) return;
             using (GameRun lRun = new GameRun())
             {
-                string[] lParts = File.ReadAllText(lScript).Split("#state\n");
-                string lOut = PlayInGame(lRun, lParts[0], false, "Blue", "Green");
-                for (int i = 1; i < lParts.Length; i++)
-                {
-                    lOut += "STATE mode=" + MapNavigation.Instance.GetNavigationMode() + " player=" + GameManager.Instance.CurrentPlayerColor
-                        + " turn=" + GameManager.Instance.CurrentTurn + " rnd=" + MapNavigation.Instance.ChallengeRandomButton.isEnabled + MapNavigation.Instance.ChallengeRandomButton.enabled + MapNavigation.Instance.ChallengeRandomButton.gameObject.activeInHierarchy + " shoptable=" + GameManager.Instance.GetShopCafeteriaTableForThisTurn()
-                        + " shoploc=" + GameManager.Instance.GetShopLocationForThisTurn() + " free=" + string.Join(",", new[] { 1, 2, 3, 4, 5 }.Select(t => GameManager.Instance.GetCafeteriaFreeLocationForTableForThisTurn(t)))
-                        + " npcs=" + string.Join(",", new[] { "POLLY", "VERA", "LIAM", "DAMIEN", "SCOTT", "MIRANDA", "COACH", "HUNTER" }.Select(n => n + ":" + string.Join("", new[] { 1, 2, 3, 4, 5 }.Where(t => GameManager.Instance.IsNpcInCafeteriaTable(n, "Table" + t + "_1")))))
-                        + "\n";
-                    lOut += RunMore(lParts[i], false);
-                }
+                string lOut = PlayInGame(lRun, "wait 6\nhover ClassSign\nclick ClassSign\nwait 4\nlook\n" + Advance(2), false, "Blue", "Green");
+                Assert.Contains("sprite InGame/Map/LocationsContainer/ClassSign: ClassBlue", lOut);
+                Assert.Contains("sprite InGame/Map/BG_Map: MapClass", lOut);
+                Assert.Contains("EventTextLabel: You pay attention in class. [316AAFFF]+1 SMARTS[-].", lOut);
+                Assert.Equal(ESchoolLocation.Class, GameManager.Instance.GetPlayerCurrentLocation(EPlayerColor.Blue));
+                Assert.Equal(4, StatsManager.Instance.GetStatInt(EPlayerColor.Blue, EStat.Smarts));
                 EngineHost.Shutdown();
-                File.WriteAllText("/tmp/probe.out", lOut);
+            }
+        }
+
+        // J19 rule: the next player cannot hover or take a place already taken; a free one works.
+        [Fact]
+        public void ATakenPlaceIsRefused()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                PlayInGame(lRun, kAnnToClassChoice + "click EventOption1\nwait 1\n" + kEndEvent, false, "Blue", "Green");
+                string lOut = RunMore("hover ClassSign\nclick ClassSign\nwait 3\nlook\n", false);
+                Assert.DoesNotContain("Ambient_Class", lOut);
+                Assert.Contains("sprite InGame/Map/BG_Map: MapNone", lOut);
+                Assert.Equal(ESchoolLocation.None, GameManager.Instance.GetPlayerCurrentLocation(EPlayerColor.Green));
+                lOut = RunMore("hover GymSign\nclick GymSign\nwait 3\n", true);
+                Assert.Contains("Ambient_Gym", lOut);
+            }
+        }
+
+        // J21: advance the text, choose; the stat check decides. Ann's Boldness 3 is under this turn's threshold (5) and
+        // under the other option's stat (Money 5): failure, and her love point for Damien (-1) stays at 0. Bob's Money 5
+        // reaches the threshold: success, +1 love point for Miranda. The standard events gave +1 Smarts / +1 Boldness,
+        // and progress records the events seen.
+        [Fact]
+        public void AnEventChoiceIsCheckedOnStatsAndChangesLoveAndProgress()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lOut = PlayInGame(lRun, kAnnToClassChoice + "look\n", false, "Blue", "Green");
+                Assert.Contains("EventTextOption1Label: Go with Damien.", lOut);
+                Assert.Contains("EventTextOption2Label: Go with Miranda.", lOut);
+                lOut = RunMore(kRoundOne.Substring(kAnnToClassChoice.Length), false);
+                Assert.Contains("Output chosen: Option1Failure for 0061: LoveChoice_Damien_Miranda", lOut);
+                Assert.Contains("Output chosen: Option2Success for 0052: LoveChoice_Polly_Miranda", lOut);
+                Assert.Equal(0, GameManager.Instance.GetLovePointsFromPlayerToNpc(EPlayerColor.Blue, "DAMIEN"));
+                Assert.Equal(1, GameManager.Instance.GetLovePointsFromPlayerToNpc(EPlayerColor.Green, "MIRANDA"));
+                Assert.Equal(4, StatsManager.Instance.GetStatInt(EPlayerColor.Blue, EStat.Smarts));
+                Assert.Equal(4, StatsManager.Instance.GetStatInt(EPlayerColor.Green, EStat.Boldness));
+                Assert.Contains("LoveChoice_Damien_Miranda", GeneralManager.Instance.Progress_EventsSeenAllTime_EventName);
+                Assert.Contains("LoveChoice_Polly_Miranda", GeneralManager.Instance.Progress_EventsSeenAllTime_EventName);
+                EngineHost.Shutdown();
+            }
+        }
+
+        // J21 rule: a click on an option within 0.5 s of the options showing is ignored; a later one is taken.
+        [Fact]
+        public void AnOptionClickedTooSoonIsIgnored()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lAdvanceToOptions = kAnnToClassChoice.Substring(0, kAnnToClassChoice.Length - "wait 1\n".Length);
+                string lOut = PlayInGame(lRun, lAdvanceToOptions + "click EventOption1\n", false, "Blue", "Green");
+                Assert.DoesNotContain("Output chosen", lOut);
+                lOut = RunMore("wait 1\nclick EventOption1\n", true);
+                Assert.Contains("Output chosen: Option1Failure", lOut);
+            }
+        }
+
+        // J23/J24: after both turns the challenge decides the order; round two is the cafeteria at noon with Bob first.
+        [Fact]
+        public void TheChallengeOrdersTheNextRound()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lOut = PlayInGame(lRun, kRoundOne + "look\nclick ChallengePlayer2\nwait 12\nlook\n", false, "Blue", "Green");
+                Assert.Contains("ChallengeTextLabel: Whoever can hold their breath longest goes first.", lOut);
+                Assert.Contains("label InGame/Hud/GlobalTurn/Week1: Week 1", lOut);
+                Assert.Contains("label InGame/Hud/GlobalTurn/TimeNoon: Noon", lOut);
+                Assert.Contains("sprite InGame/Map/BG_Map: MapCafeteria_Empty", lOut);
+                Assert.Equal(1, GameManager.Instance.CurrentTurn);
+                Assert.Equal(new[] { EPlayerColor.Green, EPlayerColor.Blue }, GameManager.Instance.ActivePlayers);
+                Assert.Equal(EPlayerColor.Green, GameManager.Instance.CurrentPlayerColor);
+                EngineHost.Shutdown();
+            }
+        }
+
+        // J24 rule: the random slots give the order instead; the next round follows the order they show.
+        [Fact]
+        public void RandomSlotsOrderTheNextRound()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lOut = PlayInGame(lRun, kRoundOne + "click ChallengeRandomButton\nwait 5\nlook\nclick PlayerOrderRandomOkButton\nwait 12\n", false, "Blue", "Green");
+                Assert.Contains("Game_Slots_end", lOut);
+                int lFirst = lOut.IndexOf("RandomPlayer1/NameLabel: ");
+                Assert.True(lFirst > 0);
+                string lFirstName = lOut.Substring(lFirst + "RandomPlayer1/NameLabel: ".Length).Split('\n')[0];
+                Assert.Contains(GameManager.Instance.GetPlayerNameByColor(GameManager.Instance.ActivePlayers[0]), lFirstName);
+                Assert.Equal(1, GameManager.Instance.CurrentTurn);
+                Assert.Equal(GameManager.Instance.ActivePlayers[0], GameManager.Instance.CurrentPlayerColor);
+                EngineHost.Shutdown();
+            }
+        }
+
+        // J20: a cafeteria table with its NPC: the player takes the table's free seat and the NPC's event plays.
+        [Fact]
+        public void ACafeteriaTablePlaysItsNpcsEvent()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lOut = PlayInGame(lRun, kRoundTwoBobFirst + "hover Table4Button\nclick Table4Button\nwait 4\nlook\n", false, "Blue", "Green");
+                Assert.Contains("NpcMapIcon_DAMIEN: SpriteSticker_Damien", lOut);
+                Assert.Contains("EventTextLabel: Want to sit with me for lunch?", lOut);
+                string lSeat = GameManager.Instance.GetPlayerCurrentCafeteriaLocation(EPlayerColor.Green);
+                Assert.StartsWith("Table4_", lSeat);
+                Assert.True(GameManager.Instance.IsNpcInCafeteriaTable("DAMIEN", lSeat));
+                EngineHost.Shutdown();
+            }
+        }
+
+        // J20 rule: a table whose free seat is taken is full for the next player: the hover is ignored (no free seat) and
+        // its button is disabled at the turn's start, so a click is refused too; another table still works.
+        [Fact]
+        public void AFullTableIsRefused()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                PlayInGame(lRun, kRoundTwoBobFirst + "hover Table4Button\nclick Table4Button\nwait 4\n" + Advance(4) + "wait 6\n", false, "Blue", "Green");
+                Assert.Equal(EPlayerColor.Blue, GameManager.Instance.CurrentPlayerColor);
+                string lOut = RunMore("hover Table4Button\nclick Table4Button\nwait 4\n", false);
+                Assert.DoesNotContain("Game_HoverCafeteriaTable", lOut);
+                Assert.DoesNotContain("Game_ConfirmCafeteriaTable", lOut);
+                Assert.True(string.IsNullOrEmpty(GameManager.Instance.GetPlayerCurrentCafeteriaLocation(EPlayerColor.Blue)));
+                lOut = RunMore("hover Table2Button\nclick Table2Button\nwait 4\n", true);
+                Assert.Contains("Game_ConfirmCafeteriaTable", lOut);
+            }
+        }
+
+        // J22: at the shop table Bob buys the umbrella ($2): his money goes from 5 to 3 and the item is his.
+        [Fact]
+        public void BuyingAnItemTakesTheMoneyAndGivesTheItem()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lOut = PlayInGame(lRun, kRoundTwoBobFirst + kBobIntoShop + "look\nhover ITEM09\nclick ITEM09\nwait 2\nlook\n", false, "Blue", "Green");
+                Assert.Contains("ShopItemsContainer/ItemButton_09/ITEM09/ItemSprite: item_umbrella", lOut);
+                Assert.Contains("ItemInfoNameLabel: [448254FF]Bought: [-]Umbrella", lOut);
+                Assert.Contains("label InGame/StatsManager/StatBoxGreen/Money: $3", lOut);
+                Assert.Contains("sprite InGame/StatsManager/StatBoxGreen/Item0: item_umbrella", lOut);
+                Assert.True(GameManager.Instance.DoesPlayerHaveItem(EPlayerColor.Green, "UMBRELLA"));
+                lOut = RunMore("key Return\nwait 8\n", false);
+                Assert.Equal(EPlayerColor.Blue, GameManager.Instance.CurrentPlayerColor);
+                EngineHost.Shutdown();
+            }
+        }
+
+        // J22 rule: an item dearer than the player's money, or one already owned, is refused: no money taken, no item.
+        [Fact]
+        public void ADearOrOwnedItemIsRefused()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                PlayInGame(lRun, kRoundTwoBobFirst, false, "Blue", "Green");
+                GameManager.Instance.SetPlayerGotItem(EPlayerColor.Green, "umbrella", Sprite.Create("item_umbrella"));
+                string lOut = RunMore(kBobIntoShop + "hover ITEM08\nclick ITEM08\nwait 1\nhover ITEM09\nclick ITEM09\nwait 1\nlook\n", false);
+                Assert.Contains("ItemButton_08/SoldOut: TooExpensive", lOut);
+                Assert.Contains("ItemButton_09/SoldOut: SoldOut", lOut);
+                Assert.Equal(2, lOut.Split("Game_TryBuyUnavailableItem").Length - 1);
+                Assert.Equal(5, StatsManager.Instance.GetStatInt(EPlayerColor.Green, EStat.Money));
+                Assert.False(GameManager.Instance.DoesPlayerHaveItem(EPlayerColor.Green, "DIAMOND"));
+                Assert.Equal(MapNavigation.ENavigationMode.Shop, MapNavigation.Instance.GetNavigationMode());
+                EngineHost.Shutdown();
+            }
+        }
+
+        // J22 rule: the third exit without buying gets the shopkeeper's last word, and the player's next shop visit
+        // (round three, at the school's shop place) starts the shopkeeper's secret event.
+        [Fact]
+        public void ThreeExitsWithoutBuyingLeadToTheShopkeepersEvent()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                PlayInGame(lRun, kRoundTwoBobFirst, false, "Blue", "Green");
+                // Two earlier visits without buying.
+                GameManager.Instance.RegisterUnsuccesfullShopVisitForPlayer(EPlayerColor.Green);
+                GameManager.Instance.RegisterUnsuccesfullShopVisitForPlayer(EPlayerColor.Green);
+                string lOut = RunMore(kBobIntoShop + "click ShopExitButton\nwait 4\nlook\nkey Return\nwait 8\n"
+                    + "hover Table4Button\nclick Table4Button\nwait 4\n" + Advance(4) + "wait 6\nclick ChallengePlayer1\nwait 12\n", false);
+                Assert.Contains("ItemInfoDescriptionLabel: Three visits and nothing bought. We need to talk.", lOut);
+                Assert.Equal(3, GameManager.Instance.GetUnsuccesfullShopVisitsForPlayer(EPlayerColor.Green));
+                Assert.Equal(2, GameManager.Instance.CurrentTurn);
+                string lShop = GameManager.Instance.GetShopLocationForThisTurn().ToString();
+                lOut = RunMore("hover " + lShop + "Sign\nclick " + lShop + "Sign\nwait 6\nlook\n", false);
+                Assert.Contains("EventTextLabel: You keep leaving without buying. Are you just here to see me?", lOut);
+                Assert.True(GameManager.Instance.IsUnsuccesfullShopVisitsFulfilled());
+                EngineHost.Shutdown();
+            }
+        }
+
+        static string ExamplePath([CallerFilePath] string aSource = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(aSource), "..", "..", "examples", "ingame.txt"));
+        }
+
+        // issue 14/15: examples/ingame.txt from the start (--seed 7): Logo -> Play -> prologue -> quiz -> InGame_School
+        // and two full rounds, with an event, the challenge, a refused and a done purchase and a cafeteria table.
+        [Fact]
+        public void TheExampleScriptPlaysTwoRoundsFromTheStart()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lOut = RunFromStart(lRun, ExamplePath(), 7);
+                Assert.DoesNotContain("Exception", lOut);
+                Assert.Contains("label UI Root/PopQuizManager/QuestionLabel: ann: What do you bring to the first day of school?", lOut);
+                Assert.Contains("label InGame/Hud/CurrentPlayerLabel: [316AAFFF]ann", lOut);
+                Assert.Contains("label InGame/StatsManager/StatBoxBlue/Charm: 5", lOut);
+                Assert.Contains("EventTextLabel: You pay attention in class. [316AAFFF]+1 SMARTS[-].", lOut);
+                Assert.Matches("Output chosen: Option2Success for \\d+: LoveChoice_Liam_Scott", lOut);
+                Assert.Contains("ChallengeTextLabel: Whoever last ate something sweet goes first.", lOut);
+                Assert.Contains("label InGame/Hud/GlobalTurn/TimeNoon: Noon", lOut);
+                Assert.Contains("ItemInfo/ItemPrice/ItemPriceLabel: $99", lOut);
+                Assert.Contains("Game_TryBuyUnavailableItem", lOut);
+                Assert.Contains("ItemInfoNameLabel: [448254FF]Bought: [-]Sneakers", lOut);
+                Assert.Contains("label InGame/StatsManager/StatBoxGreen/Money: $2", lOut);
+                Assert.Contains("sprite InGame/StatsManager/StatBoxGreen/Item0: item_sneakers", lOut);
+                Assert.Matches("Output chosen: Option1Success for \\d+: Cafeteria_Scott", lOut);
+                Assert.Contains("label InGame/Hud/GlobalTurn/TimeEvening: Evening", lOut);
+                Assert.Equal(2, GameManager.Instance.CurrentTurn);
             }
         }
     }

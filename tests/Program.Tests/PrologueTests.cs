@@ -87,7 +87,7 @@ namespace Program.Tests
         {
             using (GameRun lRun = new GameRun())
             {
-                string lOut = PlayPrologue(lRun, "click Players4\nclick GameModeRegular\nclick ControllerEach\n"
+                string lOut = PlayPrologue(lRun, "click Players4\nclick GameModeRegular\nclick ControllerEach\nclick ControllerShare\n"
                     + Player("Yellow") + Player("Green") + Player("Blue") + Player("Red") + "wait 3\nlook\n");
 
                 Assert.Equal(4, PlayerPrefs.GetInt("Players"));

@@ -103,7 +103,9 @@ namespace Start
             GameObject lObject = Child(aParent, aName);
             Add<UI2DSprite>(lObject);
             Add<TweenWidth>(lObject).enabled = false;
-            Add<TweenColorNoAlpha>(lObject).enabled = false;
+            TweenColorNoAlpha lTint = Add<TweenColorNoAlpha>(lObject);
+            lTint.enabled = false;
+            lTint.to = new Color(0.5f, 0.5f, 0.5f); // a portrait not speaking is tinted grey, the speaker lit (white)
             return lObject;
         }
         #endregion

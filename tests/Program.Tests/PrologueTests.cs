@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Program.Tests
@@ -97,6 +98,53 @@ namespace Program.Tests
                 Assert.Equal("SHE", PlayerPrefs.GetString("Blue_Pronoun"));
                 Assert.Equal("MultiRegular", PlayerPrefs.GetString("GameMode"));
                 Assert.Contains("EventTextLabel: Prom is coming and everyone wants a date.", lOut);
+                EngineHost.Shutdown();
+            }
+        }
+
+        // issue 14: the four-player path from the start: Logo -> Play -> voice popup -> prologue (4 players, names,
+        // pronouns, short game) -> love interests -> quiz intro -> quiz (12 answers) -> InGame_School. The school map opens
+        // with the four players in their order, their names and the game mode, the first player's banner and stat box;
+        // the other boxes stay hidden until their turn (StatsManager's rule), but each player's quiz stats are loaded.
+        [Fact]
+        public void FourPlayersPlayFromTheStartIntoSchool()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lScript = "wait 3\nclick PlayButton\nwait 1.5\nclick VoiceYesButton\nwait 4\nwait 3\nkey Return\nwait 1\n"
+                    + "click Players4\nclick GameModeShort\nclick ControllerShare\n"
+                    + Player("Green", "cal", "They") + Player("Yellow", "dee", "She") + Player("Red", "eve", "He") + Player("Blue")
+                    + "wait 3\nkey Return\nwait 2\nkey Return\nwait 2\n";
+                for (int i = 0; i < 6; i++) lScript += "click LoveYes\nclick LoveNo\nclick LoveYes\nclick LoveNo\nwait 3\nkey Return\nwait 2\n";
+                lScript += "key Return\nwait 3\nkey Return\nwait 3\nkey Return\nwait 3\n";
+                for (int i = 0; i < 12; i++) lScript += "click Answer" + (i % 3 + 1) + "\nclick NextButton\n";
+                string lOut = lRun.Play(lScript + "wait 10\nlook\n", false);
+
+                Assert.DoesNotContain("Exception", lOut);
+                Assert.Equal("InGame_School", SceneManager.GetActiveScene().name);
+                NGameConstants.EPlayerColor[] lOrder = { NGameConstants.EPlayerColor.Green, NGameConstants.EPlayerColor.Yellow,
+                    NGameConstants.EPlayerColor.Red, NGameConstants.EPlayerColor.Blue };
+                Assert.Equal(lOrder, GameManager.Instance.ActivePlayers);
+                Assert.Equal(new[] { "cal", "dee", "eve", "Blue" }, lOrder.Select(c => GameManager.Instance.PlayerNames[c]));
+                Assert.Equal(new[] { "THEY", "SHE", "HE", "SHE" }, lOrder.Select(c => GameManager.Instance.PlayerPronouns[c]));
+                Assert.Equal(NGameConstants.EGameMode.MultiShort, GeneralManager.Instance.CurrentGameMode);
+                Assert.Equal(NGameConstants.EPlayerColor.Green, GameManager.Instance.CurrentPlayerColor);
+                Assert.Contains("sprite InGame/Map/BG_Map: MapNone", lOut);
+                Assert.Contains("label InGame/Hud/CurrentPlayerLabel: " + NGameConstants.GameConstants.GetColorTagForPlayer(lOrder[0]) + "cal\n", lOut);
+                Assert.Contains("sprite InGame/Hud/PlayerTurn: PlayerIconBorder_Green\n", lOut);
+                foreach (NGameConstants.EPlayerColor lColour in lOrder)
+                {
+                    // Each player's quiz stats (three answers of +3, and maybe -1) are the stats the school starts with.
+                    int[] lStats = Enum.GetValues(typeof(NGameConstants.EStat)).Cast<NGameConstants.EStat>()
+                        .Select(s => StatsManager.Instance.GetStatInt(lColour, s)).ToArray();
+                    Assert.InRange(lStats.Sum(), 8, 9);
+                    Assert.Equal(PlayerPrefs.GetInt(lColour + "_Stat_Charm", -1), lStats[(int)NGameConstants.EStat.Charm]);
+                    // Only the first player's box is on screen, with all six stats.
+                    Assert.Equal(lColour == lOrder[0], lOut.Contains("label InGame/StatsManager/StatBox" + lColour + "/"));
+                }
+                int lMoney = StatsManager.Instance.GetStatInt(lOrder[0], NGameConstants.EStat.Money);
+                Assert.Contains("label InGame/StatsManager/StatBoxGreen/Money: $" + lMoney + "\n", lOut);
+                Assert.Equal(6, lOut.Split("label InGame/StatsManager/StatBoxGreen/").Length - 1);
                 EngineHost.Shutdown();
             }
         }

@@ -42,11 +42,12 @@ public class OnlineButton : MonoBehaviour
 
     /// <summary>
     /// NGUI: the player of this process clicked the button (a click sent by another peer calls
-    /// UIButton.OnClick directly and does not come here).
+    /// UIButton.OnClick directly and does not come here). The button's own handler runs first and may
+    /// have hidden it already (unregistering it), so online mode is checked rather than the registry.
     /// </summary>
     void OnClick()
     {
-        if (mIsRegistered && mButton.isEnabled && GeneralManager.Instance.LocalOnlinePlayer != null)
+        if (GeneralManager.Instance.IsInOnlineMode && mButton.isEnabled && GeneralManager.Instance.LocalOnlinePlayer != null)
         {
             GeneralManager.Instance.LocalOnlinePlayer.N_OnClickButton(Network.player.guid, gameObject.name);
         }

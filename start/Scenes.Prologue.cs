@@ -23,9 +23,12 @@ namespace Start
 
             Buttons(lPrepare.PlayersNumberPanel, lPrepare,
                 "Players1", "L_SetPlayers_1", "Players2", "L_SetPlayers_2", "Players3", "L_SetPlayers_3", "Players4", "L_SetPlayers_4");
-            Buttons(lPrepare.GameModePanel, lPrepare, "GameModeRegular", "SetGameModeRegular", "GameModeShort", "SetGameModeShort");
+            // The game mode, controller mode and love interest have no N_* calls of their own: online, their buttons are mirrored.
+            UIButton[] lModeButtons = Buttons(lPrepare.GameModePanel, lPrepare, "GameModeRegular", "SetGameModeRegular", "GameModeShort", "SetGameModeShort");
             UIButton[] lControllerButtons = Buttons(lPrepare.ControllerModePanel, lPrepare, "ControllerShare", "SetControllerModeShare", "ControllerEach", "SetControllerModeEach");
             Add<CheckIsControllerEachPossible>(lControllerButtons[1].gameObject);
+            foreach (UIButton lButton in lModeButtons) Add<OnlineButton>(lButton.gameObject);
+            foreach (UIButton lButton in lControllerButtons) Add<OnlineButton>(lButton.gameObject);
             lPrepare.CharacterButtons = Buttons(lPrepare.CharacterPanel, lPrepare,
                 "CharacterBlue", "SetCurrentPlayerCharacter_Blue", "CharacterGreen", "SetCurrentPlayerCharacter_Green",
                 "CharacterRed", "SetCurrentPlayerCharacter_Red", "CharacterYellow", "SetCurrentPlayerCharacter_Yellow");

@@ -57,6 +57,41 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void JoinerGetsFocusAtItsTurnAndItsCharacterPickShowsInBoth()
+        {
+            using (OnlineSession lSession = OnlineSession.StartGame())
+            {
+                // The host starts the prologue and advances it to the game mode, then sets the modes and its character.
+                lSession.Host.Send("click SkipButton");
+                lSession.Run(() => lSession.Host.LastLook.Contains("EventTextLabel: Welcome to school.")
+                    && lSession.Joiner.LastLook.Contains("EventTextLabel: Welcome to school."), 20);
+                lSession.Settle(15);
+                lSession.Host.Send("key Space");
+                lSession.Run(() => lSession.Host.LastLook.Contains("GameModePanel/GameModeRegular")
+                    && lSession.Joiner.LastLook.Contains("GameModePanel/GameModeRegular"), 20);
+                Choose(lSession, lSession.Host, "GameModeRegular", "ControllerModePanel/ControllerShare");
+                Choose(lSession, lSession.Host, "ControllerShare", "CharacterPanel/CharacterBlue");
+                Choose(lSession, lSession.Host, "CharacterBlue", "CustomizePanel/ConfirmData");
+                Assert.EndsWith("input locked", lSession.Joiner.LastStatus);
+
+                // Once the host has confirmed its character, the focus passes to the joiner, whose pick shows in both.
+                Choose(lSession, lSession.Host, "ConfirmData", "Player 2: choose your character");
+                lSession.Run(() => lSession.Joiner.LastStatus.EndsWith("input free"), 20);
+                Assert.EndsWith("input locked", lSession.Host.LastStatus);
+                Choose(lSession, lSession.Joiner, "CharacterGreen", "Player 2: Green (HE)");
+                Assert.DoesNotContain("Exception", lSession.Host.Output + lSession.Joiner.Output);
+            }
+        }
+
+        /// <summary>aChooser clicks aButton; the process runs until both show aShown.</summary>
+        static void Choose(OnlineSession aSession, GameProcess aChooser, string aButton, string aShown)
+        {
+            aSession.Run(() => aChooser.LastStatus.EndsWith("input free"), 20);
+            aChooser.Send("click " + aButton);
+            aSession.Run(() => aSession.Host.LastLook.Contains(aShown) && aSession.Joiner.LastLook.Contains(aShown), 20);
+        }
+
+        [Fact]
         public void EmojiSentFromJoinerShowsInBoth()
         {
             using (OnlineSession lSession = OnlineSession.StartGame())

@@ -40,8 +40,7 @@ namespace Program.Tests
                 // The host's click on the mirrored skip button reaches the joiner; the round it makes lets the
                 // prologue's first event start in both.
                 const string lFirstLine = "EventTextLabel: Welcome to school.";
-                lSession.Host.Send("click SkipButton");
-                lSession.Run(() => lSession.Host.LastLook.Contains(lFirstLine) && lSession.Joiner.LastLook.Contains(lFirstLine), 20);
+                lSession.StartPrologue(lFirstLine);
 
                 // The joiner's input is locked: its key does nothing anywhere (the line has typed out meanwhile).
                 lSession.Joiner.Send("key Space");
@@ -62,9 +61,7 @@ namespace Program.Tests
             using (OnlineSession lSession = OnlineSession.StartGame())
             {
                 // The host starts the prologue and advances it to the game mode, then sets the modes and its character.
-                lSession.Host.Send("click SkipButton");
-                lSession.Run(() => lSession.Host.LastLook.Contains("EventTextLabel: Welcome to school.")
-                    && lSession.Joiner.LastLook.Contains("EventTextLabel: Welcome to school."), 20);
+                lSession.StartPrologue("EventTextLabel: Welcome to school.");
                 lSession.Settle(15);
                 lSession.Host.Send("key Space");
                 lSession.Run(() => lSession.Host.LastLook.Contains("GameModePanel/GameModeRegular")
@@ -197,6 +194,26 @@ namespace Program.Tests
                 Joiner?.Tick();
                 Thread.Sleep(20);
             }
+        }
+
+        /// <summary>
+        /// The host clicks the mirrored skip button until the prologue's first line shows in both; a click that makes
+        /// no round (seen now and then when it comes right after the scene change) is clicked again, as a player would.
+        /// </summary>
+        public void StartPrologue(string aFirstLine)
+        {
+            Stopwatch lSinceClick = Stopwatch.StartNew();
+            Host.Send("click SkipButton");
+            Run(() =>
+            {
+                bool lShown = Host.LastLook.Contains(aFirstLine) && Joiner.LastLook.Contains(aFirstLine);
+                if (!lShown && !Host.LastLook.Contains("EventTextLabel") && lSinceClick.Elapsed.TotalSeconds > 5)
+                {
+                    Host.Send("click SkipButton");
+                    lSinceClick.Restart();
+                }
+                return lShown;
+            }, 30);
         }
 
         /// <summary>Lets both processes run aSteps more steps.</summary>

@@ -33,16 +33,7 @@ namespace Start
         static partial void RegisterInGame()
         {
             EngineHost.RegisterScene("InGame_School", BuildInGameSchool);
-            EngineHost.RegisterPrefab("Prefabs/NpcMapIcon", BuildNpcMapIcon);
-        }
-
-        // The NPC icon GameManager places at a cafeteria table.
-        static GameObject BuildNpcMapIcon()
-        {
-            GameObject lIcon = Root("NpcMapIcon");
-            Add<UI2DSprite>(lIcon);
-            Activate(lIcon);
-            return lIcon;
+            EngineHost.RegisterPrefab("Prefabs/NpcMapIcon", () => SpritePrefab("NpcMapIcon"));
         }
 
         static void BuildInGameSchool()

@@ -12,7 +12,7 @@ namespace Start
         static partial void RegisterMainMenu()
         {
             EngineHost.RegisterScene("Logo", BuildLogo);
-            EngineHost.RegisterPrefab("Prefabs/MosaicIcon", BuildMosaicIconPrefab);
+            EngineHost.RegisterPrefab("Prefabs/MosaicIcon", () => SpritePrefab("MosaicIcon"));
             EngineHost.RegisterPrefab("DebugText", BuildDebugTextPrefab);
         }
 
@@ -245,14 +245,6 @@ namespace Start
             lByPlatform.ControllerSprite = Sprite.Create("prompt_pad_b");
             UILabel lPromptLabel = Label(lPopup, "CancelPromptLabel", "Cancel");
             Add<LabelEnableIfSprite>(lPromptLabel.gameObject).SpriteConnected = lPrompt;
-        }
-
-        static GameObject BuildMosaicIconPrefab()
-        {
-            GameObject lRoot = Root("MosaicIcon");
-            Add<UI2DSprite>(lRoot);
-            Activate(lRoot);
-            return lRoot;
         }
 
         static GameObject BuildDebugTextPrefab()

@@ -105,6 +105,15 @@ namespace Start
             return lRoot;
         }
 
+        /// <summary>A prefab of one sprite: the mosaic icon and the NPC icon that GameManager places at a cafeteria table.</summary>
+        public static GameObject SpritePrefab(string aName)
+        {
+            GameObject lRoot = Root(aName);
+            Add<UI2DSprite>(lRoot);
+            Activate(lRoot);
+            return lRoot;
+        }
+
         /// <summary>A label object with its text.</summary>
         public static UILabel Label(GameObject aParent, string aName, string aText = "")
         {

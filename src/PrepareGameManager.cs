@@ -670,6 +670,7 @@ public class PrepareGameManager : MonoBehaviour
         mCurrentPlayerIndex = 0;
         LoveInterestPanel.SetActive(true);
         UpdateLoveInterestLabel();
+        FocusCurrentPlayerOnline();
     }
 
     public void SetLoveInterestYes()
@@ -689,10 +690,21 @@ public class PrepareGameManager : MonoBehaviour
         if (mCurrentPlayerIndex < mChosenColors.Count)
         {
             UpdateLoveInterestLabel();
+            FocusCurrentPlayerOnline();
             return;
         }
         mCurrentPlayerIndex = 0;
         StartPrologueEventByName(mLoveInterestEvent);
+    }
+
+    // Online, the server gives the focus to the client of the player who answers now (as the character
+    // confirmations hand it on); the Yes / No buttons are mirrored to the other peers.
+    private void FocusCurrentPlayerOnline()
+    {
+        if (GeneralManager.Instance.IsInOnlineMode && GeneralManager.Instance.IsOnlineServer)
+        {
+            GeneralManager.Instance.LocalOnlinePlayer.Online_ChangeFocusToPlayerColor(mChosenColors[mCurrentPlayerIndex]);
+        }
     }
 
     private void UpdateLoveInterestLabel()

@@ -42,7 +42,8 @@ namespace Start
             Buttons(lPrepare.PronounPanel, lPrepare,
                 "PronounShe", "ConfirmPronounShe", "PronounHe", "ConfirmPronounHe", "PronounThey", "ConfirmPronounThey",
                 "PronounCancel", "CancelCustomizePronoun");
-            Buttons(lPrepare.LoveInterestPanel, lPrepare, "LoveYes", "SetLoveInterestYes", "LoveNo", "SetLoveInterestNo");
+            UIButton[] lLoveButtons = Buttons(lPrepare.LoveInterestPanel, lPrepare, "LoveYes", "SetLoveInterestYes", "LoveNo", "SetLoveInterestNo");
+            foreach (UIButton lButton in lLoveButtons) Add<OnlineButton>(lButton.gameObject);
 
             SkipPrologueHelper lSkip = Add<SkipPrologueHelper>(Child(lUi, "SkipPrologueHelper"));
             ClickTarget(lSkip.SkipButton, lSkip, "SkipPrologueEvent");

@@ -56,7 +56,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void JoinerGetsFocusAtItsTurnAndItsCharacterPickShowsInBoth()
+        public void JoinerGetsFocusAtItsTurnsAndItsCharacterAndLoveInterestShowInBoth()
         {
             using (OnlineSession lSession = OnlineSession.StartGame())
             {
@@ -76,8 +76,29 @@ namespace Program.Tests
                 lSession.Run(() => lSession.Joiner.LastStatus.EndsWith("input free"), 20);
                 Assert.EndsWith("input locked", lSession.Host.LastStatus);
                 Choose(lSession, lSession.Joiner, "CharacterGreen", "Player 2: Green (HE)");
+
+                // The joiner's confirmation hands the focus back to the host, which advances the text to the first
+                // love interest.
+                Choose(lSession, lSession.Joiner, "ConfirmData", "EventTextLabel: Prom is coming");
+                Advance(lSession, "EventTextLabel: Let us meet the students");
+                Advance(lSession, "LoveInterestPanel/LoveYes");
+
+                // Each player answers at its turn, with the focus, and the answer shows in both.
+                Choose(lSession, lSession.Host, "LoveYes", "Green: interested in");
+                lSession.Run(() => lSession.Joiner.LastStatus.EndsWith("input free"), 20);
+                Assert.EndsWith("input locked", lSession.Host.LastStatus);
+                Choose(lSession, lSession.Joiner, "LoveNo", "I am Miranda");
                 Assert.DoesNotContain("Exception", lSession.Host.Output + lSession.Joiner.Output);
             }
+        }
+
+        /// <summary>Once the host has the focus and the line has typed out, its Space goes on until both show aShown.</summary>
+        static void Advance(OnlineSession aSession, string aShown)
+        {
+            aSession.Run(() => aSession.Host.LastStatus.EndsWith("input free"), 20);
+            aSession.Settle(15);
+            aSession.Host.Send("key Space");
+            aSession.Run(() => aSession.Host.LastLook.Contains(aShown) && aSession.Joiner.LastLook.Contains(aShown), 20);
         }
 
         /// <summary>aChooser clicks aButton; the process runs until both show aShown.</summary>

@@ -59,7 +59,9 @@ public class PrepareGameManager : MonoBehaviour
 
         if (GeneralManager.Instance.LocalOnlinePlayer != null)
         {
-            GeneralManager.Instance.LocalOnlinePlayer.N_WaitAndStartPrologueEvent();
+            // Online, the number of players is the number in the lobby: once every client has loaded
+            // the scene, the server sets it and then starts the prologue.
+            GeneralManager.Instance.LocalOnlinePlayer.N_WaitAndSetPlayers();
         }
         else
         {
@@ -103,8 +105,7 @@ public class PrepareGameManager : MonoBehaviour
     {
         if (GeneralManager.Instance.LocalOnlinePlayer != null)
         {
-            // The number of players online is the number in the lobby; the server sets it.
-            GeneralManager.Instance.LocalOnlinePlayer.N_WaitAndSetPlayers();
+            GeneralManager.Instance.LocalOnlinePlayer.N_WaitAndShowGameMode();
         }
         else
         {
@@ -197,7 +198,7 @@ public class PrepareGameManager : MonoBehaviour
 
         if (GeneralManager.Instance.LocalOnlinePlayer != null)
         {
-            GeneralManager.Instance.LocalOnlinePlayer.N_WaitAndShowGameMode();
+            GeneralManager.Instance.LocalOnlinePlayer.N_WaitAndStartPrologueEvent();
         }
         else
         {
@@ -694,11 +695,13 @@ public class PrepareGameManager : MonoBehaviour
             return;
         }
         mCurrentPlayerIndex = 0;
+        FocusCurrentPlayerOnline();
         StartPrologueEventByName(mLoveInterestEvent);
     }
 
     // Online, the server gives the focus to the client of the player who answers now (as the character
-    // confirmations hand it on); the Yes / No buttons are mirrored to the other peers.
+    // confirmations hand it on), and to the first player's again for the NPC's event; the Yes / No
+    // buttons are mirrored to the other peers.
     private void FocusCurrentPlayerOnline()
     {
         if (GeneralManager.Instance.IsInOnlineMode && GeneralManager.Instance.IsOnlineServer)

@@ -63,6 +63,7 @@ namespace Start
             lSlots.SlotsLabel.name = "WeekendSlotsPlayer";
             aMap.WeekendInteractiveSlots_OkButtonGO = Swap(aMap.WeekendInteractiveSlots_OkButtonGO,
                 Button(lContainer, "WeekendSlotsOkButton", aEvents, "ConfirmWeekendInteractiveEventSlots").gameObject);
+            Add<OnlineButton>(aMap.WeekendInteractiveSlots_OkButtonGO);
             aMap.PlayerIconBorderBlue = Sprite.Create("player_icon_blue");
             aMap.PlayerIconBorderGreen = Sprite.Create("player_icon_green");
             aMap.PlayerIconBorderRed = Sprite.Create("player_icon_red");

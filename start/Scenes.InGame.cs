@@ -217,6 +217,7 @@ namespace Start
                 Add<UIKeyNavigation>(lSign);
                 UIButton lButton = Add<UIButton>(lSign);
                 lButton.onClick.Add(new EventDelegate(aMap, "ConfirmLocation" + lLocation));
+                Add<OnlineButton>(lSign);
                 UIEventTrigger lTrigger = Add<UIEventTrigger>(lSign);
                 lTrigger.onHoverOver.Add(new EventDelegate(aMap, "SetLocation" + lLocation));
                 Add<BoxCollider>(Child(lMap, lLocation + "Trigger"));
@@ -237,6 +238,7 @@ namespace Start
                 Add<UI2DSprite>(lTable);
                 Add<BoxCollider>(lTable);
                 Add<UIButton>(lTable).onClick.Add(new EventDelegate(aMap, "ConfirmCafeteriaLocationTable" + t));
+                Add<OnlineButton>(lTable);
                 Add<UIEventTrigger>(lTable).onHoverOver.Add(new EventDelegate(aMap, "SetCafeteriaLocationTable" + t));
                 for (int s = 1; s <= 4; s++) Child(lTables, "Table" + t + "_" + s + "Position");
                 typeof(MapNavigation).GetField("CafeteriaTables_TweenTable" + t).SetValue(aMap, Tween<TweenColor>(lTable));
@@ -277,13 +279,15 @@ namespace Start
                 lTrigger.onHoverOver.Add(lHover);
                 EventDelegate lClick = new EventDelegate(lShop, "ConfirmSelectedItem");
                 lClick.parameters[0].obj = lItem;
-                lTrigger.onClick.Add(lClick);
+                Add<UIButton>(lItem).onClick.Add(lClick);
+                Add<OnlineButton>(lItem);
                 lShop.ItemsUiSprites[i] = Add<UI2DSprite>(Child(lItem, "ItemSprite"));
                 lShop.SoldOutSprites[i] = Add<UI2DSprite>(Child(lSlot, "SoldOut"));
             }
             lShop.ItemsButtons = lButtons;
             aMap.ItemsButtons = lButtons;
             aMap.ShopExitButton = Button(lContainer, "ShopExitButton", lShop, "ExitShopWithoutBuying");
+            Add<OnlineButton>(aMap.ShopExitButton.gameObject);
             aMap.ShopExitButtonUiSprite = Add<UI2DSprite>(aMap.ShopExitButton.gameObject);
             aMap.ShopCashBoxUiSprite = Add<UI2DSprite>(Child(lContainer, "ShopCashBox"));
             aMap.ShopCashLabel = Label(aMap.ShopCashBoxUiSprite.gameObject, "ShopCashLabel");
@@ -367,7 +371,9 @@ namespace Start
             GameObject lOrder = Child(aMap.gameObject, "PlayerOrderContainer");
             aMap.PlayerOrderContainer = lOrder;
             aMap.PlayerOrder_ChallengeButtonGO = Button(lOrder, "ChallengeButton", aMap, "ConfirmGoToChallenge").gameObject;
+            Label(aMap.PlayerOrder_ChallengeButtonGO, "Label", "Challenge");
             aMap.PlayerOrder_RandomButtonGO = Button(lOrder, "RandomButton", aMap, "ConfirmGoToPlayerOrderRandom").gameObject;
+            Label(aMap.PlayerOrder_RandomButtonGO, "Label", "Random");
 
             GameObject lChallenge = Child(aMap.gameObject, "ChallengeContainer");
             aMap.ChallengeContainer = lChallenge;

@@ -37,8 +37,7 @@ namespace Program.Tests
         {
             using (OnlineSession lSession = OnlineSession.StartGame())
             {
-                // The host's click on the mirrored skip button reaches the joiner; the round it makes lets the
-                // prologue's first event start in both.
+                // The prologue's first event starts in both.
                 const string lFirstLine = "EventTextLabel: Welcome to school.";
                 lSession.StartPrologue(lFirstLine);
 
@@ -55,8 +54,10 @@ namespace Program.Tests
             }
         }
 
+        // The whole start of an online game: the joiner gets the focus at its turns, and what each one does shows in
+        // both, from the characters and love interests through the pop quiz to the first turn at school.
         [Fact]
-        public void JoinerGetsFocusAtItsTurnsAndItsCharacterAndLoveInterestShowInBoth()
+        public void JoinerPlaysItsTurnsFromPrologueThroughQuizIntoSchool()
         {
             using (OnlineSession lSession = OnlineSession.StartGame())
             {
@@ -88,6 +89,26 @@ namespace Program.Tests
                 lSession.Run(() => lSession.Joiner.LastStatus.EndsWith("input free"), 20);
                 Assert.EndsWith("input locked", lSession.Host.LastStatus);
                 Choose(lSession, lSession.Joiner, "LoveNo", "I am Miranda");
+
+                // The host, the first player, has the focus again for the NPC's event; so for the five others.
+                foreach (string lNpc in new[] { "Damien", "Scott", "Liam", "Polly", "Vera" })
+                {
+                    Play(lSession, () => lSession.Host.LastLook.Contains("LoveInterestPanel/LoveYes"));
+                    Choose(lSession, lSession.Host, "LoveYes", "Green: interested in");
+                    Choose(lSession, lSession.Joiner, "LoveNo", "I am " + lNpc);
+                }
+
+                // The pop quiz: each answers its own questions (the answer passes the focus on), three rounds.
+                List<string> lAnswers = new List<string>();
+                Play(lSession, () => lSession.Host.LastStatus.StartsWith("online: scene InGame_School")
+                    && lSession.Joiner.LastStatus.StartsWith("online: scene InGame_School"), lAnswers);
+                Assert.Equal(new[] { "Blue by host", "Green by joiner" }, lAnswers.Distinct());
+
+                // At school the host's pick of a place shows in both, with the place's event.
+                lSession.Settle(30);
+                lSession.Host.Send("hover ClassSign");
+                Choose(lSession, lSession.Host, "ClassSign", "EventTextLabel: You pay attention in class.");
+                Assert.Contains("BG_Map: MapClass", lSession.Joiner.LastLook);
                 Assert.DoesNotContain("Exception", lSession.Host.Output + lSession.Joiner.Output);
             }
         }
@@ -99,6 +120,31 @@ namespace Program.Tests
             aSession.Settle(15);
             aSession.Host.Send("key Space");
             aSession.Run(() => aSession.Host.LastLook.Contains(aShown) && aSession.Joiner.LastLook.Contains(aShown), 20);
+        }
+
+        /// <summary>
+        /// The process with the focus plays on until aDone holds: it answers the quiz with its first answer (noted in
+        /// aAnswers), goes on after the answer, and otherwise advances the text.
+        /// </summary>
+        static void Play(OnlineSession aSession, Func<bool> aDone, List<string> aAnswers = null)
+        {
+            aSession.Run(() =>
+            {
+                if (aDone()) return true;
+                aSession.Settle(10);
+                GameProcess lPlayer = aSession.Host.LastStatus.EndsWith("input free") ? aSession.Host
+                    : aSession.Joiner.LastStatus.EndsWith("input free") ? aSession.Joiner : null;
+                if (lPlayer == null) return false;
+                if (lPlayer.LastLook.Contains("PopQuizManager/Answer1/"))
+                {
+                    // Whose question it was, and who answered it.
+                    aAnswers.Add(Regex.Match(lPlayer.LastLook, "QuestionLabel: (\\w+):").Groups[1].Value + " by " + (lPlayer == aSession.Host ? "host" : "joiner"));
+                    lPlayer.Send("click Answer1");
+                }
+                else if (lPlayer.LastLook.Contains("PopQuizManager/ResultLabel")) lPlayer.Send("click NextButton");
+                else lPlayer.Send("key Space");
+                return false;
+            }, 90);
         }
 
         /// <summary>aChooser clicks aButton; the process runs until both show aShown.</summary>
@@ -217,24 +263,10 @@ namespace Program.Tests
             }
         }
 
-        /// <summary>
-        /// The host clicks the mirrored skip button until the prologue's first line shows in both; a click that makes
-        /// no round (seen now and then when it comes right after the scene change) is clicked again, as a player would.
-        /// </summary>
+        /// <summary>Once every client has loaded the scene, the server sets the players and starts the prologue in both.</summary>
         public void StartPrologue(string aFirstLine)
         {
-            Stopwatch lSinceClick = Stopwatch.StartNew();
-            Host.Send("click SkipButton");
-            Run(() =>
-            {
-                bool lShown = Host.LastLook.Contains(aFirstLine) && Joiner.LastLook.Contains(aFirstLine);
-                if (!lShown && !Host.LastLook.Contains("EventTextLabel") && lSinceClick.Elapsed.TotalSeconds > 5)
-                {
-                    Host.Send("click SkipButton");
-                    lSinceClick.Restart();
-                }
-                return lShown;
-            }, 30);
+            Run(() => Host.LastLook.Contains(aFirstLine) && Joiner.LastLook.Contains(aFirstLine), 30);
         }
 
         /// <summary>Lets both processes run aSteps more steps.</summary>

@@ -387,7 +387,12 @@ namespace UnityEngine.Networking
         }
     }
 
-    /// <summary>Runs the server's and the client's dispatch once a frame, on the main thread, across scene loads.</summary>
+    /// <summary>
+    /// Runs the server's and the client's dispatch once a frame, on the main thread, across scene loads.
+    /// The host's own client first takes what its server sent it since the last frame (a local link has no
+    /// delay, so that comes before any remote answer to it), then the server takes the remote messages, then
+    /// the client what they produced.
+    /// </summary>
     internal class NetworkPump : MonoBehaviour
     {
         private static NetworkPump sInstance;
@@ -404,6 +409,7 @@ namespace UnityEngine.Networking
 
         private void Update()
         {
+            NetworkClient.Update();
             NetworkServer.Update();
             NetworkClient.Update();
         }

@@ -1,5 +1,6 @@
 // Online play between real processes of the built program on 127.0.0.1: the lobby, the start of a session,
-// focus, emojis and a lost link (J7, J30-J34), plus the lobby rows' error path in this process (J31).
+// focus, the game from the prologue to school, emojis, a kick and a lost link (J7, J30-J34), plus the lobby rows' error
+// path in this process (J31).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -179,6 +180,17 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void HostKicksJoinerFromLobby()
+        {
+            using (OnlineSession lSession = OnlineSession.Meet())
+            {
+                lSession.Host.Send("click PlayerRow2/KickButton");
+                lSession.Run(() => lSession.Joiner.LastLook.Contains("OnlinePopup/PopupMessageLabel: You were kicked from the lobby.")
+                    && !lSession.Host.LastLook.Contains("PlayerRow2/ClientLabel"), 20);
+            }
+        }
+
+        [Fact]
         public void ReadyOrKickOnAnEmptyLobbyRowShowsErrorPopup()
         {
             using (GameRun lRun = new GameRun())
@@ -228,8 +240,8 @@ namespace Program.Tests
         public GameProcess Host;
         public GameProcess Joiner;
 
-        /// <summary>Host and joiner meet in the lobby, both mark ready and both reach Prologue_Start.</summary>
-        public static OnlineSession StartGame()
+        /// <summary>A hosting process opens the lobby and a joining one comes in; each sees the other's row.</summary>
+        public static OnlineSession Meet()
         {
             OnlineSession lSession = new OnlineSession();
             int lPort = FreePort();
@@ -238,6 +250,13 @@ namespace Program.Tests
             lSession.Joiner = new GameProcess("--port", FreePort().ToString(), "-lobby_" + lPort);
             lSession.Run(() => lSession.Joiner.LastLook.Contains("PlayerRow2/ReadyButton")
                 && lSession.Host.LastLook.Contains("PlayerRow2/ClientLabel"), 20);
+            return lSession;
+        }
+
+        /// <summary>Host and joiner meet in the lobby, both mark ready and both reach Prologue_Start.</summary>
+        public static OnlineSession StartGame()
+        {
+            OnlineSession lSession = Meet();
             lSession.Host.Send("click ReadyButton");
             lSession.Joiner.Send("click ReadyButton");
             lSession.Run(() => lSession.Host.LastStatus.StartsWith("online: scene Prologue_Start")

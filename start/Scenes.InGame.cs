@@ -370,10 +370,8 @@ namespace Start
         {
             GameObject lOrder = Child(aMap.gameObject, "PlayerOrderContainer");
             aMap.PlayerOrderContainer = lOrder;
-            aMap.PlayerOrder_ChallengeButtonGO = Button(lOrder, "ChallengeButton", aMap, "ConfirmGoToChallenge").gameObject;
-            Label(aMap.PlayerOrder_ChallengeButtonGO, "Label", "Challenge");
-            aMap.PlayerOrder_RandomButtonGO = Button(lOrder, "RandomButton", aMap, "ConfirmGoToPlayerOrderRandom").gameObject;
-            Label(aMap.PlayerOrder_RandomButtonGO, "Label", "Random");
+            aMap.PlayerOrder_ChallengeButtonGO = Button(lOrder, "ChallengeButton", aMap, "ConfirmGoToChallenge", "Challenge").gameObject;
+            aMap.PlayerOrder_RandomButtonGO = Button(lOrder, "RandomButton", aMap, "ConfirmGoToPlayerOrderRandom", "Random").gameObject;
 
             GameObject lChallenge = Child(aMap.gameObject, "ChallengeContainer");
             aMap.ChallengeContainer = lChallenge;

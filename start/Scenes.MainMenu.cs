@@ -167,10 +167,8 @@ namespace Start
             aMenu.DeleteProgressButton = SettingsButton(lSet, "DeleteProgressButton", aMenu, "TryDeleteProgress", "Delete progress");
             aMenu.BackSettingsButton = SettingsButton(lSet, "BackSettingsButton", aMenu, "GoBackToMainMenu", "Back");
 
-            UIButton lEnglish = Button(lSet, "EnglishButton", aMenu, "ChangeLanguageEnglish");
-            Label(lEnglish.gameObject, "Label", "English");
-            UIButton lChinese = Button(lSet, "ChineseButton", aMenu, "ChangeLanguageChinese");
-            Label(lChinese.gameObject, "Label", "中文");
+            UIButton lEnglish = Button(lSet, "EnglishButton", aMenu, "ChangeLanguageEnglish", "English");
+            UIButton lChinese = Button(lSet, "ChineseButton", aMenu, "ChangeLanguageChinese", "中文");
 
             aMenu.SettingsColliderHelper = Colliders(lSet, new[]
             {
@@ -191,10 +189,8 @@ namespace Start
             GameObject lBox = lHelper.PopupTween.gameObject;
             Move(lHelper.PopupSprite.gameObject, lBox);
             Label(lBox, "VoiceQuestionLabel", "Do you want the narrator's voice?");
-            UIButton lYes = Button(lBox, "VoiceYesButton", lHelper, "ConfirmYes");
-            Label(lYes.gameObject, "Label", "Yes");
-            UIButton lNo = Button(lBox, "VoiceNoButton", lHelper, "ConfirmNo");
-            Label(lNo.gameObject, "Label", "No");
+            UIButton lYes = Button(lBox, "VoiceYesButton", lHelper, "ConfirmYes", "Yes");
+            UIButton lNo = Button(lBox, "VoiceNoButton", lHelper, "ConfirmNo", "No");
             lHelper.PopupButtons = new[] { lYes, lNo };
             Object.DestroyImmediate(lHelper.PopupDefaultButton);
             lHelper.PopupDefaultButton = lYes.gameObject;
@@ -212,10 +208,8 @@ namespace Start
             GameObject lBox = lHelper.PopupTween.gameObject;
             Move(lHelper.PopupSprite.gameObject, lBox);
             Label(lBox, "DeleteQuestionLabel", "Delete all your progress?");
-            UIButton lYes = Button(lBox, "DeleteYesButton", lHelper, "ShowConfirmSecondPopup");
-            Label(lYes.gameObject, "Label", "Yes");
-            UIButton lNo = Button(lBox, "DeleteNoButton", lHelper, "ConfirmNo");
-            Label(lNo.gameObject, "Label", "No");
+            UIButton lYes = Button(lBox, "DeleteYesButton", lHelper, "ShowConfirmSecondPopup", "Yes");
+            UIButton lNo = Button(lBox, "DeleteNoButton", lHelper, "ConfirmNo", "No");
             lHelper.PopupButtons = new[] { lYes, lNo };
             Object.DestroyImmediate(lHelper.PopupDefaultButton);
             lHelper.PopupDefaultButton = lNo.gameObject;
@@ -223,10 +217,8 @@ namespace Start
             GameObject lConfirmBox = lHelper.ConfirmPopupTween.gameObject;
             Move(lHelper.ConfirmPopupSprite.gameObject, lConfirmBox);
             Label(lConfirmBox, "DeleteConfirmLabel", "Are you sure? It can't be undone.");
-            UIButton lConfirmYes = Button(lConfirmBox, "DeleteConfirmYesButton", lHelper, "ConfirmConfirmSecondPopup");
-            Label(lConfirmYes.gameObject, "Label", "Yes");
-            UIButton lConfirmNo = Button(lConfirmBox, "DeleteConfirmNoButton", lHelper, "CancelConfirmSecondPopup");
-            Label(lConfirmNo.gameObject, "Label", "No");
+            UIButton lConfirmYes = Button(lConfirmBox, "DeleteConfirmYesButton", lHelper, "ConfirmConfirmSecondPopup", "Yes");
+            UIButton lConfirmNo = Button(lConfirmBox, "DeleteConfirmNoButton", lHelper, "CancelConfirmSecondPopup", "No");
             lHelper.ConfirmPopupButtons = new[] { lConfirmYes, lConfirmNo };
             Object.DestroyImmediate(lHelper.ConfirmPopupDefaultButton);
             lHelper.ConfirmPopupDefaultButton = lConfirmNo.gameObject;

@@ -90,8 +90,7 @@ namespace Start
             UIButton[] lButtons = new UIButton[aButtons.Length / 2];
             for (int i = 0; i < lButtons.Length; i++)
             {
-                lButtons[i] = Button(aPanel, aButtons[2 * i], aTarget, aButtons[2 * i + 1]);
-                Label(lButtons[i].gameObject, "Label", aButtons[2 * i]);
+                lButtons[i] = Button(aPanel, aButtons[2 * i], aTarget, aButtons[2 * i + 1], aButtons[2 * i]);
             }
             return lButtons;
         }

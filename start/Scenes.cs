@@ -122,13 +122,17 @@ namespace Start
             return lLabel;
         }
 
-        /// <summary>A clickable NGUI button whose onClick calls aMethod on aTarget, as the inspector wires it.</summary>
-        public static UIButton Button(GameObject aParent, string aName, MonoBehaviour aTarget, string aMethod)
+        /// <summary>
+        /// A clickable NGUI button whose onClick calls aMethod on aTarget, as the inspector wires it; with aLabel,
+        /// a child "Label" shows that text.
+        /// </summary>
+        public static UIButton Button(GameObject aParent, string aName, MonoBehaviour aTarget, string aMethod, string aLabel = null)
         {
             GameObject lObject = Child(aParent, aName);
             Add<BoxCollider>(lObject);
             UIButton lButton = Add<UIButton>(lObject);
             if (aTarget != null) lButton.onClick.Add(new EventDelegate(aTarget, aMethod));
+            if (aLabel != null) Label(lObject, "Label", aLabel);
             return lButton;
         }
 

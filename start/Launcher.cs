@@ -15,6 +15,8 @@ namespace Start
         {
             string lScript = null;
             int? lSeed = null;
+            string lEditorTool = null;
+            int lEditorIndex = 0;
             string lDir = Directory.GetCurrentDirectory();
             for (int i = 0; i < aArgs.Length; i++)
             {
@@ -26,12 +28,17 @@ namespace Start
                     case "--steam-id": Settings.SteamId = aArgs[++i]; break;
                     case "--netid": Settings.NetId = aArgs[++i]; break;
                     case "--seed": lSeed = int.Parse(aArgs[++i]); break;
+                    case "--editor":
+                        lEditorTool = aArgs[++i];
+                        if (lEditorTool == "delete") lEditorIndex = int.Parse(aArgs[++i]);
+                        break;
                     default:
                         // "-lobby_<id>" and other Unity-style arguments are read by the game itself.
                         if (!aArgs[i].StartsWith("-")) lScript = aArgs[i];
                         break;
                 }
             }
+            if (lEditorTool != null) return EditorRun.Run(lDir, lEditorTool, lEditorIndex);
             TextReader lInput = lScript == null || lScript == "-" ? Console.In : new StreamReader(lScript);
             Start(lDir);
             // A fixed seed for the game's UnityEngine.Random, so that a script plays the same each run.

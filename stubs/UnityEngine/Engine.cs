@@ -153,7 +153,7 @@ namespace UnityEngine
         /// Brings a behaviour's Awake/OnEnable/OnDisable state in line with its object's activity and its enabled flag.
         internal static void Sync(MonoBehaviour mb)
         {
-            if (mb.mDestroyed || mb.gameObject.mIsTemplate) return;
+            if (mb.mDestroyed || mb.gameObject.mIsTemplate || EngineHost.EditMode) return;
             bool lActive = mb.gameObject.activeInHierarchy;
             if (lActive && !mb.mAwoken)
             {

@@ -10,6 +10,8 @@ namespace UnityEngine
     {
         public const float FrameStep = 1f / 30f;
         public static string DataPath = Path.Combine(Directory.GetCurrentDirectory(), "Assets");
+        /// Edit mode, as in the Unity editor before Play: adding or activating a script sends it no Awake/OnEnable.
+        public static bool EditMode;
 
         internal static readonly Dictionary<string, Func<GameObject>> sPrefabBuilders = new Dictionary<string, Func<GameObject>>();
         internal static readonly Dictionary<string, GameObject> sPrefabs = new Dictionary<string, GameObject>();
@@ -88,6 +90,7 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             Screen.Reset();
             sQuitRequested = false;
+            EditMode = false;
         }
 
         public static void PressKey(KeyCode aKey) => Input.Press(aKey);

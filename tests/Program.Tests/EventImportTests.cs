@@ -1,6 +1,7 @@
 // The event importer joined to the scenes: the events, challenges, awards, secret endings and unlockables it writes,
-// and its own errors for a broken events file.
+// and its own errors for a broken events file; its editor tools (check, report, delete) run as "--editor" runs them.
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -82,6 +83,55 @@ namespace Program.Tests
                 string lOut = OpenPrologue(lRun, "events.tsv");
                 Assert.Contains("Default name not found, checking file:", lOut);
                 EngineHost.Shutdown();
+            }
+        }
+
+        // The start's "--editor TOOL [N]" in the run's game folder (edit mode); returns what the tool printed.
+        static string Editor(GameRun aRun, params string[] aTool)
+        {
+            System.IO.TextWriter lOld = System.Console.Out;
+            StringWriter lLog = new StringWriter();
+            System.Console.SetOut(lLog);
+            try
+            {
+                EngineHost.Reset();
+                Assert.Equal(0, Start.Launcher.Main(new[] { "--dir", aRun.Dir, "--editor" }.Concat(aTool).ToArray()));
+            }
+            finally
+            {
+                System.Console.SetOut(lOld);
+            }
+            string lOut = lLog.ToString();
+            return lOut.Substring(lOut.IndexOf("== editor: "));
+        }
+
+        [Fact]
+        public void EditorToolsCheckReportAndDelete()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                // Check: the temporary copy gets no Awake in edit mode, so the scene's manager keeps its events.
+                string lOut = Editor(lRun, "check");
+                Assert.Contains("<color=green>EVENTS CORRECT!</color>", lOut);
+                Assert.DoesNotContain("Exception", lOut);
+                EventManager lManager = Object.FindObjectOfType<EventManager>();
+                Assert.Single(lManager.GetComponents<EventManager>());
+                Assert.Equal(137, lManager.Events.Length);
+
+                lOut = Editor(lRun, "report");
+                string lReport = File.ReadAllText(lOut.Split("report: ")[1].Trim());
+                Assert.Contains("Events count: 136", lReport);
+                Assert.Contains("- LoveChoice :: 15", lReport);
+
+                lOut = Editor(lRun, "delete", "37");
+                Assert.Contains("0036: Standard_Library_Scam_Yellow\n0038: Prologue_1\n", lOut.Replace("\r", ""));
+                Assert.DoesNotContain("PopQuiz_Intro", lOut);
+
+                File.WriteAllText(Path.Combine(lRun.Dir, "events.tsv"), ">>>\tA\n>EVENT_TYPE\tSpecial\n>LOCATION\tANY\n>DANCE\tNOW\nNARRATOR\t\tOne.\n");
+                lOut = Editor(lRun, "check");
+                Assert.Contains("Error! Unrecognized command: >DANCE in A", lOut);
+                Assert.Contains("EVENTS HAVE ERRORS.", lOut);
+                Assert.Equal(37, Object.FindObjectOfType<EventManager>().Events.Length);
             }
         }
     }

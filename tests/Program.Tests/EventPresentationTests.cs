@@ -1,5 +1,5 @@
 // Tests of how an event shows its people: outfit changes (AlternateOutfitsLoader), the portraits' tint
-// (TweenColorNoAlpha), and the editor tools' statistic report and event deletion.
+// (TweenColorNoAlpha).
 using System;
 using System.IO;
 using System.Linq;
@@ -132,53 +132,6 @@ namespace Program.Tests
                 Assert.Contains("EventTextOption1Label: Go with Damien.", lOut);
                 Assert.Equal(lLit, lDamien.color);
                 Assert.Equal(lLit, lMiranda.color);
-                EngineHost.Shutdown();
-            }
-        }
-
-        /// <summary>Boots and opens Prologue_Start, a scene whose EventManager the start fills with the editor's importer.</summary>
-        static EventManagerEditor_Helper OpenPrologue(GameRun aRun)
-        {
-            aRun.Play("wait 1\n", false);
-            GeneralManager.Instance.LoadSceneWithLoading("Prologue_Start");
-            RunMore("wait 3\n");
-            return EventManager.Instance.GetComponent<EventManagerEditor_Helper>();
-        }
-
-        // J38: the editor's statistic report is written beside the assets, dated, with the imported events counted.
-        [Fact]
-        public void TheStatisticReportIsWritten()
-        {
-            using (GameRun lRun = new GameRun())
-            {
-                EventManagerEditor_Helper lHelper = OpenPrologue(lRun);
-                lHelper.GenerateEventsStatisticReport(EventManager.Instance);
-                string[] lFiles = Directory.GetFiles(Application.dataPath, "EventsStatisticReport_*.txt");
-                Assert.Single(lFiles);
-                Assert.Matches("EventsStatisticReport_\\d\\d-\\d\\d-\\d\\d\\.txt$", lFiles[0]);
-                string lReport = File.ReadAllText(lFiles[0]);
-                Assert.Contains("****** EVENTS STATISTIC REPORT ******", lReport);
-                Assert.Contains("Events count: 136", lReport);
-                Assert.Contains("- LoveChoice :: 15", lReport);
-                EngineHost.Shutdown();
-            }
-        }
-
-        // J38: deleting an event moves the ones after it down one place; an index past the end throws (no check).
-        [Fact]
-        public void DeleteEventRemovesOneEvent()
-        {
-            using (GameRun lRun = new GameRun())
-            {
-                EventManagerEditor_Helper lHelper = OpenPrologue(lRun);
-                EventManager lEvents = EventManager.Instance;
-                int lCount = lEvents.Events.Length;
-                EventManager.CEventFlow lNext = lEvents.Events[38];
-                lHelper.DeleteEvent(lEvents, 37);
-                Assert.Equal(lCount - 1, lEvents.Events.Length);
-                Assert.Same(lNext, lEvents.Events[37]);
-                Assert.DoesNotContain(lEvents.Events, e => e.EventName.EndsWith(": PopQuiz_Intro"));
-                Assert.Throws<IndexOutOfRangeException>(() => lHelper.DeleteEvent(lEvents, lEvents.Events.Length));
                 EngineHost.Shutdown();
             }
         }

@@ -4378,6 +4378,7 @@ public class GameManager : MonoBehaviour {
                 List<string> possibleImagesNotSeen = new List<string>(possibleImages);
                 for (int i = possibleImagesNotSeen.Count - 1; i >= 0; i--)
                 {
+                    if (GeneralManager.Instance.Progress_ThanksForPlayingImagesSeen != null)
                     for (int j = 0; j < GeneralManager.Instance.Progress_ThanksForPlayingImagesSeen.Count; j++)
                     {
                         if (GeneralManager.Instance.Progress_ThanksForPlayingImagesSeen[j] == possibleImagesNotSeen[i])

@@ -825,13 +825,17 @@ public class GeneralManager : MonoBehaviour
         InputManager.Instance.UpdateUiCamera(false);
 
         // Loading scenes hide the cursor at once by clearing the cooldown state directly instead
-        // of waiting out the half-second delay.
+        // of waiting out the half-second delay; the scene after them shows it again.
         if (aScene2.name == "LoadingScene" || aScene2.name == "LoadingScene_Online")
         {
             SetCursorVisible(false);
             mCursorCooldownFlag = false;
             mCursorCooldownCheckTemp = false;
             mCursorCooldown = 0f;
+        }
+        else
+        {
+            SetCursorVisible(true);
         }
 
         if (aScene2.name == "InGame_School")

@@ -12,8 +12,7 @@ namespace Start
     {
         /// <summary>
         /// Builds "EventManager" under aParent (an inactive root, so Awake runs once the scene activates, with the
-        /// imported events in place) and imports the events, secret endings, challenges and awards into it, and the
-        /// unlockables into GeneralManager.Instance.
+        /// imported events in place) and imports the events, secret endings, challenges and awards into it.
         /// </summary>
         public static EventManager AddEventManager(GameObject aParent)
         {
@@ -23,6 +22,24 @@ namespace Start
             BuildEventContainer(lManager);
             Import(lManager, lHelper);
             return lManager;
+        }
+
+        /// <summary>
+        /// Imports the unlockables into the GeneralManager prefab (as GeneralManager.Instance, which the importer writes
+        /// to), checked against the events of a throwaway EventManager; the prefab keeps them as saving it would (an
+        /// empty array after a failed import). Returns those events.
+        /// </summary>
+        static EventManager.CEventFlow[] ImportUnlockables(GeneralManager aGeneralManager)
+        {
+            GameObject lObject = Root("UnlockablesImport");
+            EventManager lManager = Add<EventManager>(lObject);
+            GeneralManager lInstance = GeneralManager.Instance;
+            GeneralManager.Instance = aGeneralManager;
+            Import(lManager, Add<EventManagerEditor_Helper>(lObject), true);
+            GeneralManager.Instance = lInstance;
+            CleanNulls(aGeneralManager, 0);
+            UnityEngine.Object.DestroyImmediate(lObject);
+            return lManager.Events;
         }
 
         #region Event container
@@ -113,7 +130,7 @@ namespace Start
         #region Import
         // The editor's import, in the order that leaves the standard events at 1..LastStandardEvent and the main
         // file's events after them, each named "0000: Name" as the editor's inspector wrote them.
-        static void Import(EventManager aManager, EventManagerEditor_Helper aHelper)
+        static void Import(EventManager aManager, EventManagerEditor_Helper aHelper, bool aUnlockables = false)
         {
             EventManager.CEventFlow lDummy = new EventManager.CEventFlow();
             lDummy.EventName = "None";
@@ -130,7 +147,7 @@ namespace Start
             for (int i = 0; i < aManager.Events.Length; i++)
                 aManager.Events[i].EventName = i.ToString("0000") + ": " + aManager.Events[i].EventName;
 
-            if (GeneralManager.Instance != null)
+            if (aUnlockables)
                 aHelper.Safe_CheckAndWriteUnlockablesConditions(aManager);
             aHelper.Safe_CheckAndWriteSecretEndingsConditions(aManager);
             aHelper.ParseChallenges(aManager);

@@ -58,6 +58,11 @@ namespace Start
             lManager.Online_Emojis_Sexy = Sprites("emoji_sexy", 4);
             lManager.Online_Emojis_Lame = Sprites("emoji_lame", 4);
             lManager.Online_Emojis_Insult = Sprites("emoji_insult", 4);
+            // The unlockables as the editor's import wrote them into the prefab, and the events that
+            // EventManager.L_OnEventEnd records as seen (not Special or Hidden; the dummy "None" aside).
+            EventManager.CEventFlow[] lEvents = ImportUnlockables(lManager);
+            lManager.EventsTotalCountForUnlockables = Array.FindAll(lEvents, e => e.EventType != NGameConstants.EEventType.None
+                && e.EventType != NGameConstants.EEventType.Special && e.EventType != NGameConstants.EEventType.Hidden).Length;
             Add<FaderManager>(lRoot);
             Add<InputManager>(lRoot);
             Add<SteamWrapper>(lRoot);

@@ -69,7 +69,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void CursorHidesHalfASecondAfterTheRequestAndAtOnceInLoadingScenes()
+        public void CursorHidesHalfASecondAfterTheRequestAtOnceInLoadingScenesAndShowsInTheNextScene()
         {
             using (GameRun lRun = new GameRun())
             {
@@ -81,20 +81,22 @@ namespace Program.Tests
                 bool lShownAt03 = CursorShown();
                 EngineHost.Run(0.3f);
                 bool lShownAt06 = CursorShown();
-                GeneralManager.Instance.SetCursorVisible(true);
-                EngineHost.Step();
-                bool lShownAgain = CursorShown();
-                GeneralManager.Instance.LoadSceneWithLoading("Logo");
-                EngineHost.Step();
-                bool lShownInLoading = CursorShown() && SceneManager.GetActiveScene().name == "LoadingScene";
+                List<string> lShownIn = new List<string>();
+                foreach (string lScene in new[] { "Prologue_Start", "Logo" })
+                {
+                    GeneralManager.Instance.LoadSceneWithLoading(lScene);
+                    EngineHost.Step();
+                    if (CursorShown()) lShownIn.Add(SceneManager.GetActiveScene().name);
+                    EngineHost.Run(3f);
+                    if (CursorShown()) lShownIn.Add(SceneManager.GetActiveScene().name);
+                }
                 EngineHost.Shutdown();
 
                 Assert.False(lOsCursor);
                 Assert.True(lShownAtStart);
                 Assert.True(lShownAt03);
                 Assert.False(lShownAt06);
-                Assert.True(lShownAgain);
-                Assert.False(lShownInLoading);
+                Assert.Equal(new[] { "Prologue_Start", "Logo" }, lShownIn);
             }
         }
 

@@ -52,26 +52,52 @@ namespace Program.Tests
         }
     
         [Fact]
-        public void UnlockShowsItsPopupAndClosesOnClick()
+        public void UnlockPopupShowsOnTheFirstLogoAndEventsSeenCountsAgainstTheEventsTheListHolds()
         {
             using (GameRun lRun = new GameRun())
             {
+                File.WriteAllText(Path.Combine(lRun.Dir, "unlockables_conditions.tsv"), ">>>\tUnlock_Scott\n>UNLOCK\tEvent:Ending_Success_Scott\n"
+                    + ">REQUIREMENT\tSuccessEndingWithNpc:SCOTT\n>DESCRIPTION_TEXT\tSuccess with Scott.\n>>>\tUnlock_Most\n>UNLOCK\tEvent:Ending_Success_Polly\n>REQUIREMENT\tEventsSeen:90\n");
                 lRun.Play("wait 3\n", false);
-                GeneralManager.Instance.LoadSceneWithLoading("Credits");
-                Run("wait 0.5\n");
-                GeneralManager.Instance.RegisterProgress_SuccessEnding("POLLY");
-                GeneralManager.Instance.CheckUnlockables();
-                GeneralManager.Instance.CheckMoreUnlockablesThisRun();
-                string lOut = Run("wait 0.2\nlook\nclick UnlockUI(Clone)\nwait 0.2\nlook\n");
+                GeneralManager.Instance.RegisterProgress_SuccessEnding("SCOTT");
+                for (int i = 0; i < 17; i++) GeneralManager.Instance.RegisterProgress_SeenEvent("Event" + i, 0);
+                EngineHost.Shutdown();
+                // A cold boot with that save: the popup on the first Logo, and 17 events seen are not 90 %.
+                string lOut = lRun.Play("wait 3\nlook\nclick UnlockUI(Clone)\nwait 0.2\nlook\n", false);
+                string[] lLockedAtBoot = GeneralManager.Instance.LockedEvents.ToArray();
+                // The events the list holds: the 36 standard ones and the 55 of the main file that are not Special.
+                int lTotal = GeneralManager.Instance.EventsTotalCountForUnlockables;
+                for (int i = 17; i < 82; i++) GeneralManager.Instance.RegisterProgress_SeenEvent("Event" + i, 0);
+                GeneralManager.Instance.LoadSceneWithLoading("Logo");
+                Run("wait 3\n");
                 EngineHost.Shutdown();
                 Assert.DoesNotContain("Exception", lOut);
                 string[] lLooks = lOut.Split("== look");
-                Assert.Contains("label UI Root/UnlockUI(Clone)/UnlockLabel: REACH A SUCCESS ENDING WITH POLLY.", lLooks[1]);
+                Assert.Contains("label UI Root/UnlockUI(Clone)/UnlockLabel: SUCCESS WITH SCOTT.", lLooks[1]);
                 Assert.DoesNotContain("UnlockUI", lLooks[2]);
-                Assert.Contains("UNLOCK_POLLY_ROOFTOP", GeneralManager.Instance.Progress_UnlockablesUnlocked);
+                Assert.Equal(new[] { "Ending_Success_Polly" }, lLockedAtBoot);
+                Assert.Equal(91, lTotal);
+                Assert.Empty(GeneralManager.Instance.LockedEvents);
+                Assert.Equal(new[] { "UNLOCK_SCOTT", "UNLOCK_MOST" }, GeneralManager.Instance.Progress_UnlockablesUnlocked);
             }
         }
-    
+
+        [Fact]
+        public void FailedUnlockablesImportStillLoadsLogoAndInGameWithMusic()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                File.WriteAllText(Path.Combine(lRun.Dir, "unlockables_conditions.tsv"), ">>>\tUnlock_Gone\n>UNLOCK\tEvent:Gone_Event\n");
+                string lOut = StartTwoPlayerGame(lRun);
+                string lScene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+                EngineHost.Shutdown();
+                Assert.DoesNotContain("Exception", lOut);
+                Assert.Contains("FAILURE WRITING UNLOCKABLES CONDITIONS.", lOut);
+                Assert.Equal("InGame_School", lScene);
+                Assert.Equal(2, lOut.Split("(MUSIC, volume").Length - 1);
+            }
+        }
+
         // Runs game code outside the script with its output captured (a coroutine's first step prints at once).
         static string Do(Action aAction)
         {
@@ -170,7 +196,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void EndingsFollowStatsAndLoveArePlayedRecordedAndLoadedNextRun()
+        public void EndingsFollowStatsAndLoveArePlayedSavedAtTheCreditsAndLoadedNextRun()
         {
             using (GameRun lRun = new GameRun())
             {
@@ -190,11 +216,12 @@ namespace Program.Tests
                 var lEndings = new System.Collections.Generic.List<string>();
                 string lOut = PlayPromAndEndings(lPicks, lEndings);
                 System.Collections.Generic.HashSet<NGameConstants.EAchievement> lAchievements = SteamWrapper.Instance.AchievementsSet;
-                EngineHost.Shutdown();
-                // On a first run (no progress file yet) the game's own try/catch logs that its list of thanks images
-                // seen is still null when a player has a success or secret ending with an NPC; nothing else may throw.
-                Assert.Equal(1, lOut.Split("Exception").Length - 1);
-                Assert.Contains("Error with thanksforplaying image! System.NullReferenceException", lOut);
+                // On to the credits, with the thanks image of Cid's ending; then the process is killed (no quit).
+                lOut += Run("wait 10\nkey Return\nwait 3\n");
+                for (int i = 0; i < 60 && !CreditsManager.Instance.CreditsVideoSprite.gameObject.activeSelf; i++) lOut += Run("key Return\nwait 0.5\n");
+                lOut += Run("look\n");
+                Assert.DoesNotContain("Exception", lOut);
+                Assert.Contains("sprite UI Root/CreditsManager/ThanksForPlayingSprite: green_polly", lOut);
                 Assert.Contains("Ending_Success_None", lEndings);
                 Assert.Contains("Ending_FinalSuccess_None", lEndings);
                 Assert.Contains("Ending_Failure_None", lEndings);
@@ -202,7 +229,6 @@ namespace Program.Tests
                 Assert.Contains("SecretEnding_Polly_Rooftop", lEndings);
                 Assert.Contains(NGameConstants.EAchievement.GOOD_ON_MY_OWN, lAchievements);
                 Assert.Contains(NGameConstants.EAchievement.FOREVER_ALONE, lAchievements);
-                Assert.True(File.Exists(Path.Combine(lRun.Dir, "UserData", "0_GameProgress.xml")));
 
                 lRun.Play("wait 3\n", false);
                 GeneralManager lNext = GeneralManager.Instance;

@@ -58,11 +58,11 @@ namespace Start
             lManager.Online_Emojis_Sexy = Sprites("emoji_sexy", 4);
             lManager.Online_Emojis_Lame = Sprites("emoji_lame", 4);
             lManager.Online_Emojis_Insult = Sprites("emoji_insult", 4);
-            // The unlockables as the editor's import wrote them into the prefab, and the events that
-            // EventManager.L_OnEventEnd records as seen (not Special or Hidden; the dummy "None" aside).
+            // The unlockables as the editor's import wrote them into the prefab, and the events that the game measures
+            // the seen list against (MapNavigation's count: those after the standard events, not Special).
             EventManager.CEventFlow[] lEvents = ImportUnlockables(lManager);
             lManager.EventsTotalCountForUnlockables = Array.FindAll(lEvents, e => e.EventType != NGameConstants.EEventType.None
-                && e.EventType != NGameConstants.EEventType.Special && e.EventType != NGameConstants.EEventType.Hidden).Length;
+                && e.EventType != NGameConstants.EEventType.Standard && e.EventType != NGameConstants.EEventType.Special).Length;
             Add<FaderManager>(lRoot);
             Add<InputManager>(lRoot);
             Add<SteamWrapper>(lRoot);

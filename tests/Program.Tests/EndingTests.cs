@@ -52,7 +52,7 @@ namespace Program.Tests
         }
     
         [Fact]
-        public void UnlockPopupShowsOnTheFirstLogoAndEventsSeenCountsAgainstTheEventsTheListHolds()
+        public void UnlockPopupShowsOnTheFirstLogoAndEventsSeenCountsAgainstTheMainEvents()
         {
             using (GameRun lRun = new GameRun())
             {
@@ -65,9 +65,9 @@ namespace Program.Tests
                 // A cold boot with that save: the popup on the first Logo, and 17 events seen are not 90 %.
                 string lOut = lRun.Play("wait 3\nlook\nclick UnlockUI(Clone)\nwait 0.2\nlook\n", false);
                 string[] lLockedAtBoot = GeneralManager.Instance.LockedEvents.ToArray();
-                // The events the list holds: the 36 standard ones and the 55 of the main file that are not Special.
+                // The events the seen list is measured against: the 55 of the main file that are not Special.
                 int lTotal = GeneralManager.Instance.EventsTotalCountForUnlockables;
-                for (int i = 17; i < 82; i++) GeneralManager.Instance.RegisterProgress_SeenEvent("Event" + i, 0);
+                for (int i = 17; i < 50; i++) GeneralManager.Instance.RegisterProgress_SeenEvent("Event" + i, 0);
                 GeneralManager.Instance.LoadSceneWithLoading("Logo");
                 Run("wait 3\n");
                 EngineHost.Shutdown();
@@ -76,7 +76,7 @@ namespace Program.Tests
                 Assert.Contains("label UI Root/UnlockUI(Clone)/UnlockLabel: SUCCESS WITH SCOTT.", lLooks[1]);
                 Assert.DoesNotContain("UnlockUI", lLooks[2]);
                 Assert.Equal(new[] { "Ending_Success_Polly" }, lLockedAtBoot);
-                Assert.Equal(91, lTotal);
+                Assert.Equal(55, lTotal);
                 Assert.Empty(GeneralManager.Instance.LockedEvents);
                 Assert.Equal(new[] { "UNLOCK_SCOTT", "UNLOCK_MOST" }, GeneralManager.Instance.Progress_UnlockablesUnlocked);
             }

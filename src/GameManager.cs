@@ -4384,6 +4384,7 @@ public class GameManager : MonoBehaviour {
                         if (GeneralManager.Instance.Progress_ThanksForPlayingImagesSeen[j] == possibleImagesNotSeen[i])
                         {
                             possibleImagesNotSeen.RemoveAt(i);
+                            break;
                         }
                     }
                 }

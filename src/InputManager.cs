@@ -8,10 +8,11 @@
  *   pause          Escape in InGameSchool (PauseHelper)
  *   directions     UpArrow, DownArrow, LeftArrow, RightArrow
  *   online emojis  Alpha1 Rad, Alpha2 Sexy, Alpha3 Lame, Alpha4 Insult (the first emoji of each)
- * Input is allowed unless IsFullyDisabled (online: every process but the one with focus) or
- * GeneralManager.IsInputLocked; while paused only the pause key works. The mouse is allowed in the
- * shared control mode only. The control type follows the last input: a mouse move or click makes it
- * Mouse, a key Keyboard, a joystick axis Controller.
+ * Input is allowed unless IsFullyDisabled (online: every process but the one with focus; NGUI is
+ * told too, and then delivers no click, hover or key) or GeneralManager.IsInputLocked; while
+ * paused only the pause key works. The mouse is allowed in the shared control mode only. The
+ * control type follows the last input: a mouse move or click makes it Mouse, a key Keyboard, a
+ * joystick axis Controller.
  */
 using UnityEngine;
 using NGameConstants;
@@ -41,6 +42,7 @@ public class InputManager : MonoBehaviour
         set
         {
             iIsFullyDisabled = value;
+            UICamera.ignoreAllEvents = value;
             UpdateInputAllowedState();
         }
     }

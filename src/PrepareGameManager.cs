@@ -415,9 +415,10 @@ public class PrepareGameManager : MonoBehaviour
     }
 
     // While the custom input is open, the characters typed go into NameInputLabel; Backspace deletes one.
+    // Like NGUI's own input fields, it takes no keys while NGUI ignores the player's input (the input lock).
     void Update()
     {
-        if (!mIsTypingName || !NamePanel.activeSelf)
+        if (!mIsTypingName || !NamePanel.activeSelf || UICamera.ignoreAllEvents)
         {
             return;
         }

@@ -133,8 +133,9 @@ namespace Start
             if (GeneralManager.Instance != null)
                 aHelper.Safe_CheckAndWriteUnlockablesConditions(aManager);
             aHelper.Safe_CheckAndWriteSecretEndingsConditions(aManager);
-            aHelper.ParseChallenges(aManager);
-            aHelper.ParseAwards(aManager);
+            // What the editor's import throws, the editor logs, and the scene is saved as the import left it.
+            try { aHelper.ParseChallenges(aManager); } catch (Exception lException) { Debug.LogException(lException); }
+            try { aHelper.ParseAwards(aManager); } catch (Exception lException) { Debug.LogException(lException); }
 
             CleanNulls(aManager, 0);
         }

@@ -83,7 +83,7 @@ namespace Start
                     case "wait": EngineHost.Run(float.Parse(lArg, System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), lArg, true)); EngineHost.Step(); EngineHost.Step(); break;
                     case "click": Send(lArg, "OnClick", null, aOutput); break;
-                    case "hover": Hover(lArg, aOutput); break;
+                    case "hover": Send(lArg, "OnHover", true, aOutput); break;
                     case "look": Look(aOutput); break;
                     case "quit": return;
                     default: aOutput.WriteLine("unknown command: " + lLine); break;
@@ -91,22 +91,22 @@ namespace Start
             }
         }
 
+        // As NGUI's raycast: a click or hover reaches an active object with an enabled collider, and none while
+        // NGUI ignores the player's input (the game's input lock); a hover first takes it off the hovered object.
         static void Send(string aName, string aMessage, object aArg, TextWriter aOutput)
         {
             GameObject lTarget = GameObject.Find(aName);
-            if (lTarget == null)
+            Collider lCollider = lTarget == null ? null : lTarget.GetComponent<Collider>();
+            string lMissed = UICamera.ignoreAllEvents ? "input locked, nothing sent to " : lTarget == null ? "no active object "
+                : lCollider == null || !lCollider.enabled ? "no enabled collider on " : null;
+            if (lMissed != null)
             {
-                aOutput.WriteLine("no active object " + aName);
+                aOutput.WriteLine(lMissed + aName);
                 return;
             }
+            if (aMessage == "OnHover" && UICamera.hoveredObject != null) UICamera.Notify(UICamera.hoveredObject, "OnHover", false);
             UICamera.Notify(lTarget, aMessage, aArg);
             EngineHost.Step();
-        }
-
-        static void Hover(string aName, TextWriter aOutput)
-        {
-            if (UICamera.hoveredObject != null) UICamera.Notify(UICamera.hoveredObject, "OnHover", false);
-            Send(aName, "OnHover", true, aOutput);
         }
 
         /// <summary>Prints the screen: each active label's text and each active sprite's name, by object.</summary>

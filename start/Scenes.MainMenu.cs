@@ -311,6 +311,7 @@ namespace Start
         /// <summary>Hovering a row's label shows both of the row's buttons hovered.</summary>
         static void HoverRow(AdjustToWidget aLabel, AdjustToWidget aDown, AdjustToWidget aUp)
         {
+            Add<BoxCollider>(aLabel.gameObject);
             UIEventTrigger lTrigger = Add<UIEventTrigger>(aLabel.gameObject);
             foreach (AdjustToWidget lButton in new[] { aDown, aUp })
             {

@@ -1,6 +1,6 @@
-// The scene setup of online play: the lobby (OnlineLobby), the online loading scene, and the online overlay
-// that GeneralManager finds after each online scene load (ready-state panel with the emojis and the
-// communication error sprite), kept across scenes with an error popup for lost links outside the lobby.
+// The scene setup of online play: the lobby (OnlineLobby), the online loading scene, the ready-state panel
+// (emojis and the communication error sprite) that each scene played online holds and GeneralManager finds
+// after each online scene load, and the overlay kept across scenes with an error popup for lost links outside the lobby.
 using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
@@ -139,9 +139,11 @@ namespace Start
         {
             GameObject lUi = UiRoot();
             Add<LoadingSceneManager_Online>(Child(lUi, "LoadingSceneManager_Online"));
+            // Online play starts in this scene (the later ones get their panel from UiRoot while online).
+            OnlineReadyStatePanel(lUi);
             Activate(lUi);
 
-            if (GameObject.Find("Online_ReadyState_Panel") == null)
+            if (GameObject.Find("OnlineOverlay") == null)
             {
                 BuildOnlineOverlay();
             }
@@ -149,8 +151,7 @@ namespace Start
 
         /// <summary>
         /// The overlay of online play, built once with the first online session and kept across scenes: the
-        /// ready-state panel (emoji reference, emoji slots, communication error sprite) and the popup that
-        /// tells of a lost link after the game returns to Logo. The emoji art goes to GeneralManager's
+        /// popup that tells of a lost link after the game returns to Logo. The emoji art goes to GeneralManager's
         /// inspector arrays, four sprites a category.
         /// </summary>
         static void BuildOnlineOverlay()
@@ -165,8 +166,14 @@ namespace Start
             Object.DontDestroyOnLoad(lOverlay);
             // No UIRoot of its own: the menu parents its mosaic to the first UIRoot (UIRoot.list[0]).
             Add<UIPanel>(lOverlay);
+            OnlinePopup(lOverlay);
+            Activate(lOverlay);
+        }
 
-            GameObject lPanel = Child(lOverlay, "Online_ReadyState_Panel");
+        /// <summary>The ready-state panel of a scene played online: emoji reference, emoji slots, communication error sprite.</summary>
+        static void OnlineReadyStatePanel(GameObject aUi)
+        {
+            GameObject lPanel = Child(aUi, "Online_ReadyState_Panel");
             Add<UIPanel>(lPanel);
             Add<UIWidget>(Child(lPanel, "OnlineEmojiReference"));
             GameObject lSlots = Child(lPanel, "OnlineEmojisSprites");
@@ -190,9 +197,6 @@ namespace Start
             UI2DSprite lCommError = Add<UI2DSprite>(Child(lPanel, "Online_CommErrorSprite"));
             lCommError.sprite2D = NamedSprite("online_comm_error");
             lCommError.enabled = false;
-
-            OnlinePopup(lOverlay);
-            Activate(lOverlay);
         }
 
         /// <summary>The online message popup: a panel that hides itself at Start, its OK button and messages.</summary>

@@ -93,7 +93,10 @@ namespace Start
             aRoot.SetActive(true);
         }
 
-        /// <summary>An NGUI root with its panel and the full-screen "Fader" sprite that FaderManager looks for.</summary>
+        /// <summary>
+        /// An NGUI root with its panel and the full-screen "Fader" sprite that FaderManager looks for; in a scene
+        /// loaded in online play, also the ready-state panel that GeneralManager looks up on each online scene load.
+        /// </summary>
         public static GameObject UiRoot()
         {
             GameObject lRoot = Root("UI Root");
@@ -102,6 +105,7 @@ namespace Start
             GameObject lFaderPanel = Child(lRoot, "FaderPanel");
             Add<UIPanel>(lFaderPanel);
             Add<UI2DSprite>(Child(lFaderPanel, "Fader")).alpha = 0f;
+            if (GeneralManager.Instance != null && GeneralManager.Instance.IsInOnlineMode) OnlineReadyStatePanel(lRoot);
             return lRoot;
         }
 

@@ -226,6 +226,37 @@ namespace Program.Tests
             }
         }
 
+        // As in Unity, what a click's handler throws is logged and the game goes on.
+        [Fact]
+        public void ABrokenLabelsFileIsLoggedAndTheMenuGoesOn()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lOut = lRun.Play(Settings, false);
+                File.AppendAllText(Path.Combine(lRun.Dir, "Assets", "Resources", "LabelsLanguageFiles", "Logo.tsv"), "OneColumn\n");
+                lOut += More("click ChineseButton\nclick BackSettingsButton\nwait 4\nclick PlayButton\nwait 1.5\nlook\n");
+                EngineHost.Shutdown();
+
+                Assert.Contains("System.IndexOutOfRangeException", lOut);
+                Assert.Contains("VoiceQuestionLabel: Do you want the narrator's voice?", lOut);
+            }
+        }
+
+        // As NGUI's raycast: a button whose collider is off (the menu's, until the menu has shown) takes no click.
+        [Fact]
+        public void AClickOnAButtonWithItsColliderOffDoesNothing()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                string lOut = lRun.Play("wait 0.5\nclick SettingsButton\nwait 3\n", false);
+                bool lSettingsOff = LogoMosaicManager.Instance.SettingsColliderHelper.CollidersToManage.All(c => !c.enabled);
+                EngineHost.Shutdown();
+
+                Assert.Contains("no enabled collider on SettingsButton", lOut);
+                Assert.True(lSettingsOff);
+            }
+        }
+
         [Fact]
         public void DeleteProgressYesThenYesEmptiesTheSavedProgress()
         {

@@ -52,6 +52,13 @@ namespace Program.Tests
                 lSession.Host.Send("key Space");
                 lSession.Run(() => lSession.Host.LastLook.Contains("GameModePanel/GameModeRegular")
                     && lSession.Joiner.LastLook.Contains("GameModePanel/GameModeRegular"), 20);
+
+                // The joiner's click is not delivered while its input is locked; the host's pick goes on in both.
+                lSession.Joiner.Send("click GameModeShort");
+                lSession.Settle(5);
+                Assert.Contains("input locked, nothing sent to GameModeShort", lSession.Joiner.Output);
+                Assert.Contains("GameModePanel/GameModeShort", lSession.Joiner.LastLook);
+                Choose(lSession, lSession.Host, "GameModeRegular", "ControllerModePanel/ControllerShare");
             }
         }
 

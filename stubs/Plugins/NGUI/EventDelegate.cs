@@ -119,12 +119,22 @@ public class EventDelegate
         return true;
     }
 
-    /// <summary>Runs every delegate of the list in order (a handler may change the list while it runs).</summary>
+    /// <summary>
+    /// Runs every delegate of the list in order (a handler may change the list while it runs); what one throws
+    /// is logged and the next still runs.
+    /// </summary>
     public static void Execute(List<EventDelegate> aList)
     {
         for (int i = 0; i < aList.Count; i++)
         {
-            aList[i].Execute();
+            try
+            {
+                aList[i].Execute();
+            }
+            catch (Exception lException)
+            {
+                Debug.LogException(lException);
+            }
         }
     }
 

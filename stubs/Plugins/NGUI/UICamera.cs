@@ -30,6 +30,9 @@ public class UICamera : MonoBehaviour
 
     public static ControlScheme currentScheme = ControlScheme.Mouse;
 
+    /// <summary>While set, the player's clicks, hovers and keys reach no object (the game's input lock sets it).</summary>
+    public static bool ignoreAllEvents;
+
     public static GameObject selectedObject;
 
     /// <summary>The object navigation starts from when nothing is selected.</summary>
@@ -67,7 +70,8 @@ public class UICamera : MonoBehaviour
 
     /// <summary>
     /// Sends the message aFuncName (with aObj as its argument, if the method takes one) to every
-    /// component of an active object, as Unity's SendMessage does. OnHover(true) also makes the
+    /// component of an active object, as Unity's SendMessage does (what a receiver throws is logged,
+    /// and the others still get the message). OnHover(true) also makes the
     /// object the hovered one and OnHover(false) to the hovered object clears it (the caller sends
     /// OnHover(false) to the previous object itself).
     /// </summary>
@@ -100,7 +104,7 @@ public class UICamera : MonoBehaviour
                 }
                 catch (TargetInvocationException lException)
                 {
-                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(lException.InnerException).Throw();
+                    Debug.LogException(lException.InnerException);
                 }
             }
         }

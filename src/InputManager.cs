@@ -1,17 +1,17 @@
 /*
  * The game's input layer over Unity's Input: the game asks for actions (advance text, confirm,
  * cancel, directions, mouse click, online emoji), never for keys. Lives on the GeneralManager prefab.
- * Key map:
- *   advance text   Return, KeypadEnter, Space, or the left mouse button (mouse allowed)
- *   confirm        Return, KeypadEnter, Space
- *   cancel         Escape, Backspace in menus (EInputMode.Normal); Backspace in InGameSchool
- *   pause          Escape in InGameSchool (PauseHelper)
- *   directions     UpArrow, DownArrow, LeftArrow, RightArrow
+ * Key map (pad: any joystick's buttons, and the stick through the Horizontal/Vertical axes):
+ *   advance text   Return, KeypadEnter, Space, pad A (button 0), or the left mouse button (mouse allowed)
+ *   confirm        Return, KeypadEnter, Space, pad A
+ *   cancel         Escape, Backspace in menus (EInputMode.Normal); Backspace in InGameSchool; pad B (button 1)
+ *   pause          Escape or pad Start (button 7) in InGameSchool (PauseHelper)
+ *   directions     UpArrow, DownArrow, LeftArrow, RightArrow, the stick
  *   online emojis  Alpha1 Rad, Alpha2 Sexy, Alpha3 Lame, Alpha4 Insult (the first emoji of each)
  * Input is allowed unless IsFullyDisabled (online: every process but the one with focus) or
  * GeneralManager.IsInputLocked; while paused only the pause key works. The mouse is allowed in the
  * shared control mode only. The control type follows the last input: a mouse move or click makes it
- * Mouse, a key Keyboard, a joystick axis Controller.
+ * Mouse, a pad button or a joystick axis Controller, a key Keyboard.
  */
 using UnityEngine;
 using NGameConstants;
@@ -27,11 +27,11 @@ public class InputManager : MonoBehaviour
 
     public static InputManager Instance;
 
-    private static readonly KeyCode[] ADVANCE_KEYS = { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space };
-    private static readonly KeyCode[] CONFIRM_KEYS = { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space };
-    private static readonly KeyCode[] CANCEL_KEYS_NORMAL = { KeyCode.Escape, KeyCode.Backspace };
-    private static readonly KeyCode[] CANCEL_KEYS_INGAME = { KeyCode.Backspace };
-    private const KeyCode PAUSE_KEY = KeyCode.Escape;
+    private static readonly KeyCode[] ADVANCE_KEYS = { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space, KeyCode.JoystickButton0 };
+    private static readonly KeyCode[] CONFIRM_KEYS = { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space, KeyCode.JoystickButton0 };
+    private static readonly KeyCode[] CANCEL_KEYS_NORMAL = { KeyCode.Escape, KeyCode.Backspace, KeyCode.JoystickButton1 };
+    private static readonly KeyCode[] CANCEL_KEYS_INGAME = { KeyCode.Backspace, KeyCode.JoystickButton1 };
+    private static readonly KeyCode[] PAUSE_KEYS = { KeyCode.Escape, KeyCode.JoystickButton7 };
     private static readonly KeyCode[] DIRECTION_KEYS = { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow };
     private static readonly KeyCode[] EMOJI_KEYS = { KeyCode.Alpha1, KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.Alpha4 };
 
@@ -82,13 +82,13 @@ public class InputManager : MonoBehaviour
         {
             SetControlType(EControlType.Mouse);
         }
+        else if (mJoystickAxisPushedThisFrame || IsAnyPadButtonDown())
+        {
+            SetControlType(EControlType.Controller);
+        }
         else if (Input.anyKeyDown)
         {
             SetControlType(EControlType.Keyboard);
-        }
-        else if (mJoystickAxisPushedThisFrame)
-        {
-            SetControlType(EControlType.Controller);
         }
         mLastMousePosition = Input.mousePosition;
     }
@@ -202,20 +202,26 @@ public class InputManager : MonoBehaviour
 
     public bool IsPauseKeyDown()
     {
-        return mInputAllowed && mInputMode == EInputMode.InGameSchool && Input.GetKeyDown(PAUSE_KEY);
+        return mInputAllowed && mInputMode == EInputMode.InGameSchool && IsAnyKeyDown(PAUSE_KEYS);
     }
 
     /// <summary>
-    /// aOnlyOnPress: only the frame the key goes down; otherwise while it is held.
+    /// aOnlyOnPress: only the frame the key goes down or the stick is pushed; otherwise while it is held.
     /// </summary>
     public bool IsDirectionPressedUp(bool aOnlyOnPress)
     {
-        return IsGameInputAllowed() && (aOnlyOnPress ? Input.GetKeyDown(KeyCode.UpArrow) : Input.GetKey(KeyCode.UpArrow));
+        return IsGameInputAllowed() && (aOnlyOnPress ? Input.GetKeyDown(KeyCode.UpArrow) : Input.GetKey(KeyCode.UpArrow)) || IsStickPushed(aOnlyOnPress, 1f);
     }
 
     public bool IsDirectionPressedDown(bool aOnlyOnPress)
     {
-        return IsGameInputAllowed() && (aOnlyOnPress ? Input.GetKeyDown(KeyCode.DownArrow) : Input.GetKey(KeyCode.DownArrow));
+        return IsGameInputAllowed() && (aOnlyOnPress ? Input.GetKeyDown(KeyCode.DownArrow) : Input.GetKey(KeyCode.DownArrow)) || IsStickPushed(aOnlyOnPress, -1f);
+    }
+
+    /// <summary>The stick pushed (aOnlyOnPress: this frame) up (aSign 1) or down (-1).</summary>
+    private bool IsStickPushed(bool aOnlyOnPress, float aSign)
+    {
+        return IsGameInputAllowed() && (aOnlyOnPress ? mJoystickAxisPushedThisFrame : mJoystickAxisWasPushed) && Input.GetAxisRaw("Vertical") * aSign > 0f;
     }
 
     public bool IsAnyDirectionKeyDown()
@@ -272,6 +278,18 @@ public class InputManager : MonoBehaviour
         for (int i = 0; i < aKeys.Length; i++)
         {
             if (Input.GetKeyDown(aKeys[i]))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    private bool IsAnyPadButtonDown()
+    {
+        for (KeyCode lKey = KeyCode.JoystickButton0; lKey <= KeyCode.JoystickButton19; lKey++)
+        {
+            if (Input.GetKeyDown(lKey))
             {
                 return true;
             }

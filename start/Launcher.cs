@@ -26,6 +26,7 @@ namespace Start
                     case "--steam-id": Settings.SteamId = aArgs[++i]; break;
                     case "--netid": Settings.NetId = aArgs[++i]; break;
                     case "--seed": lSeed = int.Parse(aArgs[++i]); break;
+                    case "--controllers": Settings.Controllers = int.Parse(aArgs[++i]); break;
                     default:
                         // "-lobby_<id>" and other Unity-style arguments are read by the game itself.
                         if (!aArgs[i].StartsWith("-")) lScript = aArgs[i];
@@ -84,6 +85,7 @@ namespace Start
                     case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), lArg, true)); EngineHost.Step(); EngineHost.Step(); break;
                     case "click": Send(lArg, "OnClick", null, aOutput); break;
                     case "hover": Hover(lArg, aOutput); break;
+                    case "stick": Stick(lArg); break;
                     case "look": Look(aOutput); break;
                     case "quit": return;
                     default: aOutput.WriteLine("unknown command: " + lLine); break;
@@ -100,6 +102,15 @@ namespace Start
                 return;
             }
             UICamera.Notify(lTarget, aMessage, aArg);
+            EngineHost.Step();
+        }
+
+        /// <summary>"stick X Y": the first pad's stick pushed for one frame (Horizontal X, Vertical Y), then let go.</summary>
+        static void Stick(string aArg)
+        {
+            string[] lXY = aArg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            EngineHost.MoveStick(float.Parse(lXY[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(lXY[1], System.Globalization.CultureInfo.InvariantCulture));
+            EngineHost.Step();
             EngineHost.Step();
         }
 

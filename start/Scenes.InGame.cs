@@ -10,6 +10,8 @@ namespace Start
     public static partial class Scenes
     {
         static readonly string[] kLocations = { "Bathrooms", "Class", "Gym", "Auditorium", "Outdoors", "Library" };
+        // The signs' order on the map, for key and pad navigation.
+        static readonly string[] kSignsTopToBottom = { "Auditorium", "Class", "Library", "Outdoors", "Gym", "Bathrooms" };
         static readonly string[] kColours = { "Blue", "Green", "Red", "Yellow" };
         static readonly string[] kMoods = { "hello", "disgust", "happy", "sad", "angry", "wink" };
 
@@ -212,6 +214,7 @@ namespace Start
             foreach (string lLocation in kLocations)
             {
                 GameObject lSign = Child(aMap.LocationsContainer, lLocation + "Sign");
+                lSign.transform.localPosition = new Vector3(0f, -100f * Array.IndexOf(kSignsTopToBottom, lLocation), 0f);
                 Add<UI2DSprite>(lSign);
                 Add<BoxCollider>(lSign);
                 Add<UIKeyNavigation>(lSign);
@@ -235,8 +238,10 @@ namespace Start
             for (int t = 1; t <= 5; t++)
             {
                 GameObject lTable = Child(lTables, "Table" + t + "Button");
+                lTable.transform.localPosition = new Vector3(100f * t, 0f, 0f);
                 Add<UI2DSprite>(lTable);
                 Add<BoxCollider>(lTable);
+                Add<UIKeyNavigation>(lTable);
                 Add<UIButton>(lTable).onClick.Add(new EventDelegate(aMap, "ConfirmCafeteriaLocationTable" + t));
                 Add<OnlineButton>(lTable);
                 Add<UIEventTrigger>(lTable).onHoverOver.Add(new EventDelegate(aMap, "SetCafeteriaLocationTable" + t));
@@ -384,6 +389,7 @@ namespace Start
                 GameObject lSlot = Child(aMap.ChallengeButtonsContainer, "ChallengePlayer" + i);
                 UI2DSprite lSprite = Add<UI2DSprite>(lSlot);
                 Add<BoxCollider>(lSlot);
+                Add<UIKeyNavigation>(lSlot);
                 Add<UIButton>(lSlot).onClick.Add(new EventDelegate(aMap, "ConfirmChallengePlayer" + i));
                 Add<UIEventTrigger>(lSlot).onHoverOver.Add(new EventDelegate(aMap, "SetChallengePlayer" + i));
                 Add<AdjustToWidget>(lSlot);

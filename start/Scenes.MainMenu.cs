@@ -56,6 +56,23 @@ namespace Start
                 }
             }
             lMenu.SetUiReferences();
+            // Where the menu and settings buttons stand (their references), for key and pad navigation: rows top to
+            // bottom, each row's buttons left to right.
+            UIWidget[][] lRows =
+            {
+                new[] { lMenu.PlayButtonReference }, new[] { lMenu.OnlineButtonReference }, new[] { lMenu.GalleryButtonReference },
+                new[] { lMenu.SettingsButtonReference }, new[] { lMenu.QuitButtonReference },
+                new[] { lMenu.MusicDownButtonReference, lMenu.MusicUpButtonReference }, new[] { lMenu.SfxDownButtonReference, lMenu.SfxUpButtonReference },
+                new[] { lMenu.DisableVoiceButtonReference, lMenu.VoiceEnabledTagReference, lMenu.EnableVoiceButtonReference },
+                new[] { lMenu.WindowLeftButtonReference, lMenu.WindowRightButtonReference },
+                new[] { lMenu.WindowedLeftButtonReference, lMenu.WindowedRightButtonReference },
+                new[] { lMenu.DisplayLeftButtonReference, lMenu.DisplayRightButtonReference },
+                new[] { lMenu.DeleteProgressButtonReference }, new[] { lMenu.BackSettingsButtonReference },
+            };
+            for (int r = 0; r < lRows.Length; r++)
+            {
+                for (int c = 0; c < lRows[r].Length; c++) lRows[r][c].transform.localPosition = new Vector3(100f * c, -100f * r, 0f);
+            }
 
             BuildVoicePopup(lUi);
             BuildDeleteProgressPopup(lUi);
@@ -169,6 +186,9 @@ namespace Start
 
             UIButton lEnglish = Button(lSet, "EnglishButton", aMenu, "ChangeLanguageEnglish", "English");
             UIButton lChinese = Button(lSet, "ChineseButton", aMenu, "ChangeLanguageChinese", "中文");
+            // Below the settings rows (placed in BuildLogo), for key and pad navigation.
+            lEnglish.transform.localPosition = new Vector3(0f, -1300f, 0f);
+            lChinese.transform.localPosition = new Vector3(100f, -1300f, 0f);
 
             aMenu.SettingsColliderHelper = Colliders(lSet, new[]
             {

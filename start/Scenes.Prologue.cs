@@ -80,6 +80,7 @@ namespace Start
                 lQuiz.AnswerLabels[i] = Label(lQuiz.AnswerButtons[i].gameObject, "AnswerLabel" + (i + 1));
             }
             ClickTarget(lQuiz.NextButton, lQuiz, "AdvanceStepPopQuiz");
+            Add<UIKeyNavigation>(lQuiz.NextButton).startsSelected = true;
             Label(lQuiz.NextButton, "Label", "Next");
             Activate(lUi);
         }

@@ -93,12 +93,13 @@ namespace Start
             aRoot.SetActive(true);
         }
 
-        /// <summary>An NGUI root with its panel and the full-screen "Fader" sprite that FaderManager looks for.</summary>
+        /// <summary>An NGUI root with its panel, its UICamera and the full-screen "Fader" sprite that FaderManager looks for.</summary>
         public static GameObject UiRoot()
         {
             GameObject lRoot = Root("UI Root");
             Add<UIRoot>(lRoot);
             Add<UIPanel>(lRoot);
+            Add<UICamera>(lRoot);
             GameObject lFaderPanel = Child(lRoot, "FaderPanel");
             Add<UIPanel>(lFaderPanel);
             Add<UI2DSprite>(Child(lFaderPanel, "Fader")).alpha = 0f;
@@ -124,12 +125,15 @@ namespace Start
 
         /// <summary>
         /// A clickable NGUI button whose onClick calls aMethod on aTarget, as the inspector wires it; with aLabel,
-        /// a child "Label" shows that text.
+        /// a child "Label" shows that text. Keys and pad navigate to it: a parent's buttons stand in a column, in
+        /// the order they are made, and it starts selected.
         /// </summary>
         public static UIButton Button(GameObject aParent, string aName, MonoBehaviour aTarget, string aMethod, string aLabel = null)
         {
             GameObject lObject = Child(aParent, aName);
+            lObject.transform.localPosition = new Vector3(0f, -100f * aParent.transform.childCount, 0f);
             Add<BoxCollider>(lObject);
+            Add<UIKeyNavigation>(lObject).startsSelected = true;
             UIButton lButton = Add<UIButton>(lObject);
             if (aTarget != null) lButton.onClick.Add(new EventDelegate(aTarget, aMethod));
             if (aLabel != null) Label(lObject, "Label", aLabel);

@@ -10,12 +10,14 @@ namespace Start
         public static bool Host;
         public static string SteamId;
         public static string NetId;
+        public static int Controllers;
 
         public static void Apply()
         {
             LobbyManager_Specific.Port = Port;
             if (SteamId != null) SteamWrapper.UserId = SteamId;
             if (NetId != null) Network.playerGuid = NetId;
+            EngineHost.ConnectJoysticks(Controllers);
             if (Host)
             {
                 GameObject lHostStart = new GameObject("HostStart");

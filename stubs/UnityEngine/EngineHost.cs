@@ -93,5 +93,15 @@ namespace UnityEngine
         public static void PressKey(KeyCode aKey) => Input.Press(aKey);
 
         public static void SetMousePosition(Vector3 aPos) => Input.sMousePosition = aPos;
+
+        /// Connects aCount joysticks (Input.GetJoystickNames: "Controller 1".."Controller N").
+        public static void ConnectJoysticks(int aCount)
+        {
+            Input.sJoystickNames = new string[aCount];
+            for (int i = 0; i < aCount; i++) Input.sJoystickNames[i] = "Controller " + (i + 1);
+        }
+
+        /// Pushes the first pad's stick (Horizontal aX, Vertical aY, each -1..1) for the next frame.
+        public static void MoveStick(float aX, float aY) => Input.MoveStick(new Vector2(aX, aY));
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Input (keys and mouse fed by EngineHost.PressKey/SetMousePosition), Cursor, Event, GUI.
+// Stand-in for the Unity engine: Input (keys, mouse, joysticks and the first pad's stick fed by EngineHost.PressKey,
+// SetMousePosition, ConnectJoysticks and MoveStick), Cursor, Event, GUI.
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +13,9 @@ namespace UnityEngine
         private static readonly List<KeyCode> sQueued = new List<KeyCode>();
         private static readonly HashSet<KeyCode> sReleaseNext = new HashSet<KeyCode>();
         internal static Vector3 sMousePosition;
+        internal static string[] sJoystickNames = new string[0];
+        private static Vector2 sStick;
+        private static Vector2 sStickQueued;
 
         public static Vector3 mousePosition => sMousePosition;
         public static Vector2 mouseScrollDelta => Vector2.zero;
@@ -49,15 +53,28 @@ namespace UnityEngine
             return Enum.TryParse(n.Replace(" ", string.Empty), true, out k);
         }
 
-        // No joystick and no axis source: axes read 0 and virtual buttons are up (keys are read through GetKey*).
-        public static float GetAxis(string axisName) => 0f;
-        public static float GetAxisRaw(string axisName) => 0f;
+        // "Horizontal" and "Vertical" read the first pad's stick (0 without a pad; keys are read through GetKey*); other
+        // axes read 0 and virtual buttons are up.
+        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
+        public static float GetAxisRaw(string axisName)
+        {
+            if (sJoystickNames.Length == 0) return 0f;
+            return axisName == "Horizontal" ? sStick.x : axisName == "Vertical" ? sStick.y : 0f;
+        }
         public static bool GetButton(string buttonName) => false;
         public static bool GetButtonDown(string buttonName) => false;
         public static bool GetButtonUp(string buttonName) => false;
-        public static string[] GetJoystickNames() => new string[0];
+        public static string[] GetJoystickNames() => (string[])sJoystickNames.Clone();
 
-        internal static void Press(KeyCode k) => sQueued.Add(k);
+        /// A key; a button of one joystick (JoystickNButtonM) is also that button of any joystick (JoystickButtonM).
+        internal static void Press(KeyCode k)
+        {
+            sQueued.Add(k);
+            if (k >= KeyCode.Joystick1Button0 && k <= KeyCode.Joystick8Button19) sQueued.Add(KeyCode.JoystickButton0 + (k - KeyCode.Joystick1Button0) % 20);
+        }
+
+        /// The first pad's stick, pushed for the next frame only.
+        internal static void MoveStick(Vector2 aStick) => sStickQueued = aStick;
 
         internal static void BeginFrame()
         {
@@ -75,6 +92,8 @@ namespace UnityEngine
             }
             inputString = lTyped;
             sQueued.Clear();
+            sStick = sStickQueued;
+            sStickQueued = Vector2.zero;
         }
 
         internal static void Reset()
@@ -82,6 +101,8 @@ namespace UnityEngine
             sHeld.Clear(); sDown.Clear(); sUp.Clear(); sQueued.Clear(); sReleaseNext.Clear();
             inputString = string.Empty;
             sMousePosition = Vector3.zero;
+            sJoystickNames = new string[0];
+            sStick = sStickQueued = Vector2.zero;
         }
     }
 

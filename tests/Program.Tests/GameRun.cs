@@ -51,6 +51,7 @@ namespace Program.Tests
             lSave.GetField("mSavedFilesPrefix", lFlags).SetValue(null, string.Empty);
             lSave.GetField("mAccessError", lFlags).SetValue(null, false);
             UIRoot.list.Clear();
+            UIKeyNavigation.list.Clear();
         }
 
         public void Dispose()

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using NGameConstants;
 using UnityEngine;
 using Xunit;
@@ -38,8 +39,8 @@ namespace Program.Tests
             return lOut.ToString();
         }
 
-        /// <summary>Runs the program as the README's start command does: `--dir <run folder> --seed N <script>`.</summary>
-        static string RunFromStart(GameRun aRun, string aScriptFile, int aSeed)
+        /// <summary>Runs the program as the README's start command does: `--dir <run folder> --seed N [options] <script>`.</summary>
+        static string RunFromStart(GameRun aRun, string aScriptFile, int aSeed, params string[] aOptions)
         {
             TextWriter lOld = Console.Out;
             StringWriter lOut = new StringWriter();
@@ -48,11 +49,12 @@ namespace Program.Tests
             {
                 EngineHost.Reset();
                 GameRun.ResetGameStatics();
-                Start.Launcher.Main(new[] { "--dir", aRun.Dir, "--seed", aSeed.ToString(), aScriptFile });
+                Start.Launcher.Main(new[] { "--dir", aRun.Dir, "--seed", aSeed.ToString() }.Concat(aOptions).Append(aScriptFile).ToArray());
             }
             finally
             {
                 Console.SetOut(lOld);
+                Start.Settings.Controllers = 0;
             }
             return lOut.ToString();
         }
@@ -319,9 +321,9 @@ namespace Program.Tests
             }
         }
 
-        static string ExamplePath([CallerFilePath] string aSource = "")
+        static string ExamplePath(string aName = "ingame.txt", [CallerFilePath] string aSource = "")
         {
-            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(aSource), "..", "..", "examples", "ingame.txt"));
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(aSource), "..", "..", "examples", aName));
         }
 
         // issue 14/15: examples/ingame.txt from the start (--seed 7): Logo -> Play -> prologue -> quiz -> InGame_School
@@ -348,6 +350,27 @@ namespace Program.Tests
                 Assert.Matches("Output chosen: Option1Success for \\d+: Cafeteria_Scott", lOut);
                 Assert.Contains("label InGame/Hud/GlobalTurn/TimeEvening: Evening", lOut);
                 Assert.Equal(2, GameManager.Instance.CurrentTurn);
+            }
+        }
+
+        // issue 23: examples/controllers.txt from the start with two controllers, keys and pads only: the delete-progress
+        // popup, ControllerEach, the prologue, the pop quiz and a round in InGame_School (a place, a choice, the challenge).
+        [Fact]
+        public void TheControllersExamplePlaysWithKeysAndPadsOnly()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                Assert.DoesNotMatch("(?m)^(click|hover) ", File.ReadAllText(ExamplePath("controllers.txt")));
+                string lOut = RunFromStart(lRun, ExamplePath("controllers.txt"), 7, "--controllers", "2");
+                Assert.DoesNotContain("Exception", lOut);
+                Assert.Contains("ProgressDeletedLabel: Progress deleted", lOut);
+                Assert.Equal(EInputControlMode.Each, GeneralManager.Instance.CurrentInputControlMode);
+                Assert.Contains("QuestionLabel: ann: What do you bring to the first day of school?", lOut);
+                Assert.Contains("label InGame/Hud/CurrentPlayerLabel: [448254FF]bob", lOut);
+                Assert.Contains("LocationsContainer/ClassSign: ClassBlue", lOut);
+                Assert.Contains("LocationsContainer/GymSign: GymGreen", lOut);
+                Assert.Equal(2, Regex.Matches(lOut, "Output chosen: Option2").Count);
+                Assert.Contains("label InGame/Hud/GlobalTurn/TimeNoon: Noon", lOut);
             }
         }
     }

@@ -1,5 +1,7 @@
 // Stand-in for NGUI: UICamera, the event system. It reads no real pointer; the start delivers clicks and
 // hovers through Notify, and the game moves hover and selection itself. Keyboard is the project's extra scheme.
+// While the scheme is not the mouse, the arrow keys and the stick move the controller's object (UIKeyNavigation)
+// and the submit key clicks it.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -49,6 +51,10 @@ public class UICamera : MonoBehaviour
             }
             GameObject lOld = mHoveredObject;
             mHoveredObject = value;
+            if (value != null && value.GetComponent<UIKeyNavigation>() != null)
+            {
+                controller.current = value;
+            }
             if (lOld != null)
             {
                 Notify(lOld, "OnHover", false);
@@ -57,6 +63,94 @@ public class UICamera : MonoBehaviour
             {
                 Notify(value, "OnHover", true);
             }
+        }
+    }
+
+    static GameObject mPressed;
+    static bool mStickWasPushed;
+
+    /// <summary>
+    /// NGUI's keyboard and controller input, while the control scheme is not the mouse: an arrow key or a push of the
+    /// stick ("Horizontal"/"Vertical") moves the controller's object; the submit key (Return, or a pad's button 0)
+    /// clicks it on release, if it was the controller's object when the key went down.
+    /// </summary>
+    void Update()
+    {
+        Vector2 lStick = new Vector2(Input.GetAxisRaw("Horizontal"), Input.GetAxisRaw("Vertical"));
+        bool lStickPushed = lStick != Vector2.zero && !mStickWasPushed;
+        mStickWasPushed = lStick != Vector2.zero;
+        if (currentScheme == ControlScheme.Mouse)
+        {
+            mPressed = null;
+            return;
+        }
+        KeyCode lKey = KeyCode.None;
+        foreach (KeyCode lArrow in new[] { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow })
+        {
+            if (Input.GetKeyDown(lArrow))
+            {
+                lKey = lArrow;
+            }
+        }
+        if (lKey == KeyCode.None && lStickPushed)
+        {
+            lKey = Mathf.Abs(lStick.y) >= Mathf.Abs(lStick.x) ? (lStick.y > 0f ? KeyCode.UpArrow : KeyCode.DownArrow) : (lStick.x > 0f ? KeyCode.RightArrow : KeyCode.LeftArrow);
+        }
+        if (lKey != KeyCode.None)
+        {
+            Navigate(lKey);
+        }
+        if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.JoystickButton0))
+        {
+            mPressed = UIKeyNavigation.IsNavigable(controller.current) ? controller.current : null;
+        }
+        else if ((Input.GetKeyUp(KeyCode.Return) || Input.GetKeyUp(KeyCode.JoystickButton0)) && mPressed != null)
+        {
+            GameObject lClicked = mPressed;
+            mPressed = null;
+            if (lClicked == controller.current && UIKeyNavigation.IsNavigable(lClicked))
+            {
+                if (onKey != null)
+                {
+                    onKey(lClicked, KeyCode.Return);
+                }
+                Notify(lClicked, "OnClick", null);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Moves the controller's object by an arrow key: along its UIKeyNavigation, or, with none yet, to
+    /// defaultNavigationObject (else the first navigable object that starts selected).
+    /// The new object is hovered and selected, with the OnHover and OnSelect messages.
+    /// </summary>
+    static void Navigate(KeyCode aKey)
+    {
+        GameObject lFrom = UIKeyNavigation.IsNavigable(controller.current) ? controller.current : null;
+        GameObject lTarget = lFrom != null ? lFrom.GetComponent<UIKeyNavigation>().GetTarget(aKey) : null;
+        if (lFrom == null)
+        {
+            lTarget = UIKeyNavigation.IsNavigable(defaultNavigationObject) ? defaultNavigationObject : null;
+            for (int i = 0; i < UIKeyNavigation.list.Count && lTarget == null; i++)
+            {
+                lTarget = UIKeyNavigation.list[i].startsSelected && UIKeyNavigation.IsNavigable(UIKeyNavigation.list[i].gameObject) ? UIKeyNavigation.list[i].gameObject : null;
+            }
+        }
+        if (lTarget == null)
+        {
+            return;
+        }
+        if (onKey != null)
+        {
+            onKey(lFrom != null ? lFrom : lTarget, aKey);
+        }
+        controller.current = lTarget;
+        hoveredObject = lTarget;
+        if (selectedObject != lTarget)
+        {
+            Notify(selectedObject, "OnSelect", false);
+            selectedObject = lTarget;
+            Notify(lTarget, "OnSelect", true);
         }
     }
 

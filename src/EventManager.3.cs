@@ -1041,9 +1041,6 @@ public partial class EventManager : MonoBehaviour
         NormalEventContainer.SetActive(true);
         OptionsEventContainer.SetActive(false);
 
-        TransferEventTextToLabel(Events[mEventIndexActive].EventScenes[mEventSceneCounter].GetText(), EventTextLabel);
-        mEventTypewriterText.OverrideCurrentAndResetToBeginningAndPlay();
-
         if (GeneralManager.Instance.IsInOnlineMode)
         {
             GeneralManager.Instance.LocalOnlinePlayer.Online_InputLockWaitAction_ReachStartPoint();

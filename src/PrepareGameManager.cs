@@ -347,6 +347,9 @@ public class PrepareGameManager : MonoBehaviour
 
     private void CancelCharacter()
     {
+        // The colour keeps its default name and pronoun (as in Awake) for the next player who takes it.
+        mNames[mCurrentColor] = mCurrentColor.ToString();
+        mPronouns[mCurrentColor] = mCurrentColor == EPlayerColor.Blue || mCurrentColor == EPlayerColor.Red ? "SHE" : "HE";
         CustomizePanel.SetActive(false);
         NamePanel.SetActive(false);
         PronounPanel.SetActive(false);
@@ -671,6 +674,7 @@ public class PrepareGameManager : MonoBehaviour
         mCurrentPlayerIndex = 0;
         LoveInterestPanel.SetActive(true);
         UpdateLoveInterestLabel();
+        SkipPrologueHelper.Instance.CheckHideSkip();
         FocusCurrentPlayerOnline();
     }
 

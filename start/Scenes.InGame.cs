@@ -13,21 +13,31 @@ namespace Start
         static readonly string[] kColours = { "Blue", "Green", "Red", "Yellow" };
         static readonly string[] kMoods = { "hello", "disgust", "happy", "sad", "angry", "wink" };
 
-        // The shop's stock: name, price, the shopkeeper's mood for it, its shown name and its description.
+        // The shop's stock: the items the game's code names (effects in GameManager.SetPlayerGotItem, narrative items and
+        // turn rules in ShopManager), lower-case as ShopManager compares them: name, price, the shopkeeper's mood for it,
+        // its shown name and its description (placeholders). nobletitle, slave and hipster never show (turn rules).
         static readonly (string Name, int Price, string Mood, string Title, string Text)[] kShopItems =
         {
-            ("pencil", 1, "happy", "Lucky pencil", "Writes the right answers. Sometimes."),
-            ("umbrella", 2, "hello", "Umbrella", "Keeps the rain and the teachers off."),
-            ("sunglasses", 3, "wink", "Sunglasses", "Look cool indoors."),
-            ("mixtape", 2, "happy", "Mixtape", "Twelve songs about feelings."),
-            ("sneakers", 4, "hello", "Sneakers", "Run faster from your problems."),
-            ("perfume", 5, "wink", "Perfume", "Smells of confidence."),
-            ("guitar", 8, "happy", "Guitar", "Three chords and the truth."),
-            ("camera", 6, "hello", "Camera", "Take pictures of things that matter."),
-            ("comic", 2, "sad", "Comic book", "Issue number one. Mint condition."),
-            ("skateboard", 7, "angry", "Skateboard", "Wheels included."),
-            ("telescope", 9, "hello", "Telescope", "See the stars, or the neighbours."),
-            ("diamond", 99, "wink", "Diamond", "Far too dear for anyone here."),
+            ("creativity", 4, "happy", "Creativity", "Makes you more creative."),
+            ("glasses", 4, "wink", "Glasses", "Makes you more fun."),
+            ("latin", 4, "hello", "Latin", "Makes you more charming."),
+            ("russiannovel", 4, "sad", "Russian novel", "Makes you smarter."),
+            ("tattoo", 4, "angry", "Tattoo", "Makes you bolder."),
+            ("prmanager", 15, "wink", "PR manager", "Everyone likes you a bit more. Far too dear for most."),
+            ("cocaine", 3, "disgust", "Cocaine", "Bolder and more fun, much less smart."),
+            ("nobletitle", 20, "happy", "Noble title", "Very charming, less fun and bold."),
+            ("slave", 20, "disgust", "Slave", "Bolder and more fun, much less charming."),
+            ("penguin", 6, "happy", "Penguin", "Fun, charming, a bit creative and bold; much less smart."),
+            ("tampon", 1, "disgust", "Tampon", "Less charming and less smart."),
+            ("illuminati", 9, "wink", "Illuminati", "A story item."),
+            ("darklord", 3, "angry", "Dark lord", "A story item."),
+            ("fanfic", 2, "happy", "Fan fiction", "A story item."),
+            ("corpse", 3, "sad", "Corpse", "A story item."),
+            ("floppy", 2, "hello", "Floppy disk", "A story item."),
+            ("blanket", 2, "sad", "Blanket", "A story item."),
+            ("card", 3, "hello", "Card", "A story item."),
+            ("resurrect", 5, "angry", "Resurrection", "A story item."),
+            ("hipster", 3, "hello", "Hipster", "Out of fashion this year."),
         };
 
         static partial void RegisterInGame()
@@ -247,6 +257,8 @@ namespace Start
             GameObject lIcons = Child(lMap, "PlayerIcons");
             foreach (string lColour in kColours)
                 Add<UI2DSprite>(Child(lIcons, "PlayerIcon" + lColour)).sprite2D = Sprite.Create("player_icon_" + lColour.ToLower());
+            // The shopkeeper's icon at this turn's shop place (MapNavigation.UpdateShopLocationIcon).
+            aMap.ShopkeeperShopIcon.sprite2D = Sprite.Create("ShopkeeperShopIcon");
         }
 
         static void SetMapSprite(MapNavigation aMap, string aField)

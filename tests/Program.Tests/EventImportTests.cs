@@ -39,7 +39,7 @@ namespace Program.Tests
                 Assert.Contains("STANDARD EVENTS WRITTEN CORRECTLY!", lOut);
                 Assert.Equal(36, lEvents.LastStandardEvent);
                 Assert.Equal("0001: Standard_Class_Blue", lEvents.Events[1].EventName);
-                Assert.Equal("0037: PopQuiz_Intro", lEvents.Events[lEvents.LastStandardEvent + 1].EventName);
+                Assert.Equal("0037: Default_QuietDay", lEvents.Events[lEvents.LastStandardEvent + 1].EventName);
                 Assert.Equal("Shopkeeper_Cafeteria", lEvents.Events[lEvents.Shopkeeper_SpecialCafeteria].EventName.Substring(6));
                 Assert.NotEmpty(lEvents.Challenges);
                 Assert.NotEmpty(lEvents.Awards);

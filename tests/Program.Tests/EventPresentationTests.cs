@@ -95,7 +95,7 @@ namespace Program.Tests
             using (GameRun lRun = new GameRun())
             {
                 PlayInGame(lRun, kAnnToClassEvent);
-                EventManager.CEventFlow lEvent = EventManager.Instance.Events.First(e => e.EventName.EndsWith(": LoveChoice_Polly_Miranda"));
+                EventManager.CEventFlow lEvent = EventManager.Instance.Events.First(e => e.EventName.EndsWith(": LoveChoice_Polly_Miranda_2"));
                 foreach (EventManager.CEventFlow.CEventScene lScene in lEvent.EventScenes) lScene.ForcedOutfitForCharacters = new[] { "POLLY" };
                 string lOut = RunMore(kAnnEndsAndBobToGymEvent + "look\n");
                 Assert.Contains(Illustration("Duo_1") + "npc_polly_00_default", lOut);
@@ -158,8 +158,8 @@ namespace Program.Tests
                 Assert.Matches("EventsStatisticReport_\\d\\d-\\d\\d-\\d\\d\\.txt$", lFiles[0]);
                 string lReport = File.ReadAllText(lFiles[0]);
                 Assert.Contains("****** EVENTS STATISTIC REPORT ******", lReport);
-                Assert.Contains("Events count: 136", lReport);
-                Assert.Contains("- LoveChoice :: 15", lReport);
+                Assert.Contains("Events count: 303", lReport);
+                Assert.Contains("- LoveChoice :: 30", lReport);
                 EngineHost.Shutdown();
             }
         }
@@ -177,7 +177,7 @@ namespace Program.Tests
                 lHelper.DeleteEvent(lEvents, 37);
                 Assert.Equal(lCount - 1, lEvents.Events.Length);
                 Assert.Same(lNext, lEvents.Events[37]);
-                Assert.DoesNotContain(lEvents.Events, e => e.EventName.EndsWith(": PopQuiz_Intro"));
+                Assert.DoesNotContain(lEvents.Events, e => e.EventName.EndsWith(": Default_QuietDay"));
                 Assert.Throws<IndexOutOfRangeException>(() => lHelper.DeleteEvent(lEvents, lEvents.Events.Length));
                 EngineHost.Shutdown();
             }

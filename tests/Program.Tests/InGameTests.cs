@@ -163,13 +163,13 @@ namespace Program.Tests
                 Assert.Contains("EventTextOption2Label: Go with Miranda.", lOut);
                 lOut = RunMore(kRoundOne.Substring(kAnnToClassChoice.Length), false);
                 Assert.Contains("Output chosen: Option1Failure for 0061: LoveChoice_Damien_Miranda", lOut);
-                Assert.Contains("Output chosen: Option2Success for 0052: LoveChoice_Polly_Miranda", lOut);
+                Assert.Contains("Output chosen: Option2Success for 0067: LoveChoice_Polly_Miranda_2", lOut);
                 Assert.Equal(0, GameManager.Instance.GetLovePointsFromPlayerToNpc(EPlayerColor.Blue, "DAMIEN"));
                 Assert.Equal(1, GameManager.Instance.GetLovePointsFromPlayerToNpc(EPlayerColor.Green, "MIRANDA"));
                 Assert.Equal(4, StatsManager.Instance.GetStatInt(EPlayerColor.Blue, EStat.Smarts));
                 Assert.Equal(4, StatsManager.Instance.GetStatInt(EPlayerColor.Green, EStat.Boldness));
                 Assert.Contains("LoveChoice_Damien_Miranda", GeneralManager.Instance.Progress_EventsSeenAllTime_EventName);
-                Assert.Contains("LoveChoice_Polly_Miranda", GeneralManager.Instance.Progress_EventsSeenAllTime_EventName);
+                Assert.Contains("LoveChoice_Polly_Miranda_2", GeneralManager.Instance.Progress_EventsSeenAllTime_EventName);
                 EngineHost.Shutdown();
             }
         }
@@ -225,17 +225,23 @@ namespace Program.Tests
         }
 
         // J20: a cafeteria table with its NPC: the player takes the table's free seat and the NPC's event plays.
+        // issue 22: the "+1 FUN" on the first line after the choice adds 1, once, when the next text shows.
         [Fact]
         public void ACafeteriaTablePlaysItsNpcsEvent()
         {
             using (GameRun lRun = new GameRun())
             {
                 string lOut = PlayInGame(lRun, kRoundTwoBobFirst + "hover Table4Button\nclick Table4Button\nwait 4\nlook\n", false, "Blue", "Green");
-                Assert.Contains("NpcMapIcon_DAMIEN: SpriteSticker_Damien", lOut);
-                Assert.Contains("EventTextLabel: Want to sit with me for lunch?", lOut);
+                Assert.Contains("NpcMapIcon_POLLY: SpriteSticker_Polly", lOut);
+                Assert.Contains("EventTextLabel: There is room at my table, if you want.", lOut);
                 string lSeat = GameManager.Instance.GetPlayerCurrentCafeteriaLocation(EPlayerColor.Green);
                 Assert.StartsWith("Table4_", lSeat);
-                Assert.True(GameManager.Instance.IsNpcInCafeteriaTable("DAMIEN", lSeat));
+                Assert.True(GameManager.Instance.IsNpcInCafeteriaTable("POLLY", lSeat));
+                lOut = RunMore(Advance(1) + "click EventOption1\nwait 1\n", false);
+                Assert.Contains("Output chosen: Option1Success for 0242: Cafeteria_Polly_2", lOut);
+                Assert.Equal(3, StatsManager.Instance.GetStatInt(EPlayerColor.Green, EStat.Fun));
+                RunMore(Advance(2) + "wait 6\nhover Table2Button\nclick Table2Button\nwait 4\n", false);
+                Assert.Equal(4, StatsManager.Instance.GetStatInt(EPlayerColor.Green, EStat.Fun));
                 EngineHost.Shutdown();
             }
         }
@@ -258,18 +264,25 @@ namespace Program.Tests
             }
         }
 
-        // J22: at the shop table Bob buys the umbrella ($2): his money goes from 5 to 3 and the item is his.
+        // J22 / issue 22: at the shop table Bob buys the glasses ($4): his money goes from 5 to 1, the item is his and its
+        // effect gives +5 Fun. The stock follows the turn rules: on turn 1 cocaine and tampon wait for turn 2, nobletitle,
+        // slave and hipster never show, penguin is locked (unlockable); the story items carry the narrative mark.
         [Fact]
         public void BuyingAnItemTakesTheMoneyAndGivesTheItem()
         {
             using (GameRun lRun = new GameRun())
             {
-                string lOut = PlayInGame(lRun, kRoundTwoBobFirst + kBobIntoShop + "look\nhover ITEM09\nclick ITEM09\nwait 2\nlook\n", false, "Blue", "Green");
-                Assert.Contains("ShopItemsContainer/ItemButton_09/ITEM09/ItemSprite: item_umbrella", lOut);
-                Assert.Contains("ItemInfoNameLabel: [448254FF]Bought: [-]Umbrella", lOut);
-                Assert.Contains("label InGame/StatsManager/StatBoxGreen/Money: $3", lOut);
-                Assert.Contains("sprite InGame/StatsManager/StatBoxGreen/Item0: item_umbrella", lOut);
-                Assert.True(GameManager.Instance.DoesPlayerHaveItem(EPlayerColor.Green, "UMBRELLA"));
+                string lOut = PlayInGame(lRun, kRoundTwoBobFirst + kBobIntoShop + "look\nhover ITEM12\nclick ITEM12\nwait 2\nlook\n", false, "Blue", "Green");
+                Assert.Contains("ShopItemsContainer/ItemButton_12/ITEM12/ItemSprite: item_glasses", lOut);
+                Assert.Contains("ShopItemsContainer/ItemButton_09/ITEM09/ItemSprite: item_fanfic", lOut);
+                Assert.Contains("ShopItemsContainer/ItemButton_09/SoldOut: NarrativeItem", lOut);
+                foreach (string lItem in new[] { "cocaine", "tampon", "nobletitle", "slave", "hipster", "penguin" })
+                    Assert.DoesNotContain("ItemSprite: item_" + lItem + "\n", lOut);
+                Assert.Contains("ItemInfoNameLabel: [448254FF]Bought: [-]Glasses", lOut);
+                Assert.Contains("label InGame/StatsManager/StatBoxGreen/Money: $1", lOut);
+                Assert.Contains("label InGame/StatsManager/StatBoxGreen/Fun: 8", lOut);
+                Assert.Contains("sprite InGame/StatsManager/StatBoxGreen/Item0: item_glasses", lOut);
+                Assert.True(GameManager.Instance.DoesPlayerHaveItem(EPlayerColor.Green, "GLASSES"));
                 lOut = RunMore("key Return\nwait 8\n", false);
                 Assert.Equal(EPlayerColor.Blue, GameManager.Instance.CurrentPlayerColor);
                 EngineHost.Shutdown();
@@ -283,13 +296,13 @@ namespace Program.Tests
             using (GameRun lRun = new GameRun())
             {
                 PlayInGame(lRun, kRoundTwoBobFirst, false, "Blue", "Green");
-                GameManager.Instance.SetPlayerGotItem(EPlayerColor.Green, "umbrella", Sprite.Create("item_umbrella"));
-                string lOut = RunMore(kBobIntoShop + "hover ITEM08\nclick ITEM08\nwait 1\nhover ITEM09\nclick ITEM09\nwait 1\nlook\n", false);
-                Assert.Contains("ItemButton_08/SoldOut: TooExpensive", lOut);
-                Assert.Contains("ItemButton_09/SoldOut: SoldOut", lOut);
+                GameManager.Instance.SetPlayerGotItem(EPlayerColor.Green, "glasses", Sprite.Create("item_glasses"));
+                string lOut = RunMore(kBobIntoShop + "hover ITEM06\nclick ITEM06\nwait 1\nhover ITEM12\nclick ITEM12\nwait 1\nlook\n", false);
+                Assert.Contains("ItemButton_06/SoldOut: TooExpensive", lOut);
+                Assert.Contains("ItemButton_12/SoldOut: SoldOut", lOut);
                 Assert.Equal(2, lOut.Split("Game_TryBuyUnavailableItem").Length - 1);
                 Assert.Equal(5, StatsManager.Instance.GetStatInt(EPlayerColor.Green, EStat.Money));
-                Assert.False(GameManager.Instance.DoesPlayerHaveItem(EPlayerColor.Green, "DIAMOND"));
+                Assert.False(GameManager.Instance.DoesPlayerHaveItem(EPlayerColor.Green, "PRMANAGER"));
                 Assert.Equal(MapNavigation.ENavigationMode.Shop, MapNavigation.Instance.GetNavigationMode());
                 EngineHost.Shutdown();
             }
@@ -340,13 +353,15 @@ namespace Program.Tests
                 Assert.Matches("Output chosen: Option2Success for \\d+: LoveChoice_Liam_Scott", lOut);
                 Assert.Contains("ChallengeTextLabel: Whoever last ate something sweet goes first.", lOut);
                 Assert.Contains("label InGame/Hud/GlobalTurn/TimeNoon: Noon", lOut);
-                Assert.Contains("ItemInfo/ItemPrice/ItemPriceLabel: $99", lOut);
+                Assert.Contains("ItemInfo/ItemPrice/ItemPriceLabel: $15", lOut);
                 Assert.Contains("Game_TryBuyUnavailableItem", lOut);
-                Assert.Contains("ItemInfoNameLabel: [448254FF]Bought: [-]Sneakers", lOut);
+                Assert.Contains("ItemInfoNameLabel: [448254FF]Bought: [-]Glasses", lOut);
+                Assert.Contains("label InGame/StatsManager/StatBoxGreen/Fun: 5", lOut);
                 Assert.Contains("label InGame/StatsManager/StatBoxGreen/Money: $2", lOut);
-                Assert.Contains("sprite InGame/StatsManager/StatBoxGreen/Item0: item_sneakers", lOut);
-                Assert.Matches("Output chosen: Option1Success for \\d+: Cafeteria_Scott", lOut);
+                Assert.Contains("sprite InGame/StatsManager/StatBoxGreen/Item0: item_glasses", lOut);
+                Assert.Matches("Output chosen: Option1Success for \\d+: Cafeteria_Damien_2", lOut);
                 Assert.Contains("label InGame/Hud/GlobalTurn/TimeEvening: Evening", lOut);
+                Assert.Contains("sprite InGame/MapNavigation/ShopkeeperShopIcon: ShopkeeperShopIcon", lOut);
                 Assert.Equal(2, GameManager.Instance.CurrentTurn);
             }
         }

@@ -232,7 +232,7 @@ namespace Program.Tests
             using (GameRun lRun = new GameRun())
             {
                 lRun.Play("wait 1\n", false);
-                GeneralManager.Instance.RegisterProgress_ItemBought("Skateboard");
+                GeneralManager.Instance.RegisterProgress_ItemBought("GLASSES");
                 EngineHost.Shutdown();
 
                 string lOut = lRun.Play(Settings + "click DeleteProgressButton\nwait 1.5\nlook\nclick DeleteYesButton\nwait 1.5\n" +
@@ -260,7 +260,7 @@ namespace Program.Tests
             using (GameRun lRun = new GameRun())
             {
                 lRun.Play("wait 1\n", false);
-                GeneralManager.Instance.RegisterProgress_ItemBought("Skateboard");
+                GeneralManager.Instance.RegisterProgress_ItemBought("GLASSES");
                 EngineHost.Shutdown();
                 byte[] lSaved = File.ReadAllBytes(MenuRun.SaveFile(lRun));
 
@@ -285,7 +285,7 @@ namespace Program.Tests
             using (GameRun lRun = new GameRun())
             {
                 lRun.Play("wait 1\n", false);
-                GeneralManager.Instance.RegisterProgress_ItemBought("Skateboard");
+                GeneralManager.Instance.RegisterProgress_ItemBought("GLASSES");
                 GeneralManager.Instance.RegisterProgress_ChallengeSeen(3);
                 EngineHost.Shutdown();
                 string lFile = File.ReadAllText(MenuRun.SaveFile(lRun));
@@ -295,8 +295,8 @@ namespace Program.Tests
                 int[] lChallenges = GeneralManager.Instance.Progress_ChallengesSeenAllTime.ToArray();
                 EngineHost.Shutdown();
 
-                Assert.DoesNotContain("Skateboard", lFile);
-                Assert.Equal(new[] { "Skateboard" }, lItems);
+                Assert.DoesNotContain("GLASSES", lFile);
+                Assert.Equal(new[] { "GLASSES" }, lItems);
                 Assert.Equal(new[] { 3 }, lChallenges);
             }
         }
@@ -325,7 +325,7 @@ namespace Program.Tests
             using (GameRun lRun = new GameRun())
             {
                 lRun.Play("wait 3\n", false);
-                GeneralManager.Instance.RegisterProgress_ItemBought("Skateboard");
+                GeneralManager.Instance.RegisterProgress_ItemBought("GLASSES");
                 PlayerPrefs.SetInt("OnlinePopup", 2);
                 Launcher("click QuitButton\nwait 0.25\n");
                 float lHalfway = GameObject.Find("Fader").GetComponent<UI2DSprite>().alpha;
@@ -338,7 +338,7 @@ namespace Program.Tests
                 Assert.True(File.Exists(MenuRun.SaveFile(lRun)));
                 Assert.False(PlayerPrefs.HasKey("OnlinePopup"));
                 lRun.Play("wait 1\n", false);
-                Assert.Contains("Skateboard", GeneralManager.Instance.Progress_ItemsBought_ItemName);
+                Assert.Contains("GLASSES", GeneralManager.Instance.Progress_ItemsBought_ItemName);
                 EngineHost.Shutdown();
             }
         }

@@ -53,12 +53,18 @@ namespace Program.Tests
                 string lScript = "click Players2\nclick GameModeShort\nclick ControllerShare\n"
                     + Player("Red", "ann", "They") + Player("Blue", "bob", "He")
                     + "wait 3\nkey Return\nwait 2\nkey Return\nwait 2\n";
-                for (int i = 0; i < 6; i++) lScript += "click LoveYes\nclick " + (i == 0 ? "LoveYes" : "LoveNo") + "\nwait 3\nkey Return\nwait 2\n";
+                // issue 22: the Skip button hides while a love question is asked and shows again for the NPC's event.
+                lScript += "look\nclick LoveYes\nclick LoveYes\nwait 1\nlook\nwait 2\nkey Return\nwait 2\n";
+                for (int i = 1; i < 6; i++) lScript += "click LoveYes\nclick LoveNo\nwait 3\nkey Return\nwait 2\n";
                 lScript += "key Return\nwait 3\nkey Return\nwait 3\nkey Return\nwait 3\nlook\n";
                 for (int i = 0; i < 6; i++) lScript += "click Answer" + (i % 3 + 1) + "\nclick NextButton\n";
                 string lOut = PlayPrologue(lRun, lScript);
 
                 Assert.Contains("label UI Root/PopQuizManager/QuestionLabel: ann: ", lOut);
+                string[] lLooks = lOut.Split("== look: scene Prologue_Start ==");
+                Assert.Contains("CurrentPlayerLabel: ann: interested in MIRANDA?", lLooks[1]);
+                Assert.DoesNotContain("SkipButton", lLooks[1]);
+                Assert.Contains("SkipPrologueHelper/SkipButton/Label: Skip", lLooks[2]);
                 Assert.Equal("InGame_School", PlayerPrefs.GetString("SceneToLoad"));
                 Assert.Equal(2, PlayerPrefs.GetInt("Players"));
                 Assert.Equal("Red", PlayerPrefs.GetString("Player1"));
@@ -159,8 +165,10 @@ namespace Program.Tests
                     + "click CustomizeName\nclick NameCustomInput\nkey Z\nkey X\nkey Backspace\nlook\nclick NameInputCancel\nlook\n"
                     // An empty name keeps the current one.
                     + "click NameCustomInput\nclick NameConfirm\nlook\n"
-                    // Leaving the name panel, then the colour, goes back to the colour choice.
-                    + "click CustomizeName\nclick NameCancel\nclick CancelCharacter\nclick CharacterGreen\nclick ConfirmData\nlook\n"
+                    // Leaving the name panel, then the colour, goes back to the colour choice; the colour's name and
+                    // pronoun set before the cancel are dropped (issue 22).
+                    + "click CustomizeName\nclick NameCancel\nclick CustomizeName\nclick NameCustomInput\nkey I\nkey V\nkey Y\nclick NameConfirm\n"
+                    + "click CustomizePronoun\nclick PronounShe\nclick CancelCharacter\nclick CharacterGreen\nlook\nclick ConfirmData\nlook\n"
                     // A colour already taken is switched off for the next player.
                     + "click CharacterGreen\nlook\n");
 
@@ -169,6 +177,8 @@ namespace Program.Tests
                 Assert.Contains("CurrentPlayerLabel: Player 1: Green (HE)", lOut);
                 Assert.Contains("CurrentPlayerLabel: Player 2: choose your character", lOut);
                 Assert.DoesNotContain("CurrentPlayerLabel: Player 2: Green", lOut);
+                Assert.DoesNotContain("ivy", lOut);
+                Assert.Contains("CurrentPlayerLabel: Player 1: Green (HE)", lOut.Split("== look")[4]);
                 Assert.False(PrepareGameManager.Instance.CharacterButtons[(int)NGameConstants.EPlayerColor.Green].isEnabled);
                 EngineHost.Shutdown();
             }

@@ -40,7 +40,7 @@ namespace Program.Tests
                 Assert.Contains("STANDARD EVENTS WRITTEN CORRECTLY!", lOut);
                 Assert.Equal(36, lEvents.LastStandardEvent);
                 Assert.Equal("0001: Standard_Class_Blue", lEvents.Events[1].EventName);
-                Assert.Equal("0037: PopQuiz_Intro", lEvents.Events[lEvents.LastStandardEvent + 1].EventName);
+                Assert.Equal("0037: Default_QuietDay", lEvents.Events[lEvents.LastStandardEvent + 1].EventName);
                 Assert.Equal("Shopkeeper_Cafeteria", lEvents.Events[lEvents.Shopkeeper_SpecialCafeteria].EventName.Substring(6));
                 Assert.NotEmpty(lEvents.Challenges);
                 Assert.NotEmpty(lEvents.Awards);
@@ -116,16 +116,16 @@ namespace Program.Tests
                 Assert.DoesNotContain("Exception", lOut);
                 EventManager lManager = Object.FindObjectOfType<EventManager>();
                 Assert.Single(lManager.GetComponents<EventManager>());
-                Assert.Equal(137, lManager.Events.Length);
+                Assert.Equal(304, lManager.Events.Length);
 
                 lOut = Editor(lRun, "report");
                 string lReport = File.ReadAllText(lOut.Split("report: ")[1].Trim());
-                Assert.Contains("Events count: 136", lReport);
-                Assert.Contains("- LoveChoice :: 15", lReport);
+                Assert.Contains("Events count: 303", lReport);
+                Assert.Contains("- LoveChoice :: 30", lReport);
 
                 lOut = Editor(lRun, "delete", "37");
                 Assert.Contains("0036: Standard_Library_Scam_Yellow\n0038: Prologue_1\n", lOut.Replace("\r", ""));
-                Assert.DoesNotContain("PopQuiz_Intro", lOut);
+                Assert.DoesNotContain("Default_QuietDay", lOut);
 
                 File.WriteAllText(Path.Combine(lRun.Dir, "events.tsv"), ">>>\tA\n>EVENT_TYPE\tSpecial\n>LOCATION\tANY\n>DANCE\tNOW\nNARRATOR\t\tOne.\n");
                 lOut = Editor(lRun, "check");

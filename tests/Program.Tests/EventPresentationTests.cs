@@ -95,7 +95,7 @@ namespace Program.Tests
             using (GameRun lRun = new GameRun())
             {
                 PlayInGame(lRun, kAnnToClassEvent);
-                EventManager.CEventFlow lEvent = EventManager.Instance.Events.First(e => e.EventName.EndsWith(": LoveChoice_Polly_Miranda"));
+                EventManager.CEventFlow lEvent = EventManager.Instance.Events.First(e => e.EventName.EndsWith(": LoveChoice_Polly_Miranda_2"));
                 foreach (EventManager.CEventFlow.CEventScene lScene in lEvent.EventScenes) lScene.ForcedOutfitForCharacters = new[] { "POLLY" };
                 string lOut = RunMore(kAnnEndsAndBobToGymEvent + "look\n");
                 Assert.Contains(Illustration("Duo_1") + "npc_polly_00_default", lOut);

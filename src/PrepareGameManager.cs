@@ -42,15 +42,17 @@ public class PrepareGameManager : MonoBehaviour
     {
         Instance = this;
 
-        // Same defaults as GameManager uses when a key is missing.
-        mNames.Add(EPlayerColor.Blue, "Blue");
-        mNames.Add(EPlayerColor.Green, "Green");
-        mNames.Add(EPlayerColor.Red, "Red");
-        mNames.Add(EPlayerColor.Yellow, "Yellow");
-        mPronouns.Add(EPlayerColor.Blue, "SHE");
-        mPronouns.Add(EPlayerColor.Green, "HE");
-        mPronouns.Add(EPlayerColor.Red, "SHE");
-        mPronouns.Add(EPlayerColor.Yellow, "HE");
+        SetDefaultNameAndPronoun(EPlayerColor.Blue);
+        SetDefaultNameAndPronoun(EPlayerColor.Green);
+        SetDefaultNameAndPronoun(EPlayerColor.Red);
+        SetDefaultNameAndPronoun(EPlayerColor.Yellow);
+    }
+
+    // Same defaults as GameManager uses when a key is missing: the colour's name; SHE for Blue and Red, HE for the others.
+    private void SetDefaultNameAndPronoun(EPlayerColor aColor)
+    {
+        mNames[aColor] = aColor.ToString();
+        mPronouns[aColor] = aColor == EPlayerColor.Blue || aColor == EPlayerColor.Red ? "SHE" : "HE";
     }
 
     void Start()
@@ -347,9 +349,8 @@ public class PrepareGameManager : MonoBehaviour
 
     private void CancelCharacter()
     {
-        // The colour keeps its default name and pronoun (as in Awake) for the next player who takes it.
-        mNames[mCurrentColor] = mCurrentColor.ToString();
-        mPronouns[mCurrentColor] = mCurrentColor == EPlayerColor.Blue || mCurrentColor == EPlayerColor.Red ? "SHE" : "HE";
+        // The colour keeps its default name and pronoun for the next player who takes it.
+        SetDefaultNameAndPronoun(mCurrentColor);
         CustomizePanel.SetActive(false);
         NamePanel.SetActive(false);
         PronounPanel.SetActive(false);

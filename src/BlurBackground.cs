@@ -23,6 +23,8 @@ public class BlurBackground : MonoBehaviour
 
     Camera mThisCamera;
 
+    RenderTexture mTexture;
+
     void Awake() {
         Instance = this;
         mThisCamera = GetComponent<Camera>();
@@ -45,7 +47,15 @@ public class BlurBackground : MonoBehaviour
     }
 
     IEnumerator CoBuildAndActivateBlurTexture() {
-        RenderTexture lTexture = new RenderTexture(AspectUtility.screenWidth, AspectUtility.screenHeight, 0);
+        if (mTexture != null) {
+            if (mThisCamera.targetTexture == mTexture) {
+                mThisCamera.targetTexture = null;
+            }
+            mTexture.Release();
+            Destroy(mTexture);
+        }
+        mTexture = new RenderTexture(AspectUtility.screenWidth, AspectUtility.screenHeight, 0);
+        RenderTexture lTexture = mTexture;
         BlurMaterial.SetTexture("_MainTex", lTexture);
         BlurTexture.mainTexture = lTexture;
         

@@ -100,6 +100,10 @@ public class ButtonTextureByPlatform : MonoBehaviour
     }
 
     void LateUpdate() {
+        if (mSprite == null) {
+            return;
+        }
+
         if (OnlineEnableForServer) {
             // The icon is visible only when the local online player is the server.
             if (GeneralManager.Instance != null && GeneralManager.Instance.IsInOnlineMode && GeneralManager.Instance.LocalOnlinePlayer != null) {
@@ -116,6 +120,10 @@ public class ButtonTextureByPlatform : MonoBehaviour
     }
 
     void SetController() {
+        // Resets the delay so the next mismatch starts timing from zero.
+        mChangeTimer = 0;
+        mTimerCounting = false;
+
         mSprite.sprite2D = ControllerSprite;
 
         mSprite.aspectRatio = ControllerSpriteAspect;

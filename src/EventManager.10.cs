@@ -16,7 +16,7 @@ public partial class EventManager : MonoBehaviour {
             ResetAllTweenFlags();
         }
 
-        if(mEventIndexActive < 0 || mEventSceneCounter >= Events[mEventIndexActive].EventScenes.Length)
+        if(mEventIndexActive < 0 || mEventIndexActive >= Events.Length || mEventSceneCounter >= Events[mEventIndexActive].EventScenes.Length)
         {
             if (GeneralManager.Instance.IsInOnlineMode)            {
                 GeneralManager.Instance.LogToFileOrConsole("COMM WARNING, Event invalid: " + mEventIndexActive + ", " + mEventSceneCounter, false, true);

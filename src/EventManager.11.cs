@@ -347,7 +347,6 @@ public partial class EventManager : MonoBehaviour
 							}
 							if ( findRes + patternLength >= aText.Length )
 							{
-								patternLength--;
 								safePatternLength = patternLength;
 								countingLetters = true;
 								break;

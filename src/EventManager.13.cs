@@ -477,6 +477,21 @@ public partial class EventManager : MonoBehaviour
             }
         }
         
+        // Otherwise fall back to any challenge not seen this run
+        if (indexOfChallenge == -1)
+        {
+            int start = UnityEngine.Random.Range(0, Challenges.Length);
+            for (int i = 0; i < Challenges.Length; ++i)
+            {
+                int candidate = (start + i) % Challenges.Length;
+                if (!mChallengesOccurredInThisRun.Contains(candidate))
+                {
+                    indexOfChallenge = candidate;
+                    break;
+                }
+            }
+        }
+        
         // return challenge
         return indexOfChallenge;
     }

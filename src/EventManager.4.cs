@@ -780,7 +780,7 @@ public partial class EventManager : MonoBehaviour {
         }
 
         //Check the drop didn't get us empty
-        if (tPosibleLocatedEvents[0].Count <= 0 || tPosibleLocatedEvents[1].Count <= 0 || tPosibleLocatedEvents[2].Count <= 0) {
+        if (tPosibleLocatedEvents[0].Count <= 0 && tPosibleLocatedEvents[1].Count <= 0 && tPosibleLocatedEvents[2].Count <= 0) {
             return aSuitableEvents;
         } else {
             return tPosibleLocatedEvents;

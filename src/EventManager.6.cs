@@ -766,7 +766,7 @@ public partial class EventManager : MonoBehaviour
     do
     {
       //Check the events in the main npcs list are in the proper range
-      if (aSpeakersPerTable.Count > 0)
+      if (lMainNpcsEventsSpeakers.Count > 0)
       {
         for (int i = lMainNpcsEventsSpeakers.Count - 1; i >= 0; i--)
         {

@@ -409,7 +409,7 @@ public partial class EventManager : MonoBehaviour
 		{
 			if (Events[aEventIndex].EventRestrictions.Length > 0)
 			{
-				for (int x = 0; x < Events[aEventIndex].EventRestrictions.Length; x++)
+				for (int x = 0; PassesRestrictions && x < Events[aEventIndex].EventRestrictions.Length; x++)
 				{
 					switch (Events[aEventIndex].EventRestrictions[x].RestrictionType)
 					{
@@ -492,7 +492,7 @@ public partial class EventManager : MonoBehaviour
 						}
 						catch
 						{
-							GeneralManager.Instance.LogToFileOrConsole("Error! Can't parse Love restriction threshold: " + ps[1], true, false);
+							GeneralManager.Instance.LogToFileOrConsole("Error! Can't parse Love restriction threshold: " + Events[aEventIndex].EventRestrictions[x].RestrictionData, true, false);
 							break;
 						}
 						

@@ -119,7 +119,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 				}
 				break;
 			case EEventType.Cafeteria:
-				if (lLovableNpcsTaggedInEvent.Count > 0) {
+				if (aSpeakersForThisEvent.Any (lSpeaker => GameConstants.LovableNpcs.Contains (lSpeaker.ToUpper ()) && !aCameosForThisEvent.Contains (lSpeaker.ToUpper ()))) {
 					if (aEventManager.Events [aEventIndex].Option1Success_Loves == null || aEventManager.Events [aEventIndex].Option1Success_Loves.Length == 0) {
 						if (aEventManager.Events [aEventIndex].Option1Failure_Loves == null || aEventManager.Events [aEventIndex].Option1Failure_Loves.Length == 0) {
 							if (aEventManager.Events [aEventIndex].Option2Success_Loves == null || aEventManager.Events [aEventIndex].Option2Success_Loves.Length == 0) {

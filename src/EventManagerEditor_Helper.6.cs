@@ -515,11 +515,11 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 				}
 
 				//if all the conditions are met, I can consider the pattern has been found.
-				if (invalidPattern) {
+				EStat statNameObtained;
+				if (invalidPattern && Enum.TryParse (statNameRequested, true, out statNameObtained)) { //like the game, a word that is no stat changes nothing
 					patternIndexes.Add (currentPatternIndex);
 					patternLengths.Add (internalLoop - 1); //avoid that extra space
 
-					EStat statNameObtained = (EStat)(Enum.Parse (typeof(EStat), statNameRequested, true));
 					int possibleStatMod = int.Parse (possibleStatModifier);
 
 					if (possibleStatMod > 0 && possibleStatMod < 10) { //after studying the texts, I discovered the moste they could use is +9 e.g.

@@ -118,6 +118,9 @@ namespace Program.Tests
                 Assert.Single(lManager.GetComponents<EventManager>());
                 Assert.Equal(304, lManager.Events.Length);
 
+                // A stat written in mixed case is no stat for the game, and the report goes on past it.
+                string lEvents = Path.Combine(lRun.Dir, "events.tsv");
+                File.WriteAllText(lEvents, File.ReadAllText(lEvents).Replace("+1 FUN", "+1 Fun"));
                 lOut = Editor(lRun, "report");
                 string lReport = File.ReadAllText(lOut.Split("report: ")[1].Trim());
                 Assert.Contains("Events count: 303", lReport);

@@ -311,7 +311,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
                         lLayoutCharacters[1] = string.Empty;
                         lLayoutCharacters[2] = string.Empty;
                         lLayoutCharacters[3] = string.Empty;
-                        for (int k = 0; k < layoutNPC.Length; k++)
+                        for (int k = 0; k < layoutNPC.Length && k < lLayoutCharacters.Length; k++)
                         {
                             lLayoutCharacters[k] = layoutNPC[k];
                             if (!lSpeakersInformation.Contains(layoutNPC[k]))
@@ -440,6 +440,13 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
                         {
                             Debug.LogError("ERROR recognizing restriction : " + subResult[0] + " ::: " + lLine[1] + " in " + lLocation + " :: " + e);
                             result = false;
+                        }
+
+                        if (recognized && subResult.Length < 2)
+                        {
+                            Debug.LogError("ERROR restriction without value : " + lLine[1] + " in " + lLocation);
+                            result = false;
+                            recognized = false;
                         }
 
                         if (recognized)

@@ -71,7 +71,8 @@ public class FaderManager : MonoBehaviour
 
             //The games were using 1 as the default depth order, so if some UI 
             //element tries to go under this value, we will change it to fix this.
-            mFaderPanel.depth = DefaultFaderPanelDepth;
+            if (mFaderPanel != null)
+                mFaderPanel.depth = DefaultFaderPanelDepth;
         }
         else
         {
@@ -437,6 +438,7 @@ public class FaderManager : MonoBehaviour
             GeneralManager.Instance.LogToFileOrConsole("Fader not found!", false, true);
             if (aAlsoStopMusic)
                 AudioController.StopMusic();
+            mLoadingScene = string.Empty;
             GeneralManager.Instance.LoadSceneWithLoading(aScene);
             yield break;
         }
@@ -460,6 +462,7 @@ public class FaderManager : MonoBehaviour
                 if (aAlsoStopMusic)
                     AudioController.StopMusic();
                 Time.timeScale = 1f;
+                mLoadingScene = string.Empty;
                 GeneralManager.Instance.LoadSceneWithLoading(aScene);
                 yield break;
             }
@@ -480,6 +483,7 @@ public class FaderManager : MonoBehaviour
         if (mFader == null || mFaderPanel == null)
         {
             GeneralManager.Instance.LogToFileOrConsole("Fader not found!", false, true);
+            mLoadingScene = string.Empty;
             GeneralManager.Instance.LoadSceneWithLoading(aScene);
             yield break;
         }
@@ -487,6 +491,7 @@ public class FaderManager : MonoBehaviour
         // On the normal path the screen is fully opaque and the music is already stopped if
         // requested when the load is requested.
         mFader.alpha = 1f;
+        mLoadingScene = string.Empty;
         GeneralManager.Instance.LoadSceneWithLoading(aScene);
     }
     #endregion

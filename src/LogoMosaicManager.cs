@@ -678,14 +678,14 @@ public class LogoMosaicManager : MonoBehaviour
             }
             else
             {
-                MusicBarFill.transform.localScale = new Vector3(lCurrent, 1f, 1f);
+                MusicBarFill.transform.localScale = new Vector3(Mathf.Min(0.98f, lCurrent), 1f, 1f);
                 MusicBarMarker.transform.localPosition = Vector3.right * MusicBarBg.width * lCurrent;
             }
 
             yield return null;
         }
 
-        MusicBarFill.transform.localScale = new Vector3(lFactor, 1f, 1f);
+        MusicBarFill.transform.localScale = new Vector3(Mathf.Min(0.98f, lFactor), 1f, 1f);
         MusicBarMarker.transform.localPosition = Vector3.right * MusicBarBg.width * lFactor;
     }//
 
@@ -730,14 +730,14 @@ public class LogoMosaicManager : MonoBehaviour
             }
             else
             {
-                SfxBarFill.transform.localScale = new Vector3(lCurrent, 1f, 1f);
+                SfxBarFill.transform.localScale = new Vector3(Mathf.Min(0.98f, lCurrent), 1f, 1f);
                 SfxBarMarker.transform.localPosition = Vector3.right * SfxBarBg.width * lCurrent;
             }
 
             yield return null;
         }
 
-        SfxBarFill.transform.localScale = new Vector3(lFactor, 1f, 1f);
+        SfxBarFill.transform.localScale = new Vector3(Mathf.Min(0.98f, lFactor), 1f, 1f);
         SfxBarMarker.transform.localPosition = Vector3.right * SfxBarBg.width * lFactor;
     }//
 

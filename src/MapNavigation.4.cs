@@ -302,6 +302,23 @@ public partial class MapNavigation : MonoBehaviour {
 				break;
 		}
 
+		// Reset others
+		if (mBathroomsSign.isEnabled) {
+			mBathroomsSign.disabledSprite2D = BathroomsNone;
+		}
+		if (mClassSign.isEnabled) {
+			mClassSign.disabledSprite2D = ClassNone;
+		}
+		if (mGymSign.isEnabled) {
+			mGymSign.disabledSprite2D = GymNone;
+		}
+		if (mOutdoorsSign.isEnabled) {
+			mOutdoorsSign.disabledSprite2D = OutdoorsNone;
+		}
+		if (mLibrarySign.isEnabled) {
+			mLibrarySign.disabledSprite2D = LibraryNone;
+		}
+
 		GameManager.Instance.SetPlayerCurrentLocation(GameManager.Instance.CurrentPlayerColor, NGameConstants.ESchoolLocation.Auditorium);
 		FixLocationsKeyNavigationWrapping();
 		DisableAllLocationButtons();

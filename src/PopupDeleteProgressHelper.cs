@@ -146,8 +146,6 @@ public class PopupDeleteProgressHelper : MonoBehaviour
     {
         EnableOrDisablePopupButtons(false);
         EnableOrDisableConfirmPopupButtons(false);
-        mHoveredObject = null;
-        mDefaultNavObject = null;
         ConfirmPopupTween.from = ConfirmPopupTween.transform.localPosition;
         ConfirmPopupTween.to = ScreenReference.transform.localPosition + Vector3.up * ScreenReference.height;
         ConfirmPopupTween.ResetAndPlayForward();

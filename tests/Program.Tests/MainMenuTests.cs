@@ -311,6 +311,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void DeleteProgressSecondNoByKeysGivesTheFocusBackToTheSettings()
+        {
+            using (GameRun lRun = new GameRun())
+            {
+                // Keys only: to Settings, to Delete progress, Yes, then No on the second popup; the next Return must not
+                // press a button of the hidden menu (Play, which would ask for the voice).
+                string lOut = lRun.Play("wait 3\n" + string.Concat(Enumerable.Repeat("key DownArrow\n", 4)) + "key Return\nwait 3\n" +
+                    "key LeftArrow\n" + string.Concat(Enumerable.Repeat("key DownArrow\n", 3)) + "key Return\nwait 1\n" +
+                    "key UpArrow\nkey Return\nwait 1\nkey Return\nwait 1.5\nkey DownArrow\nkey Return\nwait 2\nlook\n", false);
+                EngineHost.Shutdown();
+
+                Assert.DoesNotContain("Exception", lOut);
+                Assert.DoesNotContain("PopupVoice", lOut);
+                Assert.Contains("sprite UI Root/SettingsContainer/BackSettingsButton: button_backsettings_hover", lOut);
+            }
+        }
+
+        [Fact]
         public void ProgressIsSavedEncryptedAndLoadedAtTheNextStart()
         {
             using (GameRun lRun = new GameRun())

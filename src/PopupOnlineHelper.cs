@@ -46,7 +46,7 @@ public class PopupOnlineHelper : MonoBehaviour
 
     public void ShowPopup(int aMessageIndex, string aExtraInfo = "")
     {
-        if (aMessageIndex <= 0 || aMessageIndex >= PopupReferenceMessages.Length)
+        if (aMessageIndex <= 0 || aMessageIndex > PopupReferenceMessages.Length)
         {
             return;
         }

@@ -64,8 +64,7 @@ namespace Start
 
     public static partial class Scenes
     {
-        // PopupOnlineHelper.PopupReferenceMessages, 1-based as ShowPopup(index) reads them; the last one can
-        // never be shown (ShowPopup stops below Length).
+        // PopupOnlineHelper.PopupReferenceMessages, 1-based as ShowPopup(index) reads them.
         static readonly string[] sOnlinePopupMessages =
         {
             "Could not connect to the lobby.",

@@ -486,10 +486,8 @@ public class SaveDataManager {
 			}
 			
 			if (!aIncrementalData) {
-				if (GeneralManager.Instance.Progress_BigPlotlinePenalties_EventName == null) {
-					GeneralManager.Instance.Progress_BigPlotlinePenalties_EventName = new System.Collections.Generic.List<string>();
-					GeneralManager.Instance.Progress_BigPlotlinePenalties_Penalty = new System.Collections.Generic.List<int>();
-				}
+				GeneralManager.Instance.Progress_BigPlotlinePenalties_EventName = new System.Collections.Generic.List<string>();
+				GeneralManager.Instance.Progress_BigPlotlinePenalties_Penalty = new System.Collections.Generic.List<int>();
 				foreach (XmlNode tBpPenalties in tProgress.GetElementsByTagName("bp_penalty")) {
 					string tEventName = string.Empty;
 					int tPenalty = 0;

@@ -522,24 +522,24 @@ public partial class EventManager : MonoBehaviour
 		{
 			for (int i = 0; i < GeneralManager.Instance.Progress_EventsSeenAllTime_EventName.Count; i++)
 			{
-				int num = -1;
+				int lEventIndex = -1;
 				for (int j = LastStandardEvent + 1; j < Events.Length; j++)
 				{
 					if (Events[j].EventName.Substring(6) == GeneralManager.Instance.Progress_EventsSeenAllTime_EventName[i])
 					{
-						num = j;
+						lEventIndex = j;
 						break;
 					}
 				}
-				if (num != -1)
+				if (lEventIndex != -1)
 				{
 					if (GeneralManager.Instance.Progress_EventsSeenAllTime_Choices[i][0] || GeneralManager.Instance.Progress_EventsSeenAllTime_Choices[i][2])
 					{
-						mPastProgressEventsSeen.Add(num);
+						mPastProgressEventsSeen.Add(lEventIndex);
 					}
 					else
 					{
-						mPastProgressEventsFailed.Add(num);
+						mPastProgressEventsFailed.Add(lEventIndex);
 					}
 				}
 			}
@@ -551,18 +551,18 @@ public partial class EventManager : MonoBehaviour
 		}
 		for (int k = 0; k < GeneralManager.Instance.Progress_BigPlotlinePenalties_EventName.Count; k++)
 		{
-			int num2 = -1;
+			int lEventIndex = -1;
 			for (int l = LastStandardEvent + 1; l < Events.Length; l++)
 			{
 				if (Events[l].EventName.Substring(6) == GeneralManager.Instance.Progress_BigPlotlinePenalties_EventName[k])
 				{
-					num2 = l;
+					lEventIndex = l;
 					break;
 				}
 			}
-			if (num2 != -1 && !mBigPlotlinePenalties.ContainsKey(num2))
+			if (lEventIndex != -1 && !mBigPlotlinePenalties.ContainsKey(lEventIndex))
 			{
-				mBigPlotlinePenalties.Add(num2, GeneralManager.Instance.Progress_BigPlotlinePenalties_Penalty[k]);
+				mBigPlotlinePenalties.Add(lEventIndex, GeneralManager.Instance.Progress_BigPlotlinePenalties_Penalty[k]);
 			}
 		}
 	}
@@ -613,22 +613,22 @@ public partial class EventManager : MonoBehaviour
 
 	public bool StartEventByName(string aEventName)
 	{
-		int num = -1;
+		int lEventIndex = -1;
 		for (int i = 0; i < Events.Length; i++)
 		{
 			if (Events[i].EventName.Substring(6).ToUpper() == aEventName.ToUpper())
 			{
-				num = i;
+				lEventIndex = i;
 				break;
 			}
 		}
-		if (num == -1)
+		if (lEventIndex == -1)
 		{
 			GeneralManager.Instance.LogToFileOrConsole("ERROR! Event by name not found! -> " + aEventName, true, false);
 			StartEvent(0);
 			return false;
 		}
-		StartEvent(num);
+		StartEvent(lEventIndex);
 		return true;
 	}
 

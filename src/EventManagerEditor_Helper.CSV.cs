@@ -1192,14 +1192,14 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
                 {
                     try
                     {
-                        string l, l1;
-                        if (GetLocationSpritesPath(lLocation, lForcedBackjackEvent, out l, out l1, ref result))
+                        string lPathBG, lPathFG;
+                        if (GetLocationSpritesPath(lLocation, lForcedBackjackEvent, out lPathBG, out lPathFG, ref result))
                         {
                             aEventManager.Events[lWrittenEventsOffset].EventScenes[lIndexScene].HasForcedLocation = true;
-                            aEventManager.Events[lWrittenEventsOffset].EventScenes[lIndexScene].Illustration_BG = (Sprite)Resources.Load(l, typeof(Sprite));
-                            if (l1 != string.Empty)
+                            aEventManager.Events[lWrittenEventsOffset].EventScenes[lIndexScene].Illustration_BG = (Sprite)Resources.Load(lPathBG, typeof(Sprite));
+                            if (lPathFG != string.Empty)
                             {
-                                aEventManager.Events[lWrittenEventsOffset].EventScenes[lIndexScene].Illustration_FG = (Sprite)Resources.Load(l1, typeof(Sprite));
+                                aEventManager.Events[lWrittenEventsOffset].EventScenes[lIndexScene].Illustration_FG = (Sprite)Resources.Load(lPathFG, typeof(Sprite));
                             }
                         }
                     }
@@ -1230,13 +1230,13 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
                     try
                     {
                         aEventManager.Events[lWrittenEventsOffset].Location = (ESchoolLocation)Enum.Parse(typeof(ESchoolLocation), lForcedBackground, true);
-                        string l, l1;
-                        if (GetLocationSpritesPath(lLocation, lForcedBackground, out l, out l1, ref result))
+                        string lPathBG, lPathFG;
+                        if (GetLocationSpritesPath(lLocation, lForcedBackground, out lPathBG, out lPathFG, ref result))
                         {
-                            aEventManager.Events[lWrittenEventsOffset].EventScenes[lIndexScene].Illustration_BG = (Sprite)Resources.Load(l, typeof(Sprite));
-                            if (l1 != string.Empty)
+                            aEventManager.Events[lWrittenEventsOffset].EventScenes[lIndexScene].Illustration_BG = (Sprite)Resources.Load(lPathBG, typeof(Sprite));
+                            if (lPathFG != string.Empty)
                             {
-                                aEventManager.Events[lWrittenEventsOffset].EventScenes[lIndexScene].Illustration_FG = (Sprite)Resources.Load(l1, typeof(Sprite));
+                                aEventManager.Events[lWrittenEventsOffset].EventScenes[lIndexScene].Illustration_FG = (Sprite)Resources.Load(lPathFG, typeof(Sprite));
                             }
                         }
                     }

@@ -203,9 +203,9 @@ public class ShopManager : MonoBehaviour
         {
             n--;
             int k = UnityEngine.Random.Range(0, n + 1);
-            CItemSprites obj = itemsAvailableList[k];
+            CItemSprites swappedItem = itemsAvailableList[k];
             itemsAvailableList[k] = itemsAvailableList[n];
-            itemsAvailableList[n] = obj;
+            itemsAvailableList[n] = swappedItem;
         }
 
         //Remove locked
@@ -722,9 +722,9 @@ public class ShopManager : MonoBehaviour
         {
             n--;
             int k = UnityEngine.Random.Range(0, n + 1);
-            int obj = shuffleIndexList[k];
+            int swappedIndex = shuffleIndexList[k];
             shuffleIndexList[k] = shuffleIndexList[n];
-            shuffleIndexList[n] = obj;
+            shuffleIndexList[n] = swappedIndex;
         }
 
         for (int itemIn = 0; itemIn < mActiveItems.Length; itemIn++)

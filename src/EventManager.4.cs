@@ -77,8 +77,8 @@ public partial class EventManager : MonoBehaviour {
                     else if (Events[mEventIndexActive].ArgumentTags[i].Contains ("SECRETENDING_GHOST")) {
                         //failure special ghost ending
                         if (Events[mEventIndexActive].ArgumentTags[i].Contains ("FAILURE")) {
-                            string tit = Events[mEventIndexActive].ArgumentTags[i].Replace ("_FAILURE", string.Empty);
-                            StartCoroutine (CoStartFailureFinalEndingEventForPlayer(GameManager.Instance.CurrentPlayerColor, tit.Substring(tit.LastIndexOf("_") + 1)));
+                            string tTagWithoutFailure = Events[mEventIndexActive].ArgumentTags[i].Replace ("_FAILURE", string.Empty);
+                            StartCoroutine (CoStartFailureFinalEndingEventForPlayer(GameManager.Instance.CurrentPlayerColor, tTagWithoutFailure.Substring(tTagWithoutFailure.LastIndexOf("_") + 1)));
                             //succesful ghost ending
                         } else { 
                             SteamWrapper.Instance.SetAchievement (EAchievement.BOO);

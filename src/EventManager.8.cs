@@ -501,31 +501,31 @@ public partial class EventManager : MonoBehaviour {
 			}
 		}
 
-		bool lAtLeast1 = false;
-		bool lAtLeast2 = false;
-		bool lAtLeast3 = false;
+		bool lCustom1Chosen = false;
+		bool lCustom2Chosen = false;
+		bool lCustom3Chosen = false;
 		List<string> lNpcsInChoices = new List<string>();
 
 		// Decide chosen lines (1st priority)
 		int lSafeLoopCount = 0;
-		while(lSafeLoopCount < 10 && iPRIORITY1 != null && iPRIORITY1.Count > 0 && (!lAtLeast1 || !lAtLeast2 || !lAtLeast3))
+		while(lSafeLoopCount < 10 && iPRIORITY1 != null && iPRIORITY1.Count > 0 && (!lCustom1Chosen || !lCustom2Chosen || !lCustom3Chosen))
 		{
 			lSafeLoopCount++;
 			int lChosenEpilogueIndex = UnityEngine.Random.Range(0, iPRIORITY1.Count);
 
-			if(!lAtLeast1)
+			if(!lCustom1Chosen)
 			{
-				lAtLeast1 = true;
+				lCustom1Chosen = true;
 				PlayerPrefs.SetString("Custom1", Events[iPRIORITY1[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast2)
+			else if(!lCustom2Chosen)
 			{
-				lAtLeast2 = true;
+				lCustom2Chosen = true;
 				PlayerPrefs.SetString("Custom2", Events[iPRIORITY1[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast3)
+			else if(!lCustom3Chosen)
 			{
-				lAtLeast3 = true;
+				lCustom3Chosen = true;
 				PlayerPrefs.SetString("Custom3", Events[iPRIORITY1[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
 
@@ -544,28 +544,28 @@ public partial class EventManager : MonoBehaviour {
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY2_FILLER, ref iPRIORITY2_FILLER_NPCS);
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY3_FILLER, ref iPRIORITY3_FILLER_NPCS);
 		}
-		if(lAtLeast1 && lAtLeast2 && lAtLeast3) return; // All chosen, break out
+		if(lCustom1Chosen && lCustom2Chosen && lCustom3Chosen) return; // All chosen, break out
 
 		// Decide chosen lines (2nd priority)
 		lSafeLoopCount = 0;
-		while(lSafeLoopCount < 10 && iPRIORITY2 != null && iPRIORITY2.Count > 0 && (!lAtLeast1 || !lAtLeast2 || !lAtLeast3))
+		while(lSafeLoopCount < 10 && iPRIORITY2 != null && iPRIORITY2.Count > 0 && (!lCustom1Chosen || !lCustom2Chosen || !lCustom3Chosen))
 		{
 			lSafeLoopCount++;
 			int lChosenEpilogueIndex = UnityEngine.Random.Range(0, iPRIORITY2.Count);
 			
-			if(!lAtLeast1)
+			if(!lCustom1Chosen)
 			{
-				lAtLeast1 = true;
+				lCustom1Chosen = true;
 				PlayerPrefs.SetString("Custom1", Events[iPRIORITY2[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast2)
+			else if(!lCustom2Chosen)
 			{
-				lAtLeast2 = true;
+				lCustom2Chosen = true;
 				PlayerPrefs.SetString("Custom2", Events[iPRIORITY2[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast3)
+			else if(!lCustom3Chosen)
 			{
-				lAtLeast3 = true;
+				lCustom3Chosen = true;
 				PlayerPrefs.SetString("Custom3", Events[iPRIORITY2[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
 			
@@ -583,28 +583,28 @@ public partial class EventManager : MonoBehaviour {
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY2_FILLER, ref iPRIORITY2_FILLER_NPCS);
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY3_FILLER, ref iPRIORITY3_FILLER_NPCS);
 		}
-		if(lAtLeast1 && lAtLeast2 && lAtLeast3) return; // All chosen, break out
+		if(lCustom1Chosen && lCustom2Chosen && lCustom3Chosen) return; // All chosen, break out
 
 		// Decide chosen lines (3rd priority)
 		lSafeLoopCount = 0;
-		while(lSafeLoopCount < 10 && iPRIORITY3 != null && iPRIORITY3.Count > 0 && (!lAtLeast1 || !lAtLeast2 || !lAtLeast3))
+		while(lSafeLoopCount < 10 && iPRIORITY3 != null && iPRIORITY3.Count > 0 && (!lCustom1Chosen || !lCustom2Chosen || !lCustom3Chosen))
 		{
 			lSafeLoopCount++;
 			int lChosenEpilogueIndex = UnityEngine.Random.Range(0, iPRIORITY3.Count);
 			
-			if(!lAtLeast1)
+			if(!lCustom1Chosen)
 			{
-				lAtLeast1 = true;
+				lCustom1Chosen = true;
 				PlayerPrefs.SetString("Custom1", Events[iPRIORITY3[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast2)
+			else if(!lCustom2Chosen)
 			{
-				lAtLeast2 = true;
+				lCustom2Chosen = true;
 				PlayerPrefs.SetString("Custom2", Events[iPRIORITY3[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast3)
+			else if(!lCustom3Chosen)
 			{
-				lAtLeast3 = true;
+				lCustom3Chosen = true;
 				PlayerPrefs.SetString("Custom3", Events[iPRIORITY3[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
 			
@@ -621,28 +621,28 @@ public partial class EventManager : MonoBehaviour {
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY2_FILLER, ref iPRIORITY2_FILLER_NPCS);
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY3_FILLER, ref iPRIORITY3_FILLER_NPCS);
 		}
-		if(lAtLeast1 && lAtLeast2 && lAtLeast3) return; // All chosen, break out
+		if(lCustom1Chosen && lCustom2Chosen && lCustom3Chosen) return; // All chosen, break out
 
 		// Decide chosen lines (4th priority)
 		lSafeLoopCount = 0;
-		while(lSafeLoopCount < 10 && iPRIORITY4 != null && iPRIORITY4.Count > 0 && (!lAtLeast1 || !lAtLeast2 || !lAtLeast3))
+		while(lSafeLoopCount < 10 && iPRIORITY4 != null && iPRIORITY4.Count > 0 && (!lCustom1Chosen || !lCustom2Chosen || !lCustom3Chosen))
 		{
 			lSafeLoopCount++;
 			int lChosenEpilogueIndex = UnityEngine.Random.Range(0, iPRIORITY4.Count);
 			
-			if(!lAtLeast1)
+			if(!lCustom1Chosen)
 			{
-				lAtLeast1 = true;
+				lCustom1Chosen = true;
 				PlayerPrefs.SetString("Custom1", Events[iPRIORITY4[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast2)
+			else if(!lCustom2Chosen)
 			{
-				lAtLeast2 = true;
+				lCustom2Chosen = true;
 				PlayerPrefs.SetString("Custom2", Events[iPRIORITY4[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast3)
+			else if(!lCustom3Chosen)
 			{
-				lAtLeast3 = true;
+				lCustom3Chosen = true;
 				PlayerPrefs.SetString("Custom3", Events[iPRIORITY4[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
 			
@@ -658,29 +658,29 @@ public partial class EventManager : MonoBehaviour {
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY2_FILLER, ref iPRIORITY2_FILLER_NPCS);
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY3_FILLER, ref iPRIORITY3_FILLER_NPCS);
 		}
-		if(lAtLeast1 && lAtLeast2 && lAtLeast3) return; // All chosen, break out
+		if(lCustom1Chosen && lCustom2Chosen && lCustom3Chosen) return; // All chosen, break out
 
 		// FILLERS ARE PROCESSED FIRST TO ENSURE THEY ONLY FILL-IN WHEN MISSING (ONLY FROM SAME NPCS)
 		// Decide chosen FILLER lines (1st priority)
 		lSafeLoopCount = 0;
-		while(lSafeLoopCount < 10 && iPRIORITY1_FILLER != null && iPRIORITY1_FILLER.Count > 0 && (!lAtLeast1 || !lAtLeast2 || !lAtLeast3))
+		while(lSafeLoopCount < 10 && iPRIORITY1_FILLER != null && iPRIORITY1_FILLER.Count > 0 && (!lCustom1Chosen || !lCustom2Chosen || !lCustom3Chosen))
 		{
 			lSafeLoopCount++;
 			int lChosenEpilogueIndex = UnityEngine.Random.Range(0, iPRIORITY1_FILLER.Count);
 			
-			if(!lAtLeast1)
+			if(!lCustom1Chosen)
 			{
-				lAtLeast1 = true;
+				lCustom1Chosen = true;
 				PlayerPrefs.SetString("Custom1", Events[iPRIORITY1_FILLER[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast2)
+			else if(!lCustom2Chosen)
 			{
-				lAtLeast2 = true;
+				lCustom2Chosen = true;
 				PlayerPrefs.SetString("Custom2", Events[iPRIORITY1_FILLER[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast3)
+			else if(!lCustom3Chosen)
 			{
-				lAtLeast3 = true;
+				lCustom3Chosen = true;
 				PlayerPrefs.SetString("Custom3", Events[iPRIORITY1_FILLER[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
 			
@@ -695,28 +695,28 @@ public partial class EventManager : MonoBehaviour {
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY2_FILLER, ref iPRIORITY2_FILLER_NPCS);
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY3_FILLER, ref iPRIORITY3_FILLER_NPCS);
 		}
-		if(lAtLeast1 && lAtLeast2 && lAtLeast3) return; // All chosen, break out
+		if(lCustom1Chosen && lCustom2Chosen && lCustom3Chosen) return; // All chosen, break out
 
 		// Decide chosen lines (MinorNpc priority)
 		lSafeLoopCount = 0;
-		while(lSafeLoopCount < 10 && iMINORNPC != null && iMINORNPC.Count > 0 && (!lAtLeast1 || !lAtLeast2 || !lAtLeast3))
+		while(lSafeLoopCount < 10 && iMINORNPC != null && iMINORNPC.Count > 0 && (!lCustom1Chosen || !lCustom2Chosen || !lCustom3Chosen))
 		{
 			lSafeLoopCount++;
 			int lChosenEpilogueIndex = UnityEngine.Random.Range(0, iMINORNPC.Count);
 			
-			if(!lAtLeast1)
+			if(!lCustom1Chosen)
 			{
-				lAtLeast1 = true;
+				lCustom1Chosen = true;
 				PlayerPrefs.SetString("Custom1", Events[iMINORNPC[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast2)
+			else if(!lCustom2Chosen)
 			{
-				lAtLeast2 = true;
+				lCustom2Chosen = true;
 				PlayerPrefs.SetString("Custom2", Events[iMINORNPC[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast3)
+			else if(!lCustom3Chosen)
 			{
-				lAtLeast3 = true;
+				lCustom3Chosen = true;
 				PlayerPrefs.SetString("Custom3", Events[iMINORNPC[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
 			
@@ -730,28 +730,28 @@ public partial class EventManager : MonoBehaviour {
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY2_FILLER, ref iPRIORITY2_FILLER_NPCS);
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY3_FILLER, ref iPRIORITY3_FILLER_NPCS);
 		}
-		if(lAtLeast1 && lAtLeast2 && lAtLeast3) return; // All chosen, break out
+		if(lCustom1Chosen && lCustom2Chosen && lCustom3Chosen) return; // All chosen, break out
 
 		// Decide chosen FILLER lines (2st priority)
 		lSafeLoopCount = 0;
-		while(lSafeLoopCount < 10 && iPRIORITY2_FILLER != null && iPRIORITY2_FILLER.Count > 0 && (!lAtLeast1 || !lAtLeast2 || !lAtLeast3))
+		while(lSafeLoopCount < 10 && iPRIORITY2_FILLER != null && iPRIORITY2_FILLER.Count > 0 && (!lCustom1Chosen || !lCustom2Chosen || !lCustom3Chosen))
 		{
 			lSafeLoopCount++;
 			int lChosenEpilogueIndex = UnityEngine.Random.Range(0, iPRIORITY2_FILLER.Count);
 			
-			if(!lAtLeast1)
+			if(!lCustom1Chosen)
 			{
-				lAtLeast1 = true;
+				lCustom1Chosen = true;
 				PlayerPrefs.SetString("Custom1", Events[iPRIORITY2_FILLER[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast2)
+			else if(!lCustom2Chosen)
 			{
-				lAtLeast2 = true;
+				lCustom2Chosen = true;
 				PlayerPrefs.SetString("Custom2", Events[iPRIORITY2_FILLER[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast3)
+			else if(!lCustom3Chosen)
 			{
-				lAtLeast3 = true;
+				lCustom3Chosen = true;
 				PlayerPrefs.SetString("Custom3", Events[iPRIORITY2_FILLER[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
 			
@@ -764,28 +764,28 @@ public partial class EventManager : MonoBehaviour {
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY2_FILLER, ref iPRIORITY2_FILLER_NPCS);
 			CheckRemoveEpiloguesWithRepeatingNpc(lNpcsInChoices, ref iPRIORITY3_FILLER, ref iPRIORITY3_FILLER_NPCS);
 		}
-		if(lAtLeast1 && lAtLeast2 && lAtLeast3) return; // All chosen, break out
+		if(lCustom1Chosen && lCustom2Chosen && lCustom3Chosen) return; // All chosen, break out
 
 		// Decide chosen FILLER lines (3rd priority)
 		lSafeLoopCount = 0;
-		while(lSafeLoopCount < 10 && iPRIORITY3_FILLER != null && iPRIORITY3_FILLER.Count > 0 && (!lAtLeast1 || !lAtLeast2 || !lAtLeast3))
+		while(lSafeLoopCount < 10 && iPRIORITY3_FILLER != null && iPRIORITY3_FILLER.Count > 0 && (!lCustom1Chosen || !lCustom2Chosen || !lCustom3Chosen))
 		{
 			lSafeLoopCount++;
 			int lChosenEpilogueIndex = UnityEngine.Random.Range(0, iPRIORITY3_FILLER.Count);
 			
-			if(!lAtLeast1)
+			if(!lCustom1Chosen)
 			{
-				lAtLeast1 = true;
+				lCustom1Chosen = true;
 				PlayerPrefs.SetString("Custom1", Events[iPRIORITY3_FILLER[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast2)
+			else if(!lCustom2Chosen)
 			{
-				lAtLeast2 = true;
+				lCustom2Chosen = true;
 				PlayerPrefs.SetString("Custom2", Events[iPRIORITY3_FILLER[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
-			else if(!lAtLeast3)
+			else if(!lCustom3Chosen)
 			{
-				lAtLeast3 = true;
+				lCustom3Chosen = true;
 				PlayerPrefs.SetString("Custom3", Events[iPRIORITY3_FILLER[lChosenEpilogueIndex]].EventName.Substring(6));
 			}
 			

@@ -20,7 +20,7 @@ public class PlayerOrderRandomSlots : MonoBehaviour
     private UI2DSprite[] mSlotsDarkerUiSprites = new UI2DSprite[4];
     private UILabel[] mSlotsLabels = new UILabel[4];
 
-    private NGameConstants.EPlayerColor[] mIcons = new NGameConstants.EPlayerColor[4];
+    private NGameConstants.EPlayerColor[] mSlotsPlayerColors = new NGameConstants.EPlayerColor[4];
     private int mSlotsSet;
     private float mTimer;
     private float mTimerSetSlot;
@@ -63,7 +63,7 @@ public class PlayerOrderRandomSlots : MonoBehaviour
             mSlotsDarkerUiSprites[i].enabled = true;
             mSlotsLabels[i].gameObject.SetActive(false);
 
-            mIcons[i] = GameManager.Instance.ActivePlayers[Random.Range(0, GameManager.Instance.ActivePlayers.Count)];
+            mSlotsPlayerColors[i] = GameManager.Instance.ActivePlayers[Random.Range(0, GameManager.Instance.ActivePlayers.Count)];
             UpdateIconSprite(i);
         }
 
@@ -84,7 +84,7 @@ public class PlayerOrderRandomSlots : MonoBehaviour
                 mTimer -= TimeChange;
                 for (int i = mSlotsSet; i < mPrecalculatedOrder.Count; i++)
                 {
-                    mIcons[i] = GetDifferentIconIndex(mIcons[i]);
+                    mSlotsPlayerColors[i] = GetNextPlayerColor(mSlotsPlayerColors[i]);
                     UpdateIconSprite(i);
                 }
             }
@@ -112,7 +112,7 @@ public class PlayerOrderRandomSlots : MonoBehaviour
     {
         NGameConstants.EPlayerColor lPlayer = mPrecalculatedOrder[aSlot];
         mSlotsDarkerUiSprites[aSlot].enabled = false;
-        mIcons[aSlot] = lPlayer;
+        mSlotsPlayerColors[aSlot] = lPlayer;
         UpdateIconSprite(aSlot);
         mSlotsLabels[aSlot].gameObject.SetActive(true);
         mSlotsLabels[aSlot].text = NGameConstants.GameConstants.GetColorTagForPlayer(lPlayer) + GameManager.Instance.GetPlayerNameByColor(lPlayer) + "[-]";
@@ -120,7 +120,7 @@ public class PlayerOrderRandomSlots : MonoBehaviour
 
     private void UpdateIconSprite(int aSlot)
     {
-        switch (mIcons[aSlot])
+        switch (mSlotsPlayerColors[aSlot])
         {
             case NGameConstants.EPlayerColor.Blue:
                 mSlotsUiSprites[aSlot].sprite2D = MapNavigation.Instance.PlayerIconBorderBlue;
@@ -137,7 +137,7 @@ public class PlayerOrderRandomSlots : MonoBehaviour
         }
     }
 
-    private NGameConstants.EPlayerColor GetDifferentIconIndex(NGameConstants.EPlayerColor aCurrentColor)
+    private NGameConstants.EPlayerColor GetNextPlayerColor(NGameConstants.EPlayerColor aCurrentColor)
     {
         return GameManager.Instance.ActivePlayers[(GameManager.Instance.ActivePlayers.IndexOf(aCurrentColor) + 1) % GameManager.Instance.ActivePlayers.Count];
     }

@@ -13,7 +13,7 @@ public class WeekendInteractiveSlots : MonoBehaviour
     public UI2DSprite SlotsDarkerUiSprite;
     public UILabel SlotsLabel;
 
-    private NGameConstants.EPlayerColor mIcon;
+    private NGameConstants.EPlayerColor mSlotPlayerColor;
     private float mTimer;
     private float mTimerSetSlot;
     
@@ -24,7 +24,7 @@ public class WeekendInteractiveSlots : MonoBehaviour
         SlotsDarkerUiSprite.enabled = true;
         SlotsLabel.gameObject.SetActive(false);
 
-        mIcon = GameManager.Instance.ActivePlayers[Random.Range(0, GameManager.Instance.ActivePlayers.Count)];
+        mSlotPlayerColor = GameManager.Instance.ActivePlayers[Random.Range(0, GameManager.Instance.ActivePlayers.Count)];
         UpdateIconSprite();
 
         mTimer = 0;
@@ -41,14 +41,14 @@ public class WeekendInteractiveSlots : MonoBehaviour
             if (mTimer > TimeChange)
             {
                 mTimer -= TimeChange;
-                mIcon = GetDifferentIconIndex(mIcon);
+                mSlotPlayerColor = GetNextPlayerColor(mSlotPlayerColor);
                 UpdateIconSprite();
             }
             mTimerSetSlot += Time.deltaTime;
             if (mTimerSetSlot >= TimeToSetSlot)
             {
                 SlotsDarkerUiSprite.enabled = false;
-                mIcon = mPrecalculatedPlayerToPlay;
+                mSlotPlayerColor = mPrecalculatedPlayerToPlay;
                 UpdateIconSprite();
                 SlotsLabel.gameObject.SetActive(true);
                 SlotsLabel.text = NGameConstants.GameConstants.GetColorTagForPlayer(mPrecalculatedPlayerToPlay) + GameManager.Instance.GetPlayerNameByColor(mPrecalculatedPlayerToPlay) + "[-]";
@@ -73,7 +73,7 @@ public class WeekendInteractiveSlots : MonoBehaviour
 
     private void UpdateIconSprite()
     {
-        switch (mIcon)
+        switch (mSlotPlayerColor)
         {
             case NGameConstants.EPlayerColor.Blue:
                 SlotsUiSprite.sprite2D = MapNavigation.Instance.PlayerIconBorderBlue;
@@ -90,7 +90,7 @@ public class WeekendInteractiveSlots : MonoBehaviour
         }
     }
 
-    private NGameConstants.EPlayerColor GetDifferentIconIndex(NGameConstants.EPlayerColor aCurrentColor)
+    private NGameConstants.EPlayerColor GetNextPlayerColor(NGameConstants.EPlayerColor aCurrentColor)
     {
         return GameManager.Instance.ActivePlayers[(GameManager.Instance.ActivePlayers.IndexOf(aCurrentColor) + 1) % GameManager.Instance.ActivePlayers.Count];
     }

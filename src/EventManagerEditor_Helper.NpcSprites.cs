@@ -37,7 +37,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
         EventManager.CEventFlow.CEventScene lScene = aEventManager.Events[aEventIndex].EventScenes[aSceneIndex];
         EventManager.CEventFlow.CEventScene lPreviousScene = aSceneIndex > 0 ? aEventManager.Events[aEventIndex].EventScenes[aSceneIndex - 1] : null;
         string lMood = aLine[1] != string.Empty ? aLine[1] : "default";
-        bool lReturn = true;
+        bool lSpeakerSpriteFound = true;
 
         string[] lSlots = mLayoutSlots[aLayout];
         for (int i = 0; i < lSlots.Length; i++)
@@ -58,7 +58,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
                 if (lSprite == null)
                 {
                     Debug.LogError("Error! NPC sprite not found: " + lPath + " in " + aEventName);
-                    lReturn = false;
+                    lSpeakerSpriteFound = false;
                 }
             }
             else
@@ -71,6 +71,6 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
             lIsLargeField.SetValue(lScene, lIsLarge);
         }
 
-        return lReturn;
+        return lSpeakerSpriteFound;
     }
 }

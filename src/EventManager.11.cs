@@ -115,8 +115,7 @@ public partial class EventManager : MonoBehaviour
 				}
 				
 				//up key
-				bool axisPressed = InputManager.Instance.IsDirectionPressedUp( true );
-				if ( axisPressed )
+				if ( InputManager.Instance.IsDirectionPressedUp( true ) )
 				{
 					SetEventOption1();
 					if( UICamera.hoveredObject != BoxOption1.gameObject )
@@ -127,8 +126,7 @@ public partial class EventManager : MonoBehaviour
 				else
 				{
 					//down key
-					bool axisPressed02 = InputManager.Instance.IsDirectionPressedDown( true );
-					if ( axisPressed02 )
+					if ( InputManager.Instance.IsDirectionPressedDown( true ) )
 					{
 						SetEventOption2();
 						if( UICamera.hoveredObject != BoxOption2.gameObject )

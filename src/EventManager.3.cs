@@ -193,8 +193,7 @@ public partial class EventManager : MonoBehaviour
             mLastLoveNpc = string.Empty;
         }
 
-        EGameMode wCurrentGameMode = GeneralManager.Instance.CurrentGameMode;
-        switch (wCurrentGameMode)
+        switch (GeneralManager.Instance.CurrentGameMode)
         {
             default:
             case EGameMode.MultiRegular:

@@ -9,8 +9,7 @@ public class LogoByLanguage : MonoBehaviour
 	
 	private void Start()
 	{
-		NGameConstants.ELanguage aux = GeneralManager.Instance.GameLanguage;
-		switch(aux)
+		switch(GeneralManager.Instance.GameLanguage)
 		{
 		case NGameConstants.ELanguage.Chinese : LogoSprite.sprite2D = Logo_Chinese; break;
 		default										: LogoSprite.sprite2D = Logo_English; break;

@@ -604,7 +604,7 @@ public partial class EventManager : MonoBehaviour
 		mSpritesToCheckTransition.Clear();
 		mTransitionSpritesCorrespondency.Clear();
 		mSpeakersInThisScene.Clear();
-		if ((bool)mCurrentStandardAnimationGO)
+		if (mCurrentStandardAnimationGO)
 		{
 			Object.Destroy(mCurrentStandardAnimationGO);
 			mCurrentStandardAnimationGO = null;

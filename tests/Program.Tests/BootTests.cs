@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    /// <summary>The boot (J1, J2), music per scene (J36), the cursor (J35) and the log file (J37).</summary>
+    /// <summary>The boot, music per scene, the cursor and the log file.</summary>
     public class BootTests
     {
         public BootTests()

@@ -65,7 +65,7 @@ namespace Program.Tests
             return "sprite InGame/EventManager/EventContainer/EventIllustrations/EventIllustrationNPC_" + aSlot + ": ";
         }
 
-        // issue 10: at the gym the people of an event wear their gym outfit (02): EventManager swaps their sprites for
+        // At the gym the people of an event wear their gym outfit (02): EventManager swaps their sprites for
         // AlternateOutfitsLoader's; in class the same event data keeps the first outfit (00).
         [Fact]
         public void AnOutfitChangeShowsTheOutfitSprite()
@@ -104,7 +104,7 @@ namespace Program.Tests
             }
         }
 
-        // issue 10: the portraits tint as the event goes: while the narrator speaks both are grey, the one who speaks is
+        // The portraits tint as the event goes: while the narrator speaks both are grey, the one who speaks is
         // lit (white) and the other grey, and on the choice both are lit; the tint leaves the faded-in alpha alone.
         [Fact]
         public void ThePortraitsTintAllButTheSpeaker()

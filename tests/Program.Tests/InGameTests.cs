@@ -119,7 +119,7 @@ namespace Program.Tests
             }
         }
 
-        // J19: hover and click a place; the icon's place and the map change, and the place's standard event plays.
+        // Hover and click a place; the icon's place and the map change, and the place's standard event plays.
         [Fact]
         public void PickingAPlacePlaysItsStandardEvent()
         {
@@ -135,7 +135,7 @@ namespace Program.Tests
             }
         }
 
-        // J19 rule: the next player cannot hover or take a place already taken; a free one works.
+        // Rule: the next player cannot hover or take a place already taken; a free one works.
         [Fact]
         public void ATakenPlaceIsRefused()
         {
@@ -151,7 +151,7 @@ namespace Program.Tests
             }
         }
 
-        // J21: advance the text, choose; the stat check decides. Ann's Boldness 3 is under this turn's threshold (5) and
+        // Advance the text, choose; the stat check decides. Ann's Boldness 3 is under this turn's threshold (5) and
         // under the other option's stat (Money 5): failure, and her love point for Damien (-1) stays at 0. Bob's Money 5
         // reaches the threshold: success, +1 love point for Miranda. The standard events gave +1 Smarts / +1 Boldness,
         // and progress records the events seen.
@@ -176,7 +176,7 @@ namespace Program.Tests
             }
         }
 
-        // J21 rule: a click on an option within 0.5 s of the options showing is ignored; a later one is taken.
+        // Rule: a click on an option within 0.5 s of the options showing is ignored; a later one is taken.
         [Fact]
         public void AnOptionClickedTooSoonIsIgnored()
         {
@@ -190,7 +190,7 @@ namespace Program.Tests
             }
         }
 
-        // J23/J24: after both turns the challenge decides the order; round two is the cafeteria at noon with Bob first.
+        // After both turns the challenge decides the order; round two is the cafeteria at noon with Bob first.
         [Fact]
         public void TheChallengeOrdersTheNextRound()
         {
@@ -208,7 +208,7 @@ namespace Program.Tests
             }
         }
 
-        // J24 rule: the random slots give the order instead; the next round follows the order they show.
+        // Rule: the random slots give the order instead; the next round follows the order they show.
         [Fact]
         public void RandomSlotsOrderTheNextRound()
         {
@@ -226,8 +226,8 @@ namespace Program.Tests
             }
         }
 
-        // J20: a cafeteria table with its NPC: the player takes the table's free seat and the NPC's event plays.
-        // issue 22: the "+1 FUN" on the first line after the choice adds 1, once, when the next text shows.
+        // A cafeteria table with its NPC: the player takes the table's free seat and the NPC's event plays.
+        // The "+1 FUN" on the first line after the choice adds 1, once, when the next text shows.
         [Fact]
         public void ACafeteriaTablePlaysItsNpcsEvent()
         {
@@ -248,7 +248,7 @@ namespace Program.Tests
             }
         }
 
-        // J20 rule: a table whose free seat is taken is full for the next player: the hover is ignored (no free seat) and
+        // Rule: a table whose free seat is taken is full for the next player: the hover is ignored (no free seat) and
         // its button is disabled at the turn's start, so a click is refused too; another table still works.
         [Fact]
         public void AFullTableIsRefused()
@@ -266,7 +266,7 @@ namespace Program.Tests
             }
         }
 
-        // J22 / issue 22: at the shop table Bob buys the glasses ($4): his money goes from 5 to 1, the item is his and its
+        // At the shop table Bob buys the glasses ($4): his money goes from 5 to 1, the item is his and its
         // effect gives +5 Fun. The stock follows the turn rules: on turn 1 cocaine and tampon wait for turn 2, nobletitle,
         // slave and hipster never show, penguin is locked (unlockable); the story items carry the narrative mark.
         [Fact]
@@ -291,7 +291,7 @@ namespace Program.Tests
             }
         }
 
-        // J22 rule: an item dearer than the player's money, or one already owned, is refused: no money taken, no item.
+        // Rule: an item dearer than the player's money, or one already owned, is refused: no money taken, no item.
         [Fact]
         public void ADearOrOwnedItemIsRefused()
         {
@@ -310,7 +310,7 @@ namespace Program.Tests
             }
         }
 
-        // J22 rule: the third exit without buying gets the shopkeeper's last word, and the player's next shop visit
+        // Rule: the third exit without buying gets the shopkeeper's last word, and the player's next shop visit
         // (round three, at the school's shop place) starts the shopkeeper's secret event.
         [Fact]
         public void ThreeExitsWithoutBuyingLeadToTheShopkeepersEvent()
@@ -339,7 +339,7 @@ namespace Program.Tests
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(aSource), "..", "..", "examples", aName));
         }
 
-        // issue 14/15: examples/ingame.txt from the start (--seed 7): Logo -> Play -> prologue -> quiz -> InGame_School
+        // examples/ingame.txt from the start (--seed 7): Logo -> Play -> prologue -> quiz -> InGame_School
         // and two full rounds, with an event, the challenge, a refused and a done purchase and a cafeteria table.
         [Fact]
         public void TheExampleScriptPlaysTwoRoundsFromTheStart()
@@ -368,7 +368,7 @@ namespace Program.Tests
             }
         }
 
-        // issue 23: examples/controllers.txt from the start with two controllers, keys and pads only: the delete-progress
+        // examples/controllers.txt from the start with two controllers, keys and pads only: the delete-progress
         // popup, ControllerEach, the prologue, the pop quiz and a round in InGame_School (a place, a choice, the challenge).
         [Fact]
         public void TheControllersExamplePlaysWithKeysAndPadsOnly()

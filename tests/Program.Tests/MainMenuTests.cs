@@ -7,7 +7,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>The main menu (Logo): play/online with the voice popup, settings, volumes, display, language, delete
-    /// progress, the progress file, quit, and the helper components on its screens (J4-J14).</summary>
+    /// progress, the progress file, quit, and the helper components on its screens.</summary>
     public class MainMenuTests
     {
         const string Settings = "wait 3\nclick SettingsButton\nwait 3\n";

@@ -1,6 +1,6 @@
 // Online play between real processes of the built program on 127.0.0.1: the lobby, the start of a session,
-// focus, the game from the prologue to school, emojis, a kick and a lost link (J7, J30-J34), plus the lobby rows' error
-// path in this process (J31).
+// focus, the game from the prologue to school, emojis, a kick and a lost link, plus the lobby rows' error
+// path in this process.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

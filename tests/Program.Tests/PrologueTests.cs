@@ -53,7 +53,7 @@ namespace Program.Tests
                 string lScript = "click Players2\nclick GameModeShort\nclick ControllerShare\n"
                     + Player("Red", "ann", "They") + Player("Blue", "bob", "He")
                     + "wait 3\nkey Return\nwait 2\nkey Return\nwait 2\n";
-                // issue 22: the Skip button hides while a love question is asked and shows again for the NPC's event.
+                // The Skip button hides while a love question is asked and shows again for the NPC's event.
                 lScript += "look\nclick LoveYes\nclick LoveYes\nwait 1\nlook\nwait 2\nkey Return\nwait 2\n";
                 for (int i = 1; i < 6; i++) lScript += "click LoveYes\nclick LoveNo\nwait 3\nkey Return\nwait 2\n";
                 lScript += "key Return\nwait 3\nkey Return\nwait 3\nkey Return\nwait 3\nlook\n";
@@ -108,7 +108,7 @@ namespace Program.Tests
             }
         }
 
-        // issue 14: the four-player path from the start: Logo -> Play -> voice popup -> prologue (4 players, names,
+        // The four-player path from the start: Logo -> Play -> voice popup -> prologue (4 players, names,
         // pronouns, short game) -> love interests -> quiz intro -> quiz (12 answers) -> InGame_School. The school map opens
         // with the four players in their order, their names and the game mode, the first player's banner and stat box;
         // the other boxes stay hidden until their turn (StatsManager's rule), but each player's quiz stats are loaded.
@@ -166,7 +166,7 @@ namespace Program.Tests
                     // An empty name keeps the current one.
                     + "click NameCustomInput\nclick NameConfirm\nlook\n"
                     // Leaving the name panel, then the colour, goes back to the colour choice; the colour's name and
-                    // pronoun set before the cancel are dropped (issue 22).
+                    // pronoun set before the cancel are dropped.
                     + "click CustomizeName\nclick NameCancel\nclick CustomizeName\nclick NameCustomInput\nkey I\nkey V\nkey Y\nclick NameConfirm\n"
                     + "click CustomizePronoun\nclick PronounShe\nclick CancelCharacter\nclick CharacterGreen\nlook\nclick ConfirmData\nlook\n"
                     // A colour already taken is switched off for the next player.

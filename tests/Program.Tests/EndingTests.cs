@@ -99,7 +99,7 @@ namespace Program.Tests
         }
 
         // Runs game code outside the script with its output captured (a coroutine's first step prints at once).
-        static string Do(Action aAction)
+        static string CaptureOutput(Action aAction)
         {
             TextWriter lOld = Console.Out;
             StringWriter lOut = new StringWriter();
@@ -121,7 +121,7 @@ namespace Program.Tests
                 PlayerPrefs.SetString(aColors[i] + "_Name", lNames[i]);
             }
             GeneralManager.Instance.CurrentGameMode = NGameConstants.EGameMode.MultiShort;
-            lOut += Do(() => GeneralManager.Instance.LoadSceneWithLoading("InGame_School"));
+            lOut += CaptureOutput(() => GeneralManager.Instance.LoadSceneWithLoading("InGame_School"));
             return lOut + Run("wait 3\n");
         }
 
@@ -138,7 +138,7 @@ namespace Program.Tests
         {
             typeof(GameManager).GetProperty("mCurrentTurn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .SetValue(GameManager.Instance, GameManager.Instance.TurnsCount - 1);
-            string lOut = Do(() => GameManager.Instance.AdvanceTurn(true));
+            string lOut = CaptureOutput(() => GameManager.Instance.AdvanceTurn(true));
             lOut += Run("wait 6\n");
             foreach (NGameConstants.EPlayerColor lPlayer in GameManager.Instance.ActivePlayers.ToArray())
                 lOut += Run("click Prom" + aPicks[lPlayer] + "\nwait 1\nlook\nclick PromConfirmYes\nwait 3\n");

@@ -10,7 +10,7 @@ namespace Program.Tests
     /// progress, the progress file, quit, and the helper components on its screens.</summary>
     public class MainMenuTests
     {
-        const string Settings = "wait 3\nclick SettingsButton\nwait 3\n";
+        const string OpenSettingsScript = "wait 3\nclick SettingsButton\nwait 3\n";
 
         public MainMenuTests()
         {
@@ -66,10 +66,10 @@ namespace Program.Tests
         {
             using (GameRun lRun = new GameRun())
             {
-                string lOut = lRun.Play(Settings + "look\n", false);
+                string lOut = lRun.Play(OpenSettingsScript + "look\n", false);
                 LogoMosaicManager lMenu = LogoMosaicManager.Instance;
                 bool lSettingsClickable = lMenu.SettingsColliderHelper.CollidersToManage.All(c => c.enabled);
-                Launcher("click BackSettingsButton\nwait 4\n");
+                RunMoreScript("click BackSettingsButton\nwait 4\n");
                 bool lSettingsOff = lMenu.SettingsColliderHelper.CollidersToManage.All(c => !c.enabled);
                 bool lMenuClickable = lMenu.MainMenuColliderHelper.CollidersToManage.All(c => c.enabled);
                 Vector3 lPlay = lMenu.PlayButton.transform.position;
@@ -93,7 +93,7 @@ namespace Program.Tests
         {
             using (GameRun lRun = new GameRun())
             {
-                string lOut = lRun.Play(Settings + "click MusicDownButton\nclick MusicDownButton\nclick MusicDownButton\n" +
+                string lOut = lRun.Play(OpenSettingsScript + "click MusicDownButton\nclick MusicDownButton\nclick MusicDownButton\n" +
                     "click SfxDownButton\nclick DisableVoiceButton\nwait 1\nlook\n");
                 string lNext = lRun.Play("wait 1\n", false);
                 int lMusic = PlayerPrefs.GetInt("MusicVolume");
@@ -115,12 +115,12 @@ namespace Program.Tests
         {
             using (GameRun lRun = new GameRun())
             {
-                lRun.Play(Settings + "click MusicUpButton\n", false);
+                lRun.Play(OpenSettingsScript + "click MusicUpButton\n", false);
                 int lAtTop = PlayerPrefs.GetInt("MusicVolume");
-                Launcher(string.Concat(Enumerable.Repeat("click MusicDownButton\n", 12)));
+                RunMoreScript(string.Concat(Enumerable.Repeat("click MusicDownButton\n", 12)));
                 int lAtBottom = PlayerPrefs.GetInt("MusicVolume");
                 float lSilent = AudioController.GetCategoryVolume("MUSIC");
-                Launcher("click MusicUpButton\nclick VoiceEnabledTag\n");
+                RunMoreScript("click MusicUpButton\nclick VoiceEnabledTag\n");
                 int lAfterUp = PlayerPrefs.GetInt("MusicVolume");
                 float lLowest = AudioController.GetCategoryVolume("MUSIC");
                 int lVoiceToggled = PlayerPrefs.GetInt("VoiceEnabled");
@@ -140,9 +140,9 @@ namespace Program.Tests
         {
             using (GameRun lRun = new GameRun())
             {
-                string lOut = lRun.Play(Settings + "click WindowRightButton\nlook\nclick WindowedLeftButton\nclick WindowedLeftButton\nlook\n", false);
+                string lOut = lRun.Play(OpenSettingsScript + "click WindowRightButton\nlook\nclick WindowedLeftButton\nclick WindowedLeftButton\nlook\n", false);
                 bool lWindowed = !Screen.fullScreen && Screen.width == 1366 && Screen.height == 768;
-                Launcher("click DisplayRightButton\nclick DisplayLeftButton\nclick WindowLeftButton\n");
+                RunMoreScript("click DisplayRightButton\nclick DisplayLeftButton\nclick WindowLeftButton\n");
                 bool lFull = Screen.fullScreen && Screen.width == 1920;
                 bool lNotice = LogoMosaicManager.Instance.RestartGameNotice.activeSelf;
                 EngineHost.Shutdown();
@@ -170,14 +170,14 @@ namespace Program.Tests
                 PlayerPrefs.SetInt("WindowedMode_H", 480);
                 EngineHost.Shutdown();
 
-                lRun.Play(Settings + "click WindowRightButton\nclick WindowedRightButton\n", false);
+                lRun.Play(OpenSettingsScript + "click WindowRightButton\nclick WindowedRightButton\n", false);
                 string lSmall = PlayerPrefs.GetInt("WindowedMode_W") + "x" + PlayerPrefs.GetInt("WindowedMode_H");
                 PlayerPrefs.SetInt("WindowedMode_W", 1000);
-                Launcher("click WindowedLeftButton\n");
+                RunMoreScript("click WindowedLeftButton\n");
                 string lUnknown = PlayerPrefs.GetInt("WindowedMode_W") + "x" + PlayerPrefs.GetInt("WindowedMode_H");
                 UIButton lLeft = GameObject.Find("WindowedLeftButton").GetComponent<UIButton>();
                 lLeft.isEnabled = false;
-                Launcher("click WindowRightButton\nclick WindowRightButton\n");
+                RunMoreScript("click WindowRightButton\nclick WindowRightButton\n");
                 bool lEnabledAgain = lLeft.isEnabled;
                 EngineHost.Shutdown();
 
@@ -192,12 +192,12 @@ namespace Program.Tests
         {
             using (GameRun lRun = new GameRun())
             {
-                string lOut = lRun.Play(Settings + "click ChineseButton\nclick WindowRightButton\nlook\n", false);
+                string lOut = lRun.Play(OpenSettingsScript + "click ChineseButton\nclick WindowRightButton\nlook\n", false);
                 GeneralManager.Instance.LoadSceneWithLoading("Logo");
                 EngineHost.Run(3f);
                 string lLogo = GameObject.Find("Logo").GetComponent<UI2DSprite>().sprite2D.name;
                 string lPlayAfterLoad = GameObject.Find("PlayButton").transform.Find("Label").GetComponent<UILabel>().text;
-                Launcher("click SettingsButton\nwait 2\nclick EnglishButton\n");
+                RunMoreScript("click SettingsButton\nwait 2\nclick EnglishButton\n");
                 string lPlayEnglish = GameObject.Find("PlayButton").transform.Find("Label").GetComponent<UILabel>().text;
                 EngineHost.Shutdown();
 
@@ -216,7 +216,7 @@ namespace Program.Tests
         {
             using (GameRun lRun = new GameRun())
             {
-                string lOut = lRun.Play(Settings, false);
+                string lOut = lRun.Play(OpenSettingsScript, false);
                 File.Delete(Path.Combine(lRun.Dir, "Assets", "Resources", "LabelsLanguageFiles", "Logo.tsv"));
                 lOut += More("click ChineseButton\nlook\n");
                 EngineHost.Shutdown();
@@ -232,7 +232,7 @@ namespace Program.Tests
         {
             using (GameRun lRun = new GameRun())
             {
-                string lOut = lRun.Play(Settings, false);
+                string lOut = lRun.Play(OpenSettingsScript, false);
                 File.AppendAllText(Path.Combine(lRun.Dir, "Assets", "Resources", "LabelsLanguageFiles", "Logo.tsv"), "OneColumn\n");
                 lOut += More("click ChineseButton\nclick BackSettingsButton\nwait 4\nclick PlayButton\nwait 1.5\nlook\n");
                 EngineHost.Shutdown();
@@ -266,7 +266,7 @@ namespace Program.Tests
                 GeneralManager.Instance.RegisterProgress_ItemBought("GLASSES");
                 EngineHost.Shutdown();
 
-                string lOut = lRun.Play(Settings + "click DeleteProgressButton\nwait 1.5\nlook\nclick DeleteYesButton\nwait 1.5\n" +
+                string lOut = lRun.Play(OpenSettingsScript + "click DeleteProgressButton\nwait 1.5\nlook\nclick DeleteYesButton\nwait 1.5\n" +
                     "click DeleteConfirmYesButton\nwait 0.2\nlook\nwait 2\n", false);
                 bool lFileThere = File.Exists(MenuRun.SaveFile(lRun));
                 EngineHost.Shutdown();
@@ -295,7 +295,7 @@ namespace Program.Tests
                 EngineHost.Shutdown();
                 byte[] lSaved = File.ReadAllBytes(MenuRun.SaveFile(lRun));
 
-                string lOut = lRun.Play(Settings + "click DeleteProgressButton\nwait 1.5\nclick DeleteNoButton\nwait 1.5\n" +
+                string lOut = lRun.Play(OpenSettingsScript + "click DeleteProgressButton\nwait 1.5\nclick DeleteNoButton\nwait 1.5\n" +
                     "click DeleteProgressButton\nwait 1.5\nclick DeleteYesButton\nwait 1.5\nclick DeleteConfirmNoButton\nwait 1.5\n" +
                     "click DeleteProgressButton\nwait 1.5\nkey Escape\nwait 1.5\nlook\n", false);
                 bool lSameFile = File.ReadAllBytes(MenuRun.SaveFile(lRun)).SequenceEqual(lSaved);
@@ -376,9 +376,9 @@ namespace Program.Tests
                 lRun.Play("wait 3\n", false);
                 GeneralManager.Instance.RegisterProgress_ItemBought("GLASSES");
                 PlayerPrefs.SetInt("OnlinePopup", 2);
-                Launcher("click QuitButton\nwait 0.25\n");
+                RunMoreScript("click QuitButton\nwait 0.25\n");
                 float lHalfway = GameObject.Find("Fader").GetComponent<UI2DSprite>().alpha;
-                Launcher("wait 1\nlook\n");
+                RunMoreScript("wait 1\nlook\n");
                 bool lQuit = EngineHost.QuitRequested;
                 EngineHost.Shutdown();
 
@@ -400,9 +400,9 @@ namespace Program.Tests
                 lRun.Play("wait 0.2\nhover PlayButton\n", false);
                 UILabel lPlay = GameObject.Find("PlayButton").transform.Find("Label").GetComponent<UILabel>();
                 UILabel.Effect lBeforeReady = lPlay.effectStyle;
-                Launcher("wait 3\nhover PlayButton\n");
+                RunMoreScript("wait 3\nhover PlayButton\n");
                 UILabel.Effect lReady = lPlay.effectStyle;
-                Launcher("hover OnlineButton\n");
+                RunMoreScript("hover OnlineButton\n");
                 UILabel.Effect lLeft = lPlay.effectStyle;
                 Color lLogo = GameObject.Find("Logo").GetComponent<UI2DSprite>().color;
                 Color lShadow = GameObject.Find("LogoShadow").GetComponent<UI2DSprite>().color;
@@ -425,7 +425,7 @@ namespace Program.Tests
         }
 
         /// <summary>Goes on with the running game: more of the input script.</summary>
-        static void Launcher(string aScript)
+        static void RunMoreScript(string aScript)
         {
             More(aScript);
         }

@@ -99,7 +99,7 @@ namespace Program.Tests
                 string lOut = PlayInGame(lRun, "wait 6\nlook\n", true, "Blue", "Green");
                 Assert.DoesNotContain("Exception", lOut);
                 Assert.Contains("sprite InGame/Map/BG_Map: MapNone", lOut);
-                Assert.Contains("label InGame/Hud/CurrentPlayerLabel: [316AAFFF]Ann", lOut);
+                Assert.Contains("label InGame/Hud/CurrentPlayerLabel: " + GameConstants.PlayerColorTag_Blue + "Ann", lOut);
                 Assert.Contains("sprite InGame/Hud/PlayerTurn: PlayerIconBorder_Blue", lOut);
                 Assert.Contains("label InGame/StatsManager/StatBoxBlue/Money: $5", lOut);
             }
@@ -128,7 +128,7 @@ namespace Program.Tests
                 string lOut = PlayInGame(lRun, "wait 6\nhover ClassSign\nclick ClassSign\nwait 4\nlook\n" + Advance(2), false, "Blue", "Green");
                 Assert.Contains("sprite InGame/Map/LocationsContainer/ClassSign: ClassBlue", lOut);
                 Assert.Contains("sprite InGame/Map/BG_Map: MapClass", lOut);
-                Assert.Contains("EventTextLabel: You pay attention in class. [316AAFFF]+1 SMARTS[-].", lOut);
+                Assert.Contains("EventTextLabel: You pay attention in class. " + GameConstants.PlayerColorTag_Blue + "+1 SMARTS[-].", lOut);
                 Assert.Equal(ESchoolLocation.Class, GameManager.Instance.GetPlayerCurrentLocation(EPlayerColor.Blue));
                 Assert.Equal(4, StatsManager.Instance.GetStatInt(EPlayerColor.Blue, EStat.Smarts));
                 EngineHost.Shutdown();
@@ -280,7 +280,7 @@ namespace Program.Tests
                 Assert.Contains("ShopItemsContainer/ItemButton_09/SoldOut: NarrativeItem", lOut);
                 foreach (string lItem in new[] { "cocaine", "tampon", "nobletitle", "slave", "hipster", "penguin" })
                     Assert.DoesNotContain("ItemSprite: item_" + lItem + "\n", lOut);
-                Assert.Contains("ItemInfoNameLabel: [448254FF]Bought: [-]Glasses", lOut);
+                Assert.Contains("ItemInfoNameLabel: " + GameConstants.PlayerColorTag_Green + "Bought: [-]Glasses", lOut);
                 Assert.Contains("label InGame/StatsManager/StatBoxGreen/Money: $1", lOut);
                 Assert.Contains("label InGame/StatsManager/StatBoxGreen/Fun: 8", lOut);
                 Assert.Contains("sprite InGame/StatsManager/StatBoxGreen/Item0: item_glasses", lOut);
@@ -349,15 +349,15 @@ namespace Program.Tests
                 string lOut = RunFromStart(lRun, ExamplePath(), 7);
                 Assert.DoesNotContain("Exception", lOut);
                 Assert.Contains("label UI Root/PopQuizManager/QuestionLabel: ann: What do you bring to the first day of school?", lOut);
-                Assert.Contains("label InGame/Hud/CurrentPlayerLabel: [316AAFFF]ann", lOut);
+                Assert.Contains("label InGame/Hud/CurrentPlayerLabel: " + GameConstants.PlayerColorTag_Blue + "ann", lOut);
                 Assert.Contains("label InGame/StatsManager/StatBoxBlue/Charm: 5", lOut);
-                Assert.Contains("EventTextLabel: You pay attention in class. [316AAFFF]+1 SMARTS[-].", lOut);
+                Assert.Contains("EventTextLabel: You pay attention in class. " + GameConstants.PlayerColorTag_Blue + "+1 SMARTS[-].", lOut);
                 Assert.Matches("Output chosen: Option2Success for \\d+: LoveChoice_Liam_Scott", lOut);
                 Assert.Contains("ChallengeTextLabel: Whoever last ate something sweet goes first.", lOut);
                 Assert.Contains("label InGame/Hud/GlobalTurn/TimeNoon: Noon", lOut);
                 Assert.Contains("ItemInfo/ItemPrice/ItemPriceLabel: $15", lOut);
                 Assert.Contains("Game_TryBuyUnavailableItem", lOut);
-                Assert.Contains("ItemInfoNameLabel: [448254FF]Bought: [-]Glasses", lOut);
+                Assert.Contains("ItemInfoNameLabel: " + GameConstants.PlayerColorTag_Green + "Bought: [-]Glasses", lOut);
                 Assert.Contains("label InGame/StatsManager/StatBoxGreen/Fun: 5", lOut);
                 Assert.Contains("label InGame/StatsManager/StatBoxGreen/Money: $2", lOut);
                 Assert.Contains("sprite InGame/StatsManager/StatBoxGreen/Item0: item_glasses", lOut);
@@ -381,7 +381,7 @@ namespace Program.Tests
                 Assert.Contains("ProgressDeletedLabel: Progress deleted", lOut);
                 Assert.Equal(EInputControlMode.Each, GeneralManager.Instance.CurrentInputControlMode);
                 Assert.Contains("QuestionLabel: ann: What do you bring to the first day of school?", lOut);
-                Assert.Contains("label InGame/Hud/CurrentPlayerLabel: [448254FF]bob", lOut);
+                Assert.Contains("label InGame/Hud/CurrentPlayerLabel: " + GameConstants.PlayerColorTag_Green + "bob", lOut);
                 Assert.Contains("LocationsContainer/ClassSign: ClassBlue", lOut);
                 Assert.Contains("LocationsContainer/GymSign: GymGreen", lOut);
                 Assert.Equal(2, Regex.Matches(lOut, "Output chosen: Option2").Count);

@@ -442,8 +442,8 @@ namespace Start
         {
             GameObject lObject = Child(aRoot, "StatsManager");
             StatsManager lStats = Add<StatsManager>(lObject);
-            lStats.StatBoxes = new StatsManager.CStatBox[4];
-            for (int p = 0; p < 4; p++)
+            lStats.StatBoxes = new StatsManager.CStatBox[kColours.Length];
+            for (int p = 0; p < kColours.Length; p++)
             {
                 StatsManager.CStatBox lBox = new StatsManager.CStatBox();
                 lBox.Box = Child(lObject, "StatBox" + kColours[p]);

@@ -118,8 +118,7 @@ namespace Start
             lProm.ConfirmButtonYes = Button(lConfirm, "PromConfirmYes", lProm, "ConfirmNpcChosen");
             lProm.ConfirmButtonNo = Button(lConfirm, "PromConfirmNo", lProm, "CancelChooseNpc");
             lConfirm.SetActive(false);
-            string[] lColors = { "Blue", "Green", "Red", "Yellow" };
-            foreach (string lColor in lColors)
+            foreach (string lColor in kColours)
             {
                 Type lType = typeof(EndingChooseNpcManager);
                 lType.GetField("SelectionCirleSprite_" + lColor).SetValue(lProm, Sprite.Create("selection_circle_" + lColor.ToLower()));

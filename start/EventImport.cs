@@ -122,7 +122,7 @@ namespace Start
             Add<TweenWidth>(lObject).enabled = false;
             TweenColorNoAlpha lTint = Add<TweenColorNoAlpha>(lObject);
             lTint.enabled = false;
-            lTint.to = new Color(0.5f, 0.5f, 0.5f); // a portrait not speaking is tinted grey, the speaker lit (white)
+            lTint.to = Color.grey; // a portrait not speaking is tinted grey, the speaker lit (white)
             return lObject;
         }
         #endregion

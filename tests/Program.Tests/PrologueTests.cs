@@ -55,7 +55,7 @@ namespace Program.Tests
                     + "wait 3\nkey Return\nwait 2\nkey Return\nwait 2\n";
                 // The Skip button hides while a love question is asked and shows again for the NPC's event.
                 lScript += "look\nclick LoveYes\nclick LoveYes\nwait 1\nlook\nwait 2\nkey Return\nwait 2\n";
-                for (int i = 1; i < 6; i++) lScript += "click LoveYes\nclick LoveNo\nwait 3\nkey Return\nwait 2\n";
+                for (int i = 1; i < NGameConstants.GameConstants.LovableNpcs.Length; i++) lScript += "click LoveYes\nclick LoveNo\nwait 3\nkey Return\nwait 2\n";
                 lScript += "key Return\nwait 3\nkey Return\nwait 3\nkey Return\nwait 3\nlook\n";
                 for (int i = 0; i < 6; i++) lScript += "click Answer" + (i % 3 + 1) + "\nclick NextButton\n";
                 string lOut = PlayPrologue(lRun, lScript);
@@ -121,7 +121,7 @@ namespace Program.Tests
                     + "click Players4\nclick GameModeShort\nclick ControllerShare\n"
                     + Player("Green", "cal", "They") + Player("Yellow", "dee", "She") + Player("Red", "eve", "He") + Player("Blue")
                     + "wait 3\nkey Return\nwait 2\nkey Return\nwait 2\n";
-                for (int i = 0; i < 6; i++) lScript += "click LoveYes\nclick LoveNo\nclick LoveYes\nclick LoveNo\nwait 3\nkey Return\nwait 2\n";
+                for (int i = 0; i < NGameConstants.GameConstants.LovableNpcs.Length; i++) lScript += "click LoveYes\nclick LoveNo\nclick LoveYes\nclick LoveNo\nwait 3\nkey Return\nwait 2\n";
                 lScript += "key Return\nwait 3\nkey Return\nwait 3\nkey Return\nwait 3\n";
                 for (int i = 0; i < 12; i++) lScript += "click Answer" + (i % 3 + 1) + "\nclick NextButton\n";
                 string lOut = lRun.Play(lScript + "wait 10\nlook\n", false);

@@ -3552,201 +3552,201 @@ public class GameManager : MonoBehaviour {
         aSemiSuccessValue = 0;
         if (aNpc == "NONE")
         {
-            int tmpSFactsVal = StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness);
-            tmpSFactsVal += StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm);
-            tmpSFactsVal += StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Creativity);
-            tmpSFactsVal += StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun);
-            tmpSFactsVal += StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money);
-            tmpSFactsVal += StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts);
+            int lStatsSum = StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness);
+            lStatsSum += StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm);
+            lStatsSum += StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Creativity);
+            lStatsSum += StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun);
+            lStatsSum += StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money);
+            lStatsSum += StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts);
 
-            if (tmpSFactsVal >= Instance.StatsSumPointsNeededForSuccessEndingNone)
+            if (lStatsSum >= Instance.StatsSumPointsNeededForSuccessEndingNone)
             {
                 return true;
             }
             return false;
         }
 
-        int tmpLPointsVal = 0;
-        int tmpStatAVal1 = 0;
-        int tmpStatAVal2 = 0;
-        int tmpStatAVal3 = 0;
-        int tmpStatAVal4 = 0;
-        int tmpStatAVal5 = 0;
-        int tmpStatAVal6 = 0;
-        int tmpStatAVal7 = 0;
-        int tmpStatAVal8 = 0;
-        int tmpStatAVal9 = 0;
-        int tmpStatAVal10 = 0;
-        int tmpStatAVal11 = 0;
-        int tmpStatAVal12 = 0;
-        int tmpStatAVal13 = 0;
-        int tmpStatAVal14 = 0;
-        int tmpStatAVal15 = 0;
-        int tmpStatAVal16 = 0;
-        int tmpStatAVal17 = 0;
-        int tmpStatAVal18 = 0;
-        int tmpStatAVal19 = 0;
-        int tmpStatAVal20 = 0;
-        int tmpStatAVal21 = 0;
-        int tmpStatAVal22 = 0;
-        int tmpStatAVal23 = 0;
-        int tmpStatAVal24 = 0;
-        int tmpStatAVal25 = 0;
-        int tmpStatAVal26 = 0;
-        int tmpStatAVal27 = 0;
-        int tmpStatAVal28 = 0;
-        int tmpStatAVal29 = 0;
-        int tmpStatAVal30 = 0;
-        int tmpStatAVal31 = 0;
-        int tmpStatAVal32 = 0;
-        int tmpStatAVal33 = 0;
+        int lPollyLovePoints = 0;
+        int lPollyFun = 0;
+        int lPollyBoldness = 0;
+        int lPollyLovePointsLow = 0;
+        int lPollyFunLow = 0;
+        int lPollyBoldnessLow = 0;
+        int lVeraLovePoints = 0;
+        int lVeraSmarts = 0;
+        int lVeraCharm = 0;
+        int lVeraMoney = 0;
+        int lVeraLovePointsLow = 0;
+        int lVeraSmartsLow = 0;
+        int lVeraCharmLow = 0;
+        int lVeraMoneyLow = 0;
+        int lLiamLovePoints = 0;
+        int lLiamCreativity = 0;
+        int lLiamSmarts = 0;
+        int lLiamLovePointsLow = 0;
+        int lLiamCreativityLow = 0;
+        int lLiamSmartsLow = 0;
+        int lDamienLovePoints = 0;
+        int lDamienBoldness = 0;
+        int lDamienFun = 0;
+        int lDamienLovePointsLow = 0;
+        int lDamienBoldnessLow = 0;
+        int lDamienFunLow = 0;
+        int lScottLovePoints = 0;
+        int lScottLovePointsLow = 0;
+        int lMirandaLovePoints = 0;
+        int lMirandaMoney = 0;
+        int lMirandaCharm = 0;
+        int lMirandaLovePointsLow = 0;
+        int lMirandaMoneyLow = 0;
+        int lMirandaCharmLow = 0;
 
 
         switch (GeneralManager.Instance.CurrentGameMode)
         {
             case NGameConstants.EGameMode.MultiRegular:
-                tmpLPointsVal = 11;
-                tmpStatAVal1 = 12;
-                tmpStatAVal2 = 7;
-                tmpStatAVal3 = 6;
-                tmpStatAVal4 = 6;
-                tmpStatAVal5 = 4;
-                tmpStatAVal6 = 13;
-                tmpStatAVal7 = 12;
-                tmpStatAVal8 = 9;
-                tmpStatAVal9 = 8;
-                tmpStatAVal10 = 8;
-                tmpStatAVal11 = 7;
-                tmpStatAVal12 = 6;
-                tmpStatAVal13 = 5;
-                tmpStatAVal14 = 7;
-                tmpStatAVal15 = 13;
-                tmpStatAVal16 = 13;
-                tmpStatAVal17 = 5;
-                tmpStatAVal18 = 8;
-                tmpStatAVal19 = 8;
-                tmpStatAVal20 = 8;
-                tmpStatAVal21 = 14;
-                tmpStatAVal22 = 7;
-                tmpStatAVal23 = 6;
-                tmpStatAVal24 = 8;
-                tmpStatAVal25 = 4;
-                tmpStatAVal26 = 10;
-                tmpStatAVal27 = 7;
-                tmpStatAVal28 = 9;
-                tmpStatAVal29 = 10;
-                tmpStatAVal30 = 10;
-                tmpStatAVal31 = 7;
-                tmpStatAVal32 = 6;
-                tmpStatAVal33 = 6;
+                lPollyLovePoints = 11;
+                lPollyFun = 12;
+                lPollyBoldness = 7;
+                lPollyLovePointsLow = 6;
+                lPollyFunLow = 6;
+                lPollyBoldnessLow = 4;
+                lVeraLovePoints = 13;
+                lVeraSmarts = 12;
+                lVeraCharm = 9;
+                lVeraMoney = 8;
+                lVeraLovePointsLow = 8;
+                lVeraSmartsLow = 7;
+                lVeraCharmLow = 6;
+                lVeraMoneyLow = 5;
+                lLiamLovePoints = 7;
+                lLiamCreativity = 13;
+                lLiamSmarts = 13;
+                lLiamLovePointsLow = 5;
+                lLiamCreativityLow = 8;
+                lLiamSmartsLow = 8;
+                lDamienLovePoints = 8;
+                lDamienBoldness = 14;
+                lDamienFun = 7;
+                lDamienLovePointsLow = 6;
+                lDamienBoldnessLow = 8;
+                lDamienFunLow = 4;
+                lScottLovePoints = 10;
+                lScottLovePointsLow = 7;
+                lMirandaLovePoints = 9;
+                lMirandaMoney = 10;
+                lMirandaCharm = 10;
+                lMirandaLovePointsLow = 7;
+                lMirandaMoneyLow = 6;
+                lMirandaCharmLow = 6;
                 break;
             case NGameConstants.EGameMode.MultiShort:
-                tmpLPointsVal = 8;
-                tmpStatAVal1 = 8;
-                tmpStatAVal2 = 6;
-                tmpStatAVal3 = 6;
-                tmpStatAVal4 = 6;
-                tmpStatAVal5 = 5;
-                tmpStatAVal6 = 9;
-                tmpStatAVal7 = 8;
-                tmpStatAVal8 = 6;
-                tmpStatAVal9 = 6;
-                tmpStatAVal10 = 7;
-                tmpStatAVal11 = 6;
-                tmpStatAVal12 = 4;
-                tmpStatAVal13 = 4;
-                tmpStatAVal14 = 5;
-                tmpStatAVal15 = 9;
-                tmpStatAVal16 = 9;
-                tmpStatAVal17 = 4;
-                tmpStatAVal18 = 6;
-                tmpStatAVal19 = 6;
-                tmpStatAVal20 = 6;
-                tmpStatAVal21 = 10;
-                tmpStatAVal22 = 5;
-                tmpStatAVal23 = 4;
-                tmpStatAVal24 = 6;
-                tmpStatAVal25 = 3;
-                tmpStatAVal26 = 8;
-                tmpStatAVal27 = 6;
-                tmpStatAVal28 = 7;
-                tmpStatAVal29 = 7;
-                tmpStatAVal30 = 7;
-                tmpStatAVal31 = 5;
-                tmpStatAVal32 = 5;
-                tmpStatAVal33 = 5;
+                lPollyLovePoints = 8;
+                lPollyFun = 8;
+                lPollyBoldness = 6;
+                lPollyLovePointsLow = 6;
+                lPollyFunLow = 6;
+                lPollyBoldnessLow = 5;
+                lVeraLovePoints = 9;
+                lVeraSmarts = 8;
+                lVeraCharm = 6;
+                lVeraMoney = 6;
+                lVeraLovePointsLow = 7;
+                lVeraSmartsLow = 6;
+                lVeraCharmLow = 4;
+                lVeraMoneyLow = 4;
+                lLiamLovePoints = 5;
+                lLiamCreativity = 9;
+                lLiamSmarts = 9;
+                lLiamLovePointsLow = 4;
+                lLiamCreativityLow = 6;
+                lLiamSmartsLow = 6;
+                lDamienLovePoints = 6;
+                lDamienBoldness = 10;
+                lDamienFun = 5;
+                lDamienLovePointsLow = 4;
+                lDamienBoldnessLow = 6;
+                lDamienFunLow = 3;
+                lScottLovePoints = 8;
+                lScottLovePointsLow = 6;
+                lMirandaLovePoints = 7;
+                lMirandaMoney = 7;
+                lMirandaCharm = 7;
+                lMirandaLovePointsLow = 5;
+                lMirandaMoneyLow = 5;
+                lMirandaCharmLow = 5;
                 break;
             case NGameConstants.EGameMode.SingleRegular:
-                tmpLPointsVal = 20;
-                tmpStatAVal1 = 15;
-                tmpStatAVal2 = 10;
-                tmpStatAVal3 = 0;
-                tmpStatAVal4 = 0;
-                tmpStatAVal5 = 0;
-                tmpStatAVal6 = 22;
-                tmpStatAVal7 = 15;
-                tmpStatAVal8 = 11;
-                tmpStatAVal9 = 10;
-                tmpStatAVal10 = 0;
-                tmpStatAVal11 = 0;
-                tmpStatAVal12 = 0;
-                tmpStatAVal13 = 0;
-                tmpStatAVal14 = 14;
-                tmpStatAVal15 = 16;
-                tmpStatAVal16 = 16;
-                tmpStatAVal17 = 0;
-                tmpStatAVal18 = 0;
-                tmpStatAVal19 = 0;
-                tmpStatAVal20 = 16;
-                tmpStatAVal21 = 17;
-                tmpStatAVal22 = 10;
-                tmpStatAVal23 = 0;
-                tmpStatAVal24 = 0;
-                tmpStatAVal25 = 0;
-                tmpStatAVal26 = 20;
-                tmpStatAVal27 = 0;
-                tmpStatAVal28 = 18;
-                tmpStatAVal29 = 13;
-                tmpStatAVal30 = 13;
-                tmpStatAVal31 = 0;
-                tmpStatAVal32 = 0;
-                tmpStatAVal33 = 0;
+                lPollyLovePoints = 20;
+                lPollyFun = 15;
+                lPollyBoldness = 10;
+                lPollyLovePointsLow = 0;
+                lPollyFunLow = 0;
+                lPollyBoldnessLow = 0;
+                lVeraLovePoints = 22;
+                lVeraSmarts = 15;
+                lVeraCharm = 11;
+                lVeraMoney = 10;
+                lVeraLovePointsLow = 0;
+                lVeraSmartsLow = 0;
+                lVeraCharmLow = 0;
+                lVeraMoneyLow = 0;
+                lLiamLovePoints = 14;
+                lLiamCreativity = 16;
+                lLiamSmarts = 16;
+                lLiamLovePointsLow = 0;
+                lLiamCreativityLow = 0;
+                lLiamSmartsLow = 0;
+                lDamienLovePoints = 16;
+                lDamienBoldness = 17;
+                lDamienFun = 10;
+                lDamienLovePointsLow = 0;
+                lDamienBoldnessLow = 0;
+                lDamienFunLow = 0;
+                lScottLovePoints = 20;
+                lScottLovePointsLow = 0;
+                lMirandaLovePoints = 18;
+                lMirandaMoney = 13;
+                lMirandaCharm = 13;
+                lMirandaLovePointsLow = 0;
+                lMirandaMoneyLow = 0;
+                lMirandaCharmLow = 0;
                 break;
             case NGameConstants.EGameMode.SingleShort:
-                tmpLPointsVal = 10;
-                tmpStatAVal1 = 10;
-                tmpStatAVal2 = 7;
-                tmpStatAVal3 = 0;
-                tmpStatAVal4 = 0;
-                tmpStatAVal5 = 0;
-                tmpStatAVal6 = 12;
-                tmpStatAVal7 = 10;
-                tmpStatAVal8 = 9;
-                tmpStatAVal9 = 8;
-                tmpStatAVal10 = 0;
-                tmpStatAVal11 = 0;
-                tmpStatAVal12 = 0;
-                tmpStatAVal13 = 0;
-                tmpStatAVal14 = 7;
-                tmpStatAVal15 = 12;
-                tmpStatAVal16 = 12;
-                tmpStatAVal17 = 0;
-                tmpStatAVal18 = 0;
-                tmpStatAVal19 = 0;
-                tmpStatAVal20 = 8;
-                tmpStatAVal21 = 12;
-                tmpStatAVal22 = 7;
-                tmpStatAVal23 = 0;
-                tmpStatAVal24 = 0;
-                tmpStatAVal25 = 0;
-                tmpStatAVal26 = 10;
-                tmpStatAVal27 = 0;
-                tmpStatAVal28 = 9;
-                tmpStatAVal29 = 9;
-                tmpStatAVal30 = 9;
-                tmpStatAVal31 = 0;
-                tmpStatAVal32 = 0;
-                tmpStatAVal33 = 0;
+                lPollyLovePoints = 10;
+                lPollyFun = 10;
+                lPollyBoldness = 7;
+                lPollyLovePointsLow = 0;
+                lPollyFunLow = 0;
+                lPollyBoldnessLow = 0;
+                lVeraLovePoints = 12;
+                lVeraSmarts = 10;
+                lVeraCharm = 9;
+                lVeraMoney = 8;
+                lVeraLovePointsLow = 0;
+                lVeraSmartsLow = 0;
+                lVeraCharmLow = 0;
+                lVeraMoneyLow = 0;
+                lLiamLovePoints = 7;
+                lLiamCreativity = 12;
+                lLiamSmarts = 12;
+                lLiamLovePointsLow = 0;
+                lLiamCreativityLow = 0;
+                lLiamSmartsLow = 0;
+                lDamienLovePoints = 8;
+                lDamienBoldness = 12;
+                lDamienFun = 7;
+                lDamienLovePointsLow = 0;
+                lDamienBoldnessLow = 0;
+                lDamienFunLow = 0;
+                lScottLovePoints = 10;
+                lScottLovePointsLow = 0;
+                lMirandaLovePoints = 9;
+                lMirandaMoney = 9;
+                lMirandaCharm = 9;
+                lMirandaLovePointsLow = 0;
+                lMirandaMoneyLow = 0;
+                lMirandaCharmLow = 0;
                 break;
             default:
                 break;
@@ -3760,50 +3760,50 @@ public class GameManager : MonoBehaviour {
             switch (aNpc)
             {
                 case "POLLY":
-                    if (loveCount >= tmpLPointsVal)
+                    if (loveCount >= lPollyLovePoints)
                     {
                         //stat check
-                        return (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= tmpStatAVal1)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= tmpStatAVal2);
+                        return (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= lPollyFun)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= lPollyBoldness);
                     }
                     break;
                 case "VERA":
-                    if (loveCount >= tmpStatAVal6)
+                    if (loveCount >= lVeraLovePoints)
                     {
                         //stat check
-                        return (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= tmpStatAVal7)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= tmpStatAVal8)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= tmpStatAVal9);
+                        return (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= lVeraSmarts)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= lVeraCharm)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= lVeraMoney);
                     }
                     break;
                 case "LIAM":
-                    if (loveCount >= tmpStatAVal14)
+                    if (loveCount >= lLiamLovePoints)
                     {
                         //stat check
-                        return (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Creativity) >= tmpStatAVal15)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= tmpStatAVal16);
+                        return (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Creativity) >= lLiamCreativity)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= lLiamSmarts);
                     }
                     break;
                 case "DAMIEN":
-                    if (loveCount >= tmpStatAVal20)
+                    if (loveCount >= lDamienLovePoints)
                     {
                         //stat check
-                        return (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= tmpStatAVal21)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= tmpStatAVal22);
+                        return (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= lDamienBoldness)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= lDamienFun);
                     }
                     break;
                 case "SCOTT":
-                    if (loveCount >= tmpStatAVal26)
+                    if (loveCount >= lScottLovePoints)
                     {
                         return true;
                     }
                     break;
                 case "MIRANDA":
-                    if (loveCount >= tmpStatAVal28)
+                    if (loveCount >= lMirandaLovePoints)
                     {
                         //stat check
-                        return (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= tmpStatAVal29)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= tmpStatAVal30);
+                        return (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= lMirandaMoney)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= lMirandaCharm);
                     }
                     break;
                 default:
@@ -3818,111 +3818,111 @@ public class GameManager : MonoBehaviour {
             switch (aNpc)
             {
                 case "POLLY":
-                    if (loveCount >= tmpLPointsVal
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= tmpStatAVal1)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= tmpStatAVal2))
+                    if (loveCount >= lPollyLovePoints
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= lPollyFun)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= lPollyBoldness))
                     {
                         return true;
                     }
-                    else if (loveCount >= tmpStatAVal3
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= tmpStatAVal4)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= tmpStatAVal5))
+                    else if (loveCount >= lPollyLovePointsLow
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= lPollyFunLow)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= lPollyBoldnessLow))
                     {
                         aSemiSuccessValue =
-                            ((float)Mathf.Min(loveCount, tmpLPointsVal) / (float)tmpLPointsVal +
-                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun), tmpStatAVal1) / (float)tmpStatAVal1 +
-                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness), tmpStatAVal2) / (float)tmpStatAVal2) / 3.0f;
+                            ((float)Mathf.Min(loveCount, lPollyLovePoints) / (float)lPollyLovePoints +
+                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun), lPollyFun) / (float)lPollyFun +
+                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness), lPollyBoldness) / (float)lPollyBoldness) / 3.0f;
 
                         return false;
                     }
                     break;
                 case "VERA":
-                    if (loveCount >= tmpStatAVal6
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= tmpStatAVal7)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= tmpStatAVal8)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= tmpStatAVal9))
+                    if (loveCount >= lVeraLovePoints
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= lVeraSmarts)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= lVeraCharm)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= lVeraMoney))
                     {
                         return true;
                     }
-                    else if (loveCount >= tmpStatAVal10
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= tmpStatAVal11)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= tmpStatAVal12)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= tmpStatAVal13))
+                    else if (loveCount >= lVeraLovePointsLow
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= lVeraSmartsLow)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= lVeraCharmLow)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= lVeraMoneyLow))
                     {
                         aSemiSuccessValue =
-                            ((float)Mathf.Min(loveCount, tmpStatAVal6) / (float)tmpStatAVal6 +
-                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts), tmpStatAVal7) / (float)tmpStatAVal7 +
-                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm), tmpStatAVal8) / (float)tmpStatAVal8 +
-                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money), tmpStatAVal9) / (float)tmpStatAVal9) / 4.0f;
+                            ((float)Mathf.Min(loveCount, lVeraLovePoints) / (float)lVeraLovePoints +
+                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts), lVeraSmarts) / (float)lVeraSmarts +
+                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm), lVeraCharm) / (float)lVeraCharm +
+                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money), lVeraMoney) / (float)lVeraMoney) / 4.0f;
 
                         return false;
                     }
                     break;
                 case "LIAM":
-                    if (loveCount >= tmpStatAVal14
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Creativity) >= tmpStatAVal15)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= tmpStatAVal16))
+                    if (loveCount >= lLiamLovePoints
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Creativity) >= lLiamCreativity)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= lLiamSmarts))
                     {
                         return true;
                     }
-                    else if (loveCount >= tmpStatAVal17
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Creativity) >= tmpStatAVal18)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= tmpStatAVal19))
+                    else if (loveCount >= lLiamLovePointsLow
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Creativity) >= lLiamCreativityLow)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts) >= lLiamSmartsLow))
                     {
                         aSemiSuccessValue =
-                            ((float)Mathf.Min(loveCount, tmpStatAVal14) / (float)tmpStatAVal14 +
-                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Creativity), tmpStatAVal15) / (float)tmpStatAVal15 +
-                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts), tmpStatAVal16) / (float)tmpStatAVal16) / 3.0f;
+                            ((float)Mathf.Min(loveCount, lLiamLovePoints) / (float)lLiamLovePoints +
+                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Creativity), lLiamCreativity) / (float)lLiamCreativity +
+                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Smarts), lLiamSmarts) / (float)lLiamSmarts) / 3.0f;
 
                         return false;
                     }
                     break;
                 case "DAMIEN":
-                    if (loveCount >= tmpStatAVal20
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= tmpStatAVal21)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= tmpStatAVal22))
+                    if (loveCount >= lDamienLovePoints
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= lDamienBoldness)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= lDamienFun))
                     {
                         return true;
                     }
-                    else if (loveCount >= tmpStatAVal23
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= tmpStatAVal24)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= tmpStatAVal25))
+                    else if (loveCount >= lDamienLovePointsLow
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness) >= lDamienBoldnessLow)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun) >= lDamienFunLow))
                     {
                         aSemiSuccessValue =
-                            ((float)Mathf.Min(loveCount, tmpStatAVal20) / (float)tmpStatAVal20 +
-                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness), tmpStatAVal21) / (float)tmpStatAVal21 +
-                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun), tmpStatAVal22) / (float)tmpStatAVal22) / 3.0f;
+                            ((float)Mathf.Min(loveCount, lDamienLovePoints) / (float)lDamienLovePoints +
+                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Boldness), lDamienBoldness) / (float)lDamienBoldness +
+                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Fun), lDamienFun) / (float)lDamienFun) / 3.0f;
 
                         return false;
                     }
                     break;
                 case "SCOTT":
-                    if (loveCount >= tmpStatAVal26)
+                    if (loveCount >= lScottLovePoints)
                     {
                         return true;
                     }
-                    else if (loveCount >= tmpStatAVal27)
+                    else if (loveCount >= lScottLovePointsLow)
                     {
-                        aSemiSuccessValue = (float)Mathf.Min(loveCount, tmpStatAVal26) / (float)tmpStatAVal26;
+                        aSemiSuccessValue = (float)Mathf.Min(loveCount, lScottLovePoints) / (float)lScottLovePoints;
 
                         return false;
                     }
                     break;
                 case "MIRANDA":
-                    if (loveCount >= tmpStatAVal28
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= tmpStatAVal29)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= tmpStatAVal30))
+                    if (loveCount >= lMirandaLovePoints
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= lMirandaMoney)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= lMirandaCharm))
                     {
                         return true;
                     }
-                    else if (loveCount >= tmpStatAVal31
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= tmpStatAVal32)
-                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= tmpStatAVal33))
+                    else if (loveCount >= lMirandaLovePointsLow
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money) >= lMirandaMoneyLow)
+                        && (StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm) >= lMirandaCharmLow))
                     {
                         aSemiSuccessValue =
-                            ((float)Mathf.Min(loveCount, tmpStatAVal28) / (float)tmpStatAVal28 +
-                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money), tmpStatAVal29) / (float)tmpStatAVal29 +
-                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm), tmpStatAVal30) / (float)tmpStatAVal30) / 3.0f;
+                            ((float)Mathf.Min(loveCount, lMirandaLovePoints) / (float)lMirandaLovePoints +
+                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Money), lMirandaMoney) / (float)lMirandaMoney +
+                                (float)Mathf.Min(StatsManager.Instance.GetStatInt(aPlayer, NGameConstants.EStat.Charm), lMirandaCharm) / (float)lMirandaCharm) / 3.0f;
 
                         return false;
                     }

@@ -376,43 +376,43 @@ public class GameManager : MonoBehaviour {
         {
             case NGameConstants.EGameMode.MultiRegular:
                 TurnRoadmap = NGameConstants.GameConstants.TurnRoadmap_RegularMulti;
-                TurnsCount = 9;
+                TurnsCount = NGameConstants.GameConstants.TurnsCount_RegularMulti;
                 StatThresholds = NGameConstants.GameConstants.StatThresholds_RegularMulti;
                 StatLowThresholds = NGameConstants.GameConstants.StatLowThresholds_RegularMulti;
-                LovePointsNeededForGoodRelationship = 7;
-                StatsSumPointsNeededForSuccessEndingNone = 52;
-                FirstWeekendTurnIndex = 2;
-                SecondWeekendTurnIndex = 5;
+                LovePointsNeededForGoodRelationship = NGameConstants.GameConstants.LovePointsNeededForGoodRelationship_RegularMulti;
+                StatsSumPointsNeededForSuccessEndingNone = NGameConstants.GameConstants.StatsSumPointsNeededForSuccessEndingNone_RegularMulti;
+                FirstWeekendTurnIndex = NGameConstants.GameConstants.FirstWeekendTurnIndex_RegularMulti;
+                SecondWeekendTurnIndex = NGameConstants.GameConstants.SecondWeekendTurnIndex_RegularMulti;
                 break;
             case NGameConstants.EGameMode.MultiShort:
                 TurnRoadmap = NGameConstants.GameConstants.TurnRoadmap_ShortMulti;
-                TurnsCount = 6;
+                TurnsCount = NGameConstants.GameConstants.TurnsCount_ShortMulti;
                 StatThresholds = NGameConstants.GameConstants.StatThresholds_ShortMulti;
                 StatLowThresholds = NGameConstants.GameConstants.StatLowThresholds_ShortMulti;
-                LovePointsNeededForGoodRelationship = 5;
-                StatsSumPointsNeededForSuccessEndingNone = 43;
-                FirstWeekendTurnIndex = 2;
-                SecondWeekendTurnIndex = 999;
+                LovePointsNeededForGoodRelationship = NGameConstants.GameConstants.LovePointsNeededForGoodRelationship_ShortMulti;
+                StatsSumPointsNeededForSuccessEndingNone = NGameConstants.GameConstants.StatsSumPointsNeededForSuccessEndingNone_ShortMulti;
+                FirstWeekendTurnIndex = NGameConstants.GameConstants.FirstWeekendTurnIndex_ShortMulti;
+                SecondWeekendTurnIndex = NGameConstants.GameConstants.SecondWeekendTurnIndex_ShortMulti;
                 break;
             case NGameConstants.EGameMode.SingleRegular:
                 TurnRoadmap = NGameConstants.GameConstants.TurnRoadmap_RegularSingle;
-                TurnsCount = 18;
+                TurnsCount = NGameConstants.GameConstants.TurnsCount_RegularSingle;
                 StatThresholds = NGameConstants.GameConstants.StatThresholds_RegularSingle;
                 StatLowThresholds = NGameConstants.GameConstants.StatLowThresholds_RegularSingle;
-                LovePointsNeededForGoodRelationship = 15;
-                StatsSumPointsNeededForSuccessEndingNone = 72;
-                FirstWeekendTurnIndex = 999;
-                SecondWeekendTurnIndex = 999;
+                LovePointsNeededForGoodRelationship = NGameConstants.GameConstants.LovePointsNeededForGoodRelationship_RegularSingle;
+                StatsSumPointsNeededForSuccessEndingNone = NGameConstants.GameConstants.StatsSumPointsNeededForSuccessEndingNone_RegularSingle;
+                FirstWeekendTurnIndex = NGameConstants.GameConstants.FirstWeekendTurnIndex_RegularSingle;
+                SecondWeekendTurnIndex = NGameConstants.GameConstants.SecondWeekendTurnIndex_RegularSingle;
                 break;
             case NGameConstants.EGameMode.SingleShort:
                 TurnRoadmap = NGameConstants.GameConstants.TurnRoadmap_ShortSingle;
-                TurnsCount = 9;
+                TurnsCount = NGameConstants.GameConstants.TurnsCount_ShortSingle;
                 StatThresholds = NGameConstants.GameConstants.StatThresholds_ShortSingle;
                 StatLowThresholds = NGameConstants.GameConstants.StatLowThresholds_ShortSingle;
-                LovePointsNeededForGoodRelationship = 7;
-                StatsSumPointsNeededForSuccessEndingNone = 50;
-                FirstWeekendTurnIndex = 999;
-                SecondWeekendTurnIndex = 999;
+                LovePointsNeededForGoodRelationship = NGameConstants.GameConstants.LovePointsNeededForGoodRelationship_ShortSingle;
+                StatsSumPointsNeededForSuccessEndingNone = NGameConstants.GameConstants.StatsSumPointsNeededForSuccessEndingNone_ShortSingle;
+                FirstWeekendTurnIndex = NGameConstants.GameConstants.FirstWeekendTurnIndex_ShortSingle;
+                SecondWeekendTurnIndex = NGameConstants.GameConstants.SecondWeekendTurnIndex_ShortSingle;
                 break;
             default:
                 break;

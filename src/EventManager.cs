@@ -650,7 +650,7 @@ public partial class EventManager : MonoBehaviour
 				{
 					if (aActive)
 					{
-						FaderManager.Instance.FadeToAlpha(0.25f, 1f, 0f, 1);
+						FaderManager.Instance.FadeToAlpha(NGameConstants.GameConstants.FaderAlpha_BlurBg, NGameConstants.GameConstants.FaderSpeed_BlurBg, 0f, 1);
 						BlurBackground.Instance.BuildAndActivateBlurTexture();
 					}
 					else
@@ -661,7 +661,7 @@ public partial class EventManager : MonoBehaviour
 				}
 				else if (aActive)
 				{
-					FaderManager.Instance.FadeToAlpha(0.49f, 1.5f, 0f, 1);
+					FaderManager.Instance.FadeToAlpha(NGameConstants.GameConstants.FaderAlpha_NoBlurBg, NGameConstants.GameConstants.FaderSpeed_NoBlurBg, 0f, 1);
 				}
 				else
 				{

@@ -1887,7 +1887,7 @@ public class GameManager : MonoBehaviour {
         yield return new WaitForSeconds(aDelay);
 
         //fade out to black
-        FaderManager.Instance.FadeToAlpha(0.5f, 2f, 0f, 1);
+        FaderManager.Instance.FadeToAlpha(NGameConstants.GameConstants.FaderAlpha_NewPlayerTurn, NGameConstants.GameConstants.FaderSpeed_NewPlayerTurn, 0f, 1);
 
         yield return new WaitForSeconds(0.25f);
 
@@ -1982,7 +1982,7 @@ public class GameManager : MonoBehaviour {
             if (mCurrentTurn < TurnsCount - 1)
             {
                 if (mCurrentTurn != FirstWeekendTurnIndex && mCurrentTurn != SecondWeekendTurnIndex)
-                    FaderManager.Instance.FadeToAlpha(0.75f, 1.5f, 0f, 1);
+                    FaderManager.Instance.FadeToAlpha(NGameConstants.GameConstants.FaderAlpha_NewGlobalTurn, NGameConstants.GameConstants.FaderSpeed_NewGlobalTurn, 0f, 1);
                 yield return new WaitForSeconds(0.5f);
 
                 //focus on server
@@ -2814,7 +2814,7 @@ public class GameManager : MonoBehaviour {
     {
         yield return new WaitForSeconds(1f);
 
-        FaderManager.Instance.FadeToAlpha(1f, 0.5f, 0f, 4);
+        FaderManager.Instance.FadeToAlpha(1f, NGameConstants.GameConstants.FaderSpeed_NewGlobalTurnTotalFade, 0f, 4);
 
         mTurnRoadmapForIconsIndex++;
         SetCheatSheetTurnRoadmap();

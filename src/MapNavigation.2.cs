@@ -59,11 +59,11 @@ public partial class MapNavigation : MonoBehaviour
 			
 			if(GeneralManager.Instance.UseBlurMode)
 			{
-				FaderManager.Instance.FadeToAlpha(0.25f, 1f, 0f, 1);
+				FaderManager.Instance.FadeToAlpha(NGameConstants.GameConstants.FaderAlpha_BlurBg, NGameConstants.GameConstants.FaderSpeed_BlurBg, 0f, 1);
 				BlurBackground.Instance.BuildAndActivateBlurTexture();
 			}
 			else
-				FaderManager.Instance.FadeToAlpha(0.49f, 1.5f, 0f, 1);
+				FaderManager.Instance.FadeToAlpha(NGameConstants.GameConstants.FaderAlpha_NoBlurBg, NGameConstants.GameConstants.FaderSpeed_NoBlurBg, 0f, 1);
 			
 			DisableAllLocationButtons();
 			

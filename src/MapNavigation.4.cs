@@ -113,7 +113,7 @@ public partial class MapNavigation : MonoBehaviour {
 			}
 		}
 			// Else start a shopkeeper event
-		else if (GameManager.Instance.GetUnsuccesfullShopVisitsForPlayer(aPlayerColor) >= 3) {
+		else if (GameManager.Instance.GetUnsuccesfullShopVisitsForPlayer(aPlayerColor) >= NGameConstants.GameConstants.SecretEnding_Shopkeeper_UnsuccesfulShopVisitsRequired) {
 			GameManager.Instance.StopManagingUnsuccesfullShopVisits();
 			EventManager.Instance.StartShopkeeperEvent();
 		}
@@ -559,7 +559,7 @@ public partial class MapNavigation : MonoBehaviour {
 			}
 		}
 			// Else start a shopkeeper event
-		else if (GameManager.Instance.GetUnsuccesfullShopVisitsForPlayer(GameManager.Instance.CurrentPlayerColor) >= 3) {
+		else if (GameManager.Instance.GetUnsuccesfullShopVisitsForPlayer(GameManager.Instance.CurrentPlayerColor) >= NGameConstants.GameConstants.SecretEnding_Shopkeeper_UnsuccesfulShopVisitsRequired) {
 			GameManager.Instance.StopManagingUnsuccesfullShopVisits();
 			EventManager.Instance.StartShopkeeperEvent();
 		}

@@ -688,7 +688,7 @@ public class ShopManager : MonoBehaviour
 
         MapNavigation.Instance.SetShopWaitingForAction(true, true);   // go to map
 
-        if (GameManager.Instance.GetUnsuccesfullShopVisitsForPlayer(GameManager.Instance.CurrentPlayerColor) >= 3)
+        if (GameManager.Instance.GetUnsuccesfullShopVisitsForPlayer(GameManager.Instance.CurrentPlayerColor) >= GameConstants.SecretEnding_Shopkeeper_UnsuccesfulShopVisitsRequired)
         {
             SetShopkeeperDialogue(GetFinalNothingDialogue(), "disgust", EShopDialogueType.ExitWithoutBuying);
         }

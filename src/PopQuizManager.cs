@@ -130,7 +130,7 @@ public class PopQuizManager : MonoBehaviour
     // For each round: one question at random, and as many of its answers as are shown, in random order.
     private void PrecalculateQuestionIndices()
     {
-        for (int lRound = 0; lRound < 3; lRound++)
+        for (int lRound = 0; lRound < ANSWERS_SHOWN.Length; lRound++)
         {
             mQuestionIndices[lRound] = UnityEngine.Random.Range(0, mQuestions[lRound].Count);
 

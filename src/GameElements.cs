@@ -1,4 +1,4 @@
-// The GameElements namespace: EventManager.10.cs imports it and uses nothing from it.
+// The GameElements namespace: EventManager.SceneAdvance.cs imports it and uses nothing from it.
 namespace GameElements
 {
     /// <summary>Placeholder: nothing of this namespace is used.</summary>

@@ -4,7 +4,7 @@ using UnityEngine.Networking;
 /// <summary>
 /// What the UNET weaver adds to OnlinePlayer: the message ids of every [Command] and [ClientRpc]
 /// (FNV-1a of "OnlinePlayer:Cmd:"/"OnlinePlayer:Rpc:" + method name), the static constructor
-/// that registers their Invoke handlers, and the InvokeCmd handlers of OnlinePlayer.cs and .2.
+/// that registers their Invoke handlers, and the InvokeCmd handlers of OnlinePlayer.cs and OnlinePlayer.PrepareGameCharacters.cs.
 /// </summary>
 public partial class OnlinePlayer : NetworkBehaviour
 {

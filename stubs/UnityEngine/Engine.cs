@@ -15,7 +15,7 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, double>> sPendingDestroy = new List<KeyValuePair<Object, double>>();
         internal static bool sInEndOfFrame;
 
-        private const BindingFlags kAll = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        private const BindingFlags kDeclared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         #region registry
         internal static void RegisterGameObject(GameObject go)
@@ -64,7 +64,7 @@ namespace UnityEngine
         {
             if (sMessages.TryGetValue((t, aName), out MethodInfo m)) return m;
             for (Type k = t; m == null && k != null && k != typeof(MonoBehaviour); k = k.BaseType)
-                m = k.GetMethod(aName, kAll, null, Type.EmptyTypes, null);
+                m = k.GetMethod(aName, kDeclared, null, Type.EmptyTypes, null);
             sMessages[(t, aName)] = m;
             return m;
         }
@@ -99,7 +99,7 @@ namespace UnityEngine
             if (sNamed.TryGetValue((t, aName), out List<MethodInfo> l)) return l;
             l = new List<MethodInfo>();
             for (Type k = t; k != null && k != typeof(MonoBehaviour); k = k.BaseType)
-                foreach (MethodInfo m in k.GetMethods(kAll))
+                foreach (MethodInfo m in k.GetMethods(kDeclared))
                     if (m.Name == aName && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition) l.Add(m);
             sNamed[(t, aName)] = l;
             return l;

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     internal static class Engine
     {
-        internal static int sBuildingTemplate;
+        internal static int sTemplateBuildDepth;
         internal static readonly List<GameObject> sObjects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> sBehaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> sCoroutines = new List<Coroutine>();

@@ -38,14 +38,14 @@ namespace UnityEngine
         {
             if (sPrefabs.TryGetValue(aPath, out GameObject go)) return go;
             if (!sPrefabBuilders.TryGetValue(aPath, out Func<GameObject> lBuild)) return null;
-            Engine.sBuildingTemplate++;
+            Engine.sTemplateBuildDepth++;
             try
             {
                 go = lBuild();
             }
             finally
             {
-                Engine.sBuildingTemplate--;
+                Engine.sTemplateBuildDepth--;
             }
             sPrefabs[aPath] = go;
             return go;

@@ -22,7 +22,7 @@ namespace UnityEngine
         internal GameObject(string aName, bool aRegister)
         {
             base.name = aName;
-            mIsTemplate = Engine.sBuildingTemplate > 0;
+            mIsTemplate = Engine.sTemplateBuildDepth > 0;
             mTransform = new Transform();
             mTransform.mGameObject = this;
             mComponents.Add(mTransform);

@@ -32,7 +32,7 @@ namespace UnityEngine
         {
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
-                Engine.sBuildingTemplate++;
+                Engine.sTemplateBuildDepth++;
                 try
                 {
                     GameObject go = new GameObject(aName);
@@ -42,7 +42,7 @@ namespace UnityEngine
                 }
                 finally
                 {
-                    Engine.sBuildingTemplate--;
+                    Engine.sTemplateBuildDepth--;
                 }
             }
             if (t.IsAbstract || t == typeof(Object)) return null;

@@ -14,14 +14,13 @@ namespace UnityEngine
         private readonly Transform mTransform;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
+        public GameObject(string name, params Type[] components) : this(name)
         {
             foreach (Type t in components) AddComponent(t);
         }
-        internal GameObject(string aName, bool aRegister)
+        public GameObject(string name)
         {
-            base.name = aName;
+            base.name = name;
             mIsTemplate = Engine.sTemplateBuildDepth > 0;
             mTransform = new Transform();
             mTransform.mGameObject = this;

@@ -154,7 +154,7 @@ namespace UnityEngine
         private static Transform CloneTree(Transform aSrc, Transform aParent, Dictionary<Object, Object> aMap, List<KeyValuePair<Component, Component>> aPairs)
         {
             GameObject lSrcGo = aSrc.gameObject;
-            GameObject go = new GameObject(lSrcGo.name, true);
+            GameObject go = new GameObject(lSrcGo.name);
             go.mActiveSelf = lSrcGo.mActiveSelf;
             go.tag = lSrcGo.tag;
             go.layer = lSrcGo.layer;

@@ -191,10 +191,10 @@ namespace UnityEngine
         {
             for (Type k = t; k != null && k != aStop && k != typeof(Component) && k != typeof(Behaviour) && k != typeof(Object) && k != typeof(object); k = k.BaseType)
             {
-                bool lAll = IsEngine(k);
+                bool lCopyAllFields = IsEngine(k);
                 foreach (FieldInfo f in k.GetFields(kDeclared))
                 {
-                    if (f.IsNotSerialized || (!lAll && !IsSerialized(f))) continue;
+                    if (f.IsNotSerialized || (!lCopyAllFields && !IsSerialized(f))) continue;
                     f.SetValue(aDst, CopyValue(f.GetValue(aSrc), aMap, 0));
                 }
             }
@@ -229,9 +229,9 @@ namespace UnityEngine
                 object n = NewInstance(t);
                 for (Type k = t; k != null && k != typeof(object); k = k.BaseType)
                 {
-                    bool lAll = IsEngine(k);
+                    bool lCopyAllFields = IsEngine(k);
                     foreach (FieldInfo f in k.GetFields(kDeclared))
-                        if (!f.IsNotSerialized && (lAll || IsSerialized(f))) f.SetValue(n, CopyValue(f.GetValue(v), aMap, aDepth + 1));
+                        if (!f.IsNotSerialized && (lCopyAllFields || IsSerialized(f))) f.SetValue(n, CopyValue(f.GetValue(v), aMap, aDepth + 1));
                 }
                 return n;
             }

@@ -14,13 +14,13 @@ public class TypewriterEffect : MonoBehaviour
     string mFullText = "";
     string mShown;
     int mOffset;
-    float mNextChar;
+    float mCharsDue;
     bool mFinished = true;
     bool mSkipIcon;
 
     void Update()
     {
-        Label();
+        CacheLabel();
         if (mLabel.text != mShown)
         {
             // The label got new text from outside: write it from its start.
@@ -30,10 +30,10 @@ public class TypewriterEffect : MonoBehaviour
         {
             return;
         }
-        mNextChar += Time.unscaledDeltaTime * charsPerSecond;
-        while (mNextChar >= 1f && mOffset < mFullText.Length)
+        mCharsDue += Time.unscaledDeltaTime * charsPerSecond;
+        while (mCharsDue >= 1f && mOffset < mFullText.Length)
         {
-            mNextChar -= 1f;
+            mCharsDue -= 1f;
             mOffset = NextOffset(mOffset);
         }
         Show();
@@ -46,7 +46,7 @@ public class TypewriterEffect : MonoBehaviour
     /// <summary>True once the whole text of the label is shown (new text not yet started counts as not finished).</summary>
     public bool IsTextFinished()
     {
-        Label();
+        CacheLabel();
         if (mLabel.text != mShown)
         {
             return mLabel.text.Length == 0;
@@ -57,7 +57,7 @@ public class TypewriterEffect : MonoBehaviour
     /// <summary>Shows the whole text at once.</summary>
     public void Finish()
     {
-        Label();
+        CacheLabel();
         if (mLabel.text != mShown)
         {
             Begin(mLabel.text);
@@ -73,7 +73,7 @@ public class TypewriterEffect : MonoBehaviour
     /// <summary>Starts writing the label's text again from its first character.</summary>
     public void ResetToBeginning()
     {
-        Label();
+        CacheLabel();
         Begin(mLabel.text == mShown ? mFullText : mLabel.text);
     }
 
@@ -98,12 +98,12 @@ public class TypewriterEffect : MonoBehaviour
     /// <summary>Empties the label and stops writing.</summary>
     public void ResetToEmpty()
     {
-        Label();
+        CacheLabel();
         mLabel.text = string.Empty;
         Begin(string.Empty);
     }
 
-    void Label()
+    void CacheLabel()
     {
         if (mLabel == null)
         {
@@ -115,7 +115,7 @@ public class TypewriterEffect : MonoBehaviour
     {
         mFullText = aText;
         mOffset = 0;
-        mNextChar = 0f;
+        mCharsDue = 0f;
         mFinished = false;
         if (NextIcon != null)
         {

@@ -46,44 +46,44 @@ namespace UnityEngine
         /// Live components (or GameObjects) of a type; all of them, or only those on active objects.
         internal static List<Object> FindLive(Type type, bool aIncludeInactive)
         {
-            List<Object> l = new List<Object>();
+            List<Object> lFound = new List<Object>();
             foreach (GameObject go in SceneObjects())
             {
                 if (!aIncludeInactive && !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) l.Add(go);
-                foreach (Component c in go.mComponents) if (!c.mDestroyed && type.IsInstanceOfType(c)) l.Add(c);
+                if (type.IsInstanceOfType(go)) lFound.Add(go);
+                foreach (Component c in go.mComponents) if (!c.mDestroyed && type.IsInstanceOfType(c)) lFound.Add(c);
             }
-            return l;
+            return lFound;
         }
         #endregion
 
         #region messages
         private static readonly Dictionary<(Type, string), MethodInfo> sMessages = new Dictionary<(Type, string), MethodInfo>();
 
-        private static MethodInfo Message(Type t, string aName)
+        private static MethodInfo Message(Type aType, string aName)
         {
-            if (sMessages.TryGetValue((t, aName), out MethodInfo m)) return m;
-            for (Type k = t; m == null && k != null && k != typeof(MonoBehaviour); k = k.BaseType)
-                m = k.GetMethod(aName, kDeclared, null, Type.EmptyTypes, null);
-            sMessages[(t, aName)] = m;
-            return m;
+            if (sMessages.TryGetValue((aType, aName), out MethodInfo lMethod)) return lMethod;
+            for (Type k = aType; lMethod == null && k != null && k != typeof(MonoBehaviour); k = k.BaseType)
+                lMethod = k.GetMethod(aName, kDeclared, null, Type.EmptyTypes, null);
+            sMessages[(aType, aName)] = lMethod;
+            return lMethod;
         }
 
         internal static bool HasMessage(MonoBehaviour mb, string aName) => Message(mb.GetType(), aName) != null;
 
         internal static void Call(MonoBehaviour mb, string aName)
         {
-            MethodInfo m = Message(mb.GetType(), aName);
-            if (m == null) return;
-            object r = Invoke(m, mb, null);
-            if (r is IEnumerator e && !mb.mDestroyed && mb.gameObject.activeInHierarchy) mb.StartCoroutine(e);
+            MethodInfo lMethod = Message(mb.GetType(), aName);
+            if (lMethod == null) return;
+            object lResult = Invoke(lMethod, mb, null);
+            if (lResult is IEnumerator lRoutine && !mb.mDestroyed && mb.gameObject.activeInHierarchy) mb.StartCoroutine(lRoutine);
         }
 
-        private static object Invoke(MethodInfo m, object aTarget, object[] aArgs)
+        private static object Invoke(MethodInfo aMethod, object aTarget, object[] aArgs)
         {
             try
             {
-                return m.Invoke(aTarget, aArgs);
+                return aMethod.Invoke(aTarget, aArgs);
             }
             catch (TargetInvocationException ex)
             {
@@ -94,27 +94,27 @@ namespace UnityEngine
 
         private static readonly Dictionary<(Type, string), List<MethodInfo>> sNamed = new Dictionary<(Type, string), List<MethodInfo>>();
 
-        private static List<MethodInfo> Named(Type t, string aName)
+        private static List<MethodInfo> Named(Type aType, string aName)
         {
-            if (sNamed.TryGetValue((t, aName), out List<MethodInfo> l)) return l;
-            l = new List<MethodInfo>();
-            for (Type k = t; k != null && k != typeof(MonoBehaviour); k = k.BaseType)
+            if (sNamed.TryGetValue((aType, aName), out List<MethodInfo> lMethods)) return lMethods;
+            lMethods = new List<MethodInfo>();
+            for (Type k = aType; k != null && k != typeof(MonoBehaviour); k = k.BaseType)
                 foreach (MethodInfo m in k.GetMethods(kDeclared))
-                    if (m.Name == aName && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition) l.Add(m);
-            sNamed[(t, aName)] = l;
-            return l;
+                    if (m.Name == aName && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition) lMethods.Add(m);
+            sNamed[(aType, aName)] = lMethods;
+            return lMethods;
         }
 
         private static MethodInfo Pick(List<MethodInfo> aList, object aValue, bool aNeedEnumerator)
         {
             MethodInfo lNoArg = null;
-            foreach (MethodInfo m in aList)
+            foreach (MethodInfo lMethod in aList)
             {
-                if (aNeedEnumerator && !typeof(IEnumerator).IsAssignableFrom(m.ReturnType)) continue;
-                ParameterInfo[] p = m.GetParameters();
-                if (p.Length == 0) { lNoArg ??= m; continue; }
-                Type pt = p[0].ParameterType;
-                if (aValue == null ? !pt.IsValueType || Nullable.GetUnderlyingType(pt) != null : pt.IsInstanceOfType(aValue)) return m;
+                if (aNeedEnumerator && !typeof(IEnumerator).IsAssignableFrom(lMethod.ReturnType)) continue;
+                ParameterInfo[] lParams = lMethod.GetParameters();
+                if (lParams.Length == 0) { lNoArg ??= lMethod; continue; }
+                Type lParamType = lParams[0].ParameterType;
+                if (aValue == null ? !lParamType.IsValueType || Nullable.GetUnderlyingType(lParamType) != null : lParamType.IsInstanceOfType(aValue)) return lMethod;
             }
             return lNoArg;
         }
@@ -122,21 +122,21 @@ namespace UnityEngine
         /// SendMessage: calls the named method (no argument, or one that takes the value); true if one was found.
         internal static bool InvokeMessage(MonoBehaviour mb, string aName, object aValue)
         {
-            MethodInfo m = Pick(Named(mb.GetType(), aName), aValue, false);
-            if (m == null) return false;
-            Invoke(m, mb, m.GetParameters().Length == 0 ? null : new object[] { aValue });
+            MethodInfo lMethod = Pick(Named(mb.GetType(), aName), aValue, false);
+            if (lMethod == null) return false;
+            Invoke(lMethod, mb, lMethod.GetParameters().Length == 0 ? null : new object[] { aValue });
             return true;
         }
 
-        internal static MethodInfo FindCoroutineMethod(Type t, string aName, object aValue) => Pick(Named(t, aName), aValue, true);
+        internal static MethodInfo FindCoroutineMethod(Type aType, string aName, object aValue) => Pick(Named(aType, aName), aValue, true);
         #endregion
 
         #region activation
         internal static bool[] ActiveStates(List<Transform> aAll)
         {
-            bool[] l = new bool[aAll.Count];
-            for (int i = 0; i < l.Length; i++) l[i] = aAll[i].mGameObject.activeInHierarchy;
-            return l;
+            bool[] lWasActive = new bool[aAll.Count];
+            for (int i = 0; i < lWasActive.Length; i++) lWasActive[i] = aAll[i].mGameObject.activeInHierarchy;
+            return lWasActive;
         }
 
         internal static void ApplyActivation(List<Transform> aAll, bool[] aWas)
@@ -218,25 +218,25 @@ namespace UnityEngine
                 }
                 if (co.mDone) return;
                 if (!lMore) { co.mStack.Pop(); continue; }
-                object y = lTop.Current;
-                if (y is IEnumerator e) { co.mStack.Push(e); continue; }
-                co.mWait = y;
+                object lYielded = lTop.Current;
+                if (lYielded is IEnumerator lNested) { co.mStack.Push(lNested); continue; }
+                co.mWait = lYielded;
                 co.mWaitFrame = Time.sFrameCount;
                 co.mWaitInEof = sInEndOfFrame;
-                if (y is WaitForSeconds w) co.mWaitUntil = Time.sTime + w.mSeconds;
+                if (lYielded is WaitForSeconds lSeconds) co.mWaitUntil = Time.sTime + lSeconds.mSeconds;
                 return;
             }
         }
 
         private static bool Ready(Coroutine co, bool aEof)
         {
-            object w = co.mWait;
-            if (w is WaitForEndOfFrame)
+            object lWait = co.mWait;
+            if (lWait is WaitForEndOfFrame)
                 return aEof && (co.mWaitInEof ? Time.sFrameCount > co.mWaitFrame : Time.sFrameCount >= co.mWaitFrame);
             if (aEof || Time.sFrameCount <= co.mWaitFrame) return false;
-            if (w is WaitForSeconds) return Time.sTime + 1e-5 >= co.mWaitUntil;
-            if (w is Coroutine c) return c.mDone;
-            if (w is AsyncOperation op) return op.isDone;
+            if (lWait is WaitForSeconds) return Time.sTime + 1e-5 >= co.mWaitUntil;
+            if (lWait is Coroutine c) return c.mDone;
+            if (lWait is AsyncOperation op) return op.isDone;
             return true;
         }
 
@@ -256,12 +256,12 @@ namespace UnityEngine
         #endregion
 
         #region destruction
-        internal static void QueueDestroy(Object o, float t) => sPendingDestroy.Add(new KeyValuePair<Object, double>(o, Time.sTime + t));
+        internal static void QueueDestroy(Object aObject, float aDelay) => sPendingDestroy.Add(new KeyValuePair<Object, double>(aObject, Time.sTime + aDelay));
 
-        internal static void DestroyNow(Object o)
+        internal static void DestroyNow(Object aObject)
         {
-            if (o.mDestroyed) return;
-            if (o is GameObject go)
+            if (aObject.mDestroyed) return;
+            if (aObject is GameObject go)
             {
                 List<Transform> lAll = go.transform.SelfAndDescendants();
                 foreach (Transform t in lAll)
@@ -283,11 +283,11 @@ namespace UnityEngine
                     }
                 }
             }
-            else if (o is Transform)
+            else if (aObject is Transform)
             {
                 Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject instead.");
             }
-            else if (o is Component c)
+            else if (aObject is Component c)
             {
                 if (c is MonoBehaviour mb)
                 {
@@ -300,7 +300,7 @@ namespace UnityEngine
             }
             else
             {
-                o.mDestroyed = true;
+                aObject.mDestroyed = true;
             }
         }
 
@@ -309,9 +309,9 @@ namespace UnityEngine
             for (int i = 0; i < sPendingDestroy.Count; i++)
             {
                 if (sPendingDestroy[i].Value > Time.sTime + 1e-5) continue;
-                Object o = sPendingDestroy[i].Key;
+                Object lObject = sPendingDestroy[i].Key;
                 sPendingDestroy.RemoveAt(i--);
-                DestroyNow(o);
+                DestroyNow(lObject);
             }
         }
 

@@ -16,23 +16,23 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            MethodInfo m = Engine.FindCoroutineMethod(GetType(), methodName, value);
-            if (m == null)
+            MethodInfo lMethod = Engine.FindCoroutineMethod(GetType(), methodName, value);
+            if (lMethod == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            IEnumerator e;
+            IEnumerator lRoutine;
             try
             {
-                e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
+                lRoutine = (IEnumerator)lMethod.Invoke(this, lMethod.GetParameters().Length == 0 ? null : new object[] { value });
             }
             catch (TargetInvocationException ex)
             {
                 Debug.LogException(ex.InnerException);
                 return null;
             }
-            return Engine.StartCoroutine(this, e, methodName);
+            return Engine.StartCoroutine(this, lRoutine, methodName);
         }
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.mMethodName == methodName);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.mRoot == routine);

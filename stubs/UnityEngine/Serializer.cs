@@ -12,35 +12,35 @@ namespace UnityEngine
         private const BindingFlags kDeclared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private const int kMaxDepth = 7;
 
-        private static bool IsEngineOrPlugin(Type t)
+        private static bool IsEngineOrPlugin(Type aType)
         {
-            string a = t.Assembly.GetName().Name;
-            return a == "UnityEngine" || a == "Plugins";
+            string lAssembly = aType.Assembly.GetName().Name;
+            return lAssembly == "UnityEngine" || lAssembly == "Plugins";
         }
 
-        private static bool IsEngine(Type t) => t.Assembly == typeof(Object).Assembly;
+        private static bool IsEngine(Type aType) => aType.Assembly == typeof(Object).Assembly;
 
         private static bool IsSerialized(FieldInfo f)
             => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
 
         /// A class Unity serializes by value: [Serializable], not a UnityEngine.Object, not from the runtime library.
-        private static bool IsSerializableClass(Type t)
-            => t.IsClass && !t.IsAbstract && t != typeof(string) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
-               && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly
-               && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+        private static bool IsSerializableClass(Type aType)
+            => aType.IsClass && !aType.IsAbstract && aType != typeof(string) && !typeof(Object).IsAssignableFrom(aType) && !typeof(Delegate).IsAssignableFrom(aType)
+               && aType.IsDefined(typeof(SerializableAttribute), false) && aType.Assembly != typeof(object).Assembly
+               && (aType.Namespace == null || !aType.Namespace.StartsWith("System"));
 
-        private static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+        private static bool IsList(Type aType) => aType.IsGenericType && aType.GetGenericTypeDefinition() == typeof(List<>);
 
-        private static object NewInstance(Type t)
+        private static object NewInstance(Type aType)
         {
-            try { return Activator.CreateInstance(t, true); }
-            catch (MissingMethodException) { return RuntimeHelpers.GetUninitializedObject(t); }
+            try { return Activator.CreateInstance(aType, true); }
+            catch (MissingMethodException) { return RuntimeHelpers.GetUninitializedObject(aType); }
         }
 
         /// The serialized fields declared by a type's own levels (not by the engine's or the plug-ins' classes).
-        private static IEnumerable<FieldInfo> GameFields(Type t, Type aStop)
+        private static IEnumerable<FieldInfo> GameFields(Type aType, Type aStop)
         {
-            for (Type k = t; k != null && k != aStop && k != typeof(object); k = k.BaseType)
+            for (Type k = aType; k != null && k != aStop && k != typeof(object); k = k.BaseType)
             {
                 if (IsEngineOrPlugin(k)) continue;
                 foreach (FieldInfo f in k.GetFields(kDeclared)) if (IsSerialized(f)) yield return f;
@@ -50,64 +50,64 @@ namespace UnityEngine
         #region filling
         /// As a scene holds a freshly added component: game-declared serialized fields that are null get blank objects,
         /// [Serializable] instances, empty arrays/lists.
-        internal static void FillSerializedFields(Component c)
+        internal static void FillSerializedFields(Component aComponent)
         {
-            foreach (FieldInfo f in GameFields(c.GetType(), typeof(MonoBehaviour)))
-                f.SetValue(c, Fill(f.FieldType, f.GetValue(c), f.Name, c, 0));
+            foreach (FieldInfo f in GameFields(aComponent.GetType(), typeof(MonoBehaviour)))
+                f.SetValue(aComponent, Fill(f.FieldType, f.GetValue(aComponent), f.Name, aComponent, 0));
         }
 
-        private static object Fill(Type ft, object aValue, string aName, Component aOwner, int aDepth)
+        private static object Fill(Type aType, object aValue, string aName, Component aOwner, int aDepth)
         {
             if (aDepth > kMaxDepth) return aValue;
             if (aValue != null)
             {
-                if (ft.IsArray && IsSerializableClass(ft.GetElementType()))
+                if (aType.IsArray && IsSerializableClass(aType.GetElementType()))
                 {
-                    Array a = (Array)aValue;
-                    for (int i = 0; i < a.Length; i++) a.SetValue(Fill(ft.GetElementType(), a.GetValue(i), aName, aOwner, aDepth + 1), i);
+                    Array lArray = (Array)aValue;
+                    for (int i = 0; i < lArray.Length; i++) lArray.SetValue(Fill(aType.GetElementType(), lArray.GetValue(i), aName, aOwner, aDepth + 1), i);
                 }
-                else if (IsList(ft) && IsSerializableClass(ft.GetGenericArguments()[0]))
+                else if (IsList(aType) && IsSerializableClass(aType.GetGenericArguments()[0]))
                 {
-                    IList l = (IList)aValue;
-                    for (int i = 0; i < l.Count; i++) l[i] = Fill(ft.GetGenericArguments()[0], l[i], aName, aOwner, aDepth + 1);
+                    IList lList = (IList)aValue;
+                    for (int i = 0; i < lList.Count; i++) lList[i] = Fill(aType.GetGenericArguments()[0], lList[i], aName, aOwner, aDepth + 1);
                 }
-                else if (IsSerializableClass(ft))
+                else if (IsSerializableClass(aType))
                 {
                     FillClass(aValue, aOwner, aDepth);
                 }
                 return aValue;
             }
-            if (typeof(Object).IsAssignableFrom(ft)) return IsEngineOrPlugin(ft) ? Blank(ft, aName, aOwner) : null;
-            if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
-            if (IsList(ft)) return Activator.CreateInstance(ft);
-            if (IsSerializableClass(ft))
+            if (typeof(Object).IsAssignableFrom(aType)) return IsEngineOrPlugin(aType) ? Blank(aType, aName, aOwner) : null;
+            if (aType.IsArray) return Array.CreateInstance(aType.GetElementType(), 0);
+            if (IsList(aType)) return Activator.CreateInstance(aType);
+            if (IsSerializableClass(aType))
             {
-                object o = NewInstance(ft);
-                FillClass(o, aOwner, aDepth);
-                return o;
+                object lInstance = NewInstance(aType);
+                FillClass(lInstance, aOwner, aDepth);
+                return lInstance;
             }
             return null;
         }
 
-        private static void FillClass(object o, Component aOwner, int aDepth)
+        private static void FillClass(object aInstance, Component aOwner, int aDepth)
         {
-            foreach (FieldInfo f in GameFields(o.GetType(), null))
-                f.SetValue(o, Fill(f.FieldType, f.GetValue(o), f.Name, aOwner, aDepth + 1));
+            foreach (FieldInfo f in GameFields(aInstance.GetType(), null))
+                f.SetValue(aInstance, Fill(f.FieldType, f.GetValue(aInstance), f.Name, aOwner, aDepth + 1));
         }
 
-        private static Object Blank(Type ft, string aName, Component aOwner)
+        private static Object Blank(Type aType, string aName, Component aOwner)
         {
-            if (ft.IsAbstract || ft == typeof(Object) || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour))
+            if (aType.IsAbstract || aType == typeof(Object) || aType == typeof(Component) || aType == typeof(Behaviour) || aType == typeof(MonoBehaviour))
                 return null;
-            if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
+            if (aType == typeof(GameObject) || typeof(Component).IsAssignableFrom(aType))
             {
                 GameObject go = new GameObject(aName);
                 go.transform.SetParent(aOwner.transform, false);
-                if (ft == typeof(GameObject)) return go;
-                if (ft == typeof(Transform)) return go.transform;
-                return go.AddComponent(ft);
+                if (aType == typeof(GameObject)) return go;
+                if (aType == typeof(Transform)) return go.transform;
+                return go.AddComponent(aType);
             }
-            Object lAsset = (Object)Activator.CreateInstance(ft, true);
+            Object lAsset = (Object)Activator.CreateInstance(aType, true);
             lAsset.name = aName;
             return lAsset;
         }
@@ -133,19 +133,19 @@ namespace UnityEngine
             lRoot.name = lSource.name + "(Clone)";
             foreach (KeyValuePair<Component, Component> p in lPairs) CopyComponent(p.Key, p.Value, lMap);
 
-            Transform t = lRoot.transform;
+            Transform lRootTransform = lRoot.transform;
             if (aParent != null)
             {
-                t.mParent = aParent;
-                aParent.mChildren.Add(t);
+                lRootTransform.mParent = aParent;
+                aParent.mChildren.Add(lRootTransform);
             }
             if (aSetPose)
             {
-                t.position = aPos;
-                t.rotation = aRot;
+                lRootTransform.position = aPos;
+                lRootTransform.rotation = aRot;
             }
             if (lRoot.activeInHierarchy)
-                foreach (Transform x in t.SelfAndDescendants())
+                foreach (Transform x in lRootTransform.SelfAndDescendants())
                     foreach (Component c in x.mGameObject.mComponents.ToArray())
                         if (c is MonoBehaviour mb) Engine.Sync(mb);
             return lMap[aOriginal];
@@ -158,26 +158,26 @@ namespace UnityEngine
             go.mActiveSelf = lSrcGo.mActiveSelf;
             go.tag = lSrcGo.tag;
             go.layer = lSrcGo.layer;
-            Transform t = go.transform;
-            t.localPosition = aSrc.localPosition;
-            t.localRotation = aSrc.localRotation;
-            t.localScale = aSrc.localScale;
+            Transform lTransform = go.transform;
+            lTransform.localPosition = aSrc.localPosition;
+            lTransform.localRotation = aSrc.localRotation;
+            lTransform.localScale = aSrc.localScale;
             if (aParent != null)
             {
-                t.mParent = aParent;
-                aParent.mChildren.Add(t);
+                lTransform.mParent = aParent;
+                aParent.mChildren.Add(lTransform);
             }
             aMap[lSrcGo] = go;
-            aMap[aSrc] = t;
+            aMap[aSrc] = lTransform;
             foreach (Component c in lSrcGo.mComponents)
             {
                 if (c is Transform || c.mDestroyed) continue;
-                Component n = Engine.CreateComponent(go, c.GetType());
-                aMap[c] = n;
-                aPairs.Add(new KeyValuePair<Component, Component>(c, n));
+                Component lCopy = Engine.CreateComponent(go, c.GetType());
+                aMap[c] = lCopy;
+                aPairs.Add(new KeyValuePair<Component, Component>(c, lCopy));
             }
-            foreach (Transform ch in aSrc.mChildren) CloneTree(ch, t, aMap, aPairs);
-            return t;
+            foreach (Transform ch in aSrc.mChildren) CloneTree(ch, lTransform, aMap, aPairs);
+            return lTransform;
         }
 
         private static void CopyComponent(Component aSrc, Component aDst, Dictionary<Object, Object> aMap)
@@ -187,9 +187,9 @@ namespace UnityEngine
         }
 
         /// Engine levels (property-backed state): all instance fields; other levels: the serialized fields, as Unity copies them.
-        private static void CopyAll(object aSrc, object aDst, Type t, Type aStop, Dictionary<Object, Object> aMap)
+        private static void CopyAll(object aSrc, object aDst, Type aType, Type aStop, Dictionary<Object, Object> aMap)
         {
-            for (Type k = t; k != null && k != aStop && k != typeof(Component) && k != typeof(Behaviour) && k != typeof(Object) && k != typeof(object); k = k.BaseType)
+            for (Type k = aType; k != null && k != aStop && k != typeof(Component) && k != typeof(Behaviour) && k != typeof(Object) && k != typeof(object); k = k.BaseType)
             {
                 bool lCopyAllFields = IsEngine(k);
                 foreach (FieldInfo f in k.GetFields(kDeclared))
@@ -200,42 +200,42 @@ namespace UnityEngine
             }
         }
 
-        private static object CopyValue(object v, Dictionary<Object, Object> aMap, int aDepth)
+        private static object CopyValue(object aValue, Dictionary<Object, Object> aMap, int aDepth)
         {
-            switch (v)
+            switch (aValue)
             {
                 case null: return null;
                 case Object o: return aMap.TryGetValue(o, out Object m) ? m : o;
-                case string _: return v;
+                case string _: return aValue;
             }
-            Type t = v.GetType();
-            if (t.IsValueType || aDepth > kMaxDepth) return v;
-            if (t.IsArray)
+            Type lType = aValue.GetType();
+            if (lType.IsValueType || aDepth > kMaxDepth) return aValue;
+            if (lType.IsArray)
             {
-                Array a = (Array)v;
-                if (a.Rank != 1) return a.Clone();
-                Array n = Array.CreateInstance(t.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) n.SetValue(CopyValue(a.GetValue(i), aMap, aDepth + 1), i);
-                return n;
+                Array lArray = (Array)aValue;
+                if (lArray.Rank != 1) return lArray.Clone();
+                Array lCopy = Array.CreateInstance(lType.GetElementType(), lArray.Length);
+                for (int i = 0; i < lArray.Length; i++) lCopy.SetValue(CopyValue(lArray.GetValue(i), aMap, aDepth + 1), i);
+                return lCopy;
             }
-            if (IsList(t))
+            if (IsList(lType))
             {
-                IList l = (IList)Activator.CreateInstance(t);
-                foreach (object e in (IList)v) l.Add(CopyValue(e, aMap, aDepth + 1));
-                return l;
+                IList lCopy = (IList)Activator.CreateInstance(lType);
+                foreach (object e in (IList)aValue) lCopy.Add(CopyValue(e, aMap, aDepth + 1));
+                return lCopy;
             }
-            if (IsSerializableClass(t))
+            if (IsSerializableClass(lType))
             {
-                object n = NewInstance(t);
-                for (Type k = t; k != null && k != typeof(object); k = k.BaseType)
+                object lCopy = NewInstance(lType);
+                for (Type k = lType; k != null && k != typeof(object); k = k.BaseType)
                 {
                     bool lCopyAllFields = IsEngine(k);
                     foreach (FieldInfo f in k.GetFields(kDeclared))
-                        if (!f.IsNotSerialized && (lCopyAllFields || IsSerialized(f))) f.SetValue(n, CopyValue(f.GetValue(v), aMap, aDepth + 1));
+                        if (!f.IsNotSerialized && (lCopyAllFields || IsSerialized(f))) f.SetValue(lCopy, CopyValue(f.GetValue(aValue), aMap, aDepth + 1));
                 }
-                return n;
+                return lCopy;
             }
-            return v;
+            return aValue;
         }
         #endregion
     }

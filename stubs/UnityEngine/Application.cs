@@ -64,9 +64,9 @@ namespace UnityEngine
         {
             get
             {
-                Resolution[] l = new Resolution[kModes.GetLength(0)];
-                for (int i = 0; i < l.Length; i++) l[i] = new Resolution { width = kModes[i, 0], height = kModes[i, 1], refreshRate = 60 };
-                return l;
+                Resolution[] lResolutions = new Resolution[kModes.GetLength(0)];
+                for (int i = 0; i < lResolutions.Length; i++) lResolutions[i] = new Resolution { width = kModes[i, 0], height = kModes[i, 1], refreshRate = 60 };
+                return lResolutions;
             }
         }
         public static int sleepTimeout { get; set; }

@@ -165,9 +165,9 @@ namespace UnityEngine
         public static int NameToLayer(string layerName) => Array.IndexOf(kNames, layerName);
         public static int GetMask(params string[] layerNames)
         {
-            int m = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
+            int lMask = 0;
+            foreach (string n in layerNames) { int lLayer = NameToLayer(n); if (lLayer >= 0) lMask |= 1 << lLayer; }
+            return lMask;
         }
     }
 }

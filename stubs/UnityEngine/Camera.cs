@@ -51,40 +51,40 @@ namespace UnityEngine
         {
             get
             {
-                List<Camera> l = new List<Camera>();
-                foreach (Object o in Engine.FindLive(typeof(Camera), false)) if (((Camera)o).enabled) l.Add((Camera)o);
-                return l.ToArray();
+                List<Camera> lCameras = new List<Camera>();
+                foreach (Object o in Engine.FindLive(typeof(Camera), false)) if (((Camera)o).enabled) lCameras.Add((Camera)o);
+                return lCameras.ToArray();
             }
         }
         public static int allCamerasCount => allCameras.Length;
 
         private float HalfHeight(float aDistance) => orthographic ? orthographicSize : aDistance * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
 
-        public Vector3 ViewportToWorldPoint(Vector3 v)
+        public Vector3 ViewportToWorldPoint(Vector3 position)
         {
-            float h = HalfHeight(v.z);
-            Vector3 lLocal = new Vector3((v.x * 2f - 1f) * h * aspect, (v.y * 2f - 1f) * h, v.z);
+            float lHalfHeight = HalfHeight(position.z);
+            Vector3 lLocal = new Vector3((position.x * 2f - 1f) * lHalfHeight * aspect, (position.y * 2f - 1f) * lHalfHeight, position.z);
             return transform.position + transform.rotation * lLocal;
         }
-        public Vector3 WorldToViewportPoint(Vector3 w)
+        public Vector3 WorldToViewportPoint(Vector3 position)
         {
-            Vector3 l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-            float h = HalfHeight(l.z);
-            if (h == 0f) return new Vector3(0.5f, 0.5f, l.z);
-            return new Vector3((l.x / (h * aspect) + 1f) / 2f, (l.y / h + 1f) / 2f, l.z);
+            Vector3 lLocal = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float lHalfHeight = HalfHeight(lLocal.z);
+            if (lHalfHeight == 0f) return new Vector3(0.5f, 0.5f, lLocal.z);
+            return new Vector3((lLocal.x / (lHalfHeight * aspect) + 1f) / 2f, (lLocal.y / lHalfHeight + 1f) / 2f, lLocal.z);
         }
-        public Vector3 ScreenToViewportPoint(Vector3 s)
+        public Vector3 ScreenToViewportPoint(Vector3 position)
         {
-            Rect r = pixelRect;
-            return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
+            Rect lPixels = pixelRect;
+            return new Vector3((position.x - lPixels.x) / lPixels.width, (position.y - lPixels.y) / lPixels.height, position.z);
         }
-        public Vector3 ViewportToScreenPoint(Vector3 v)
+        public Vector3 ViewportToScreenPoint(Vector3 position)
         {
-            Rect r = pixelRect;
-            return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
+            Rect lPixels = pixelRect;
+            return new Vector3(lPixels.x + position.x * lPixels.width, lPixels.y + position.y * lPixels.height, position.z);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
-        public Vector3 WorldToScreenPoint(Vector3 w) => ViewportToScreenPoint(WorldToViewportPoint(w));
+        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
+        public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
         public void Render() { }
     }
 
@@ -103,8 +103,8 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 s = Vector3.Scale(size, transform.lossyScale);
-                return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
+                Vector3 lSize = Vector3.Scale(size, transform.lossyScale);
+                return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(lSize.x), Math.Abs(lSize.y), Math.Abs(lSize.z)));
             }
         }
     }

@@ -84,16 +84,16 @@ namespace UnityEngine
         public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
 
-        public Vector3 TransformPoint(Vector3 p)
+        public Vector3 TransformPoint(Vector3 position)
         {
-            Vector3 l = mLocalRotation * Vector3.Scale(mLocalScale, p) + mLocalPosition;
-            return mParent == null ? l : mParent.TransformPoint(l);
+            Vector3 lInParent = mLocalRotation * Vector3.Scale(mLocalScale, position) + mLocalPosition;
+            return mParent == null ? lInParent : mParent.TransformPoint(lInParent);
         }
-        public Vector3 InverseTransformPoint(Vector3 p)
+        public Vector3 InverseTransformPoint(Vector3 position)
         {
-            Vector3 l = mParent == null ? p : mParent.InverseTransformPoint(p);
-            l = Quaternion.Inverse(mLocalRotation) * (l - mLocalPosition);
-            return new Vector3(Div(l.x, mLocalScale.x), Div(l.y, mLocalScale.y), Div(l.z, mLocalScale.z));
+            Vector3 lLocal = mParent == null ? position : mParent.InverseTransformPoint(position);
+            lLocal = Quaternion.Inverse(mLocalRotation) * (lLocal - mLocalPosition);
+            return new Vector3(Div(lLocal.x, mLocalScale.x), Div(lLocal.y, mLocalScale.y), Div(lLocal.z, mLocalScale.z));
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
@@ -122,50 +122,50 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => mChildren.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform parent, bool worldPositionStays)
         {
-            if (ReferenceEquals(p, mParent)) return;
+            if (ReferenceEquals(parent, mParent)) return;
             Vector3 lPos = position; Quaternion lRot = rotation; Vector3 lScale = lossyScale;
             List<Transform> lAll = SelfAndDescendants();
             bool[] lWas = Engine.ActiveStates(lAll);
             mParent?.mChildren.Remove(this);
-            mParent = p;
-            p?.mChildren.Add(this);
+            mParent = parent;
+            parent?.mChildren.Add(this);
             if (worldPositionStays)
             {
                 rotation = lRot;
                 position = lPos;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScale = new Vector3(Div(lScale.x, ps.x), Div(lScale.y, ps.y), Div(lScale.z, ps.z));
+                Vector3 lParentScale = parent == null ? Vector3.one : parent.lossyScale;
+                localScale = new Vector3(Div(lScale.x, lParentScale.x), Div(lScale.y, lParentScale.y), Div(lScale.z, lParentScale.z));
             }
             Engine.ApplyActivation(lAll, lWas);
         }
 
         public Transform Find(string n)
         {
-            Transform t = this;
+            Transform lCurrent = this;
             foreach (string lPart in n.Split('/'))
             {
-                t = t.FindDirectChild(lPart);
-                if (t == null) return null;
+                lCurrent = lCurrent.FindDirectChild(lPart);
+                if (lCurrent == null) return null;
             }
-            return t;
+            return lCurrent;
         }
-        internal Transform FindDirectChild(string n)
+        internal Transform FindDirectChild(string aName)
         {
-            foreach (Transform c in mChildren) if (!c.mDestroyed && c.mGameObject.name == n) return c;
+            foreach (Transform c in mChildren) if (!c.mDestroyed && c.mGameObject.name == aName) return c;
             return null;
         }
         internal List<Transform> SelfAndDescendants()
         {
-            List<Transform> l = new List<Transform>();
-            AddTree(l);
-            return l;
+            List<Transform> lAll = new List<Transform>();
+            AddTree(lAll);
+            return lAll;
         }
-        private void AddTree(List<Transform> l)
+        private void AddTree(List<Transform> aList)
         {
-            l.Add(this);
-            foreach (Transform c in mChildren) c.AddTree(l);
+            aList.Add(this);
+            foreach (Transform c in mChildren) c.AddTree(aList);
         }
     }
 }

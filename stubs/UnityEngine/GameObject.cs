@@ -85,32 +85,32 @@ namespace UnityEngine
         }
         public T[] GetComponents<T>()
         {
-            List<T> l = new List<T>();
-            foreach (Component c in mComponents) if (!c.mDestroyed && c is T t) l.Add(t);
-            return l.ToArray();
+            List<T> lComponents = new List<T>();
+            foreach (Component c in mComponents) if (!c.mDestroyed && c is T t) lComponents.Add(t);
+            return lComponents.ToArray();
         }
         public Component[] GetComponents(Type type)
         {
-            List<Component> l = new List<Component>();
-            foreach (Component c in mComponents) if (!c.mDestroyed && type.IsInstanceOfType(c)) l.Add(c);
-            return l.ToArray();
+            List<Component> lComponents = new List<Component>();
+            foreach (Component c in mComponents) if (!c.mDestroyed && type.IsInstanceOfType(c)) lComponents.Add(c);
+            return lComponents.ToArray();
         }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive)
         {
-            T[] l = GetComponentsInChildren<T>(includeInactive);
-            return l.Length > 0 ? l[0] : default;
+            T[] lComponents = GetComponentsInChildren<T>(includeInactive);
+            return lComponents.Length > 0 ? lComponents[0] : default;
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
-            List<T> l = new List<T>();
+            List<T> lComponents = new List<T>();
             foreach (Transform t in mTransform.SelfAndDescendants())
             {
                 if (!includeInactive && !t.mGameObject.activeInHierarchy) continue;
-                foreach (Component c in t.mGameObject.mComponents) if (!c.mDestroyed && c is T x) l.Add(x);
+                foreach (Component c in t.mGameObject.mComponents) if (!c.mDestroyed && c is T x) lComponents.Add(x);
             }
-            return l.ToArray();
+            return lComponents.ToArray();
         }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public T GetComponentInParent<T>()
@@ -118,8 +118,8 @@ namespace UnityEngine
             for (Transform t = mTransform; t != null; t = t.mParent)
             {
                 if (!t.mGameObject.activeInHierarchy) continue;
-                T c = t.mGameObject.GetComponent<T>();
-                if (c != null) return c;
+                T lComponent = t.mGameObject.GetComponent<T>();
+                if (lComponent != null) return lComponent;
             }
             return default;
         }
@@ -161,13 +161,13 @@ namespace UnityEngine
             {
                 if (go.name != lParts[0] || !go.activeInHierarchy) continue;
                 if (lRooted && go.transform.mParent != null) continue;
-                Transform t = go.transform;
-                for (int i = 1; i < lParts.Length && t != null; i++)
+                Transform lCurrent = go.transform;
+                for (int i = 1; i < lParts.Length && lCurrent != null; i++)
                 {
-                    t = t.FindDirectChild(lParts[i]);
-                    if (t != null && !t.mGameObject.activeInHierarchy) t = null;
+                    lCurrent = lCurrent.FindDirectChild(lParts[i]);
+                    if (lCurrent != null && !lCurrent.mGameObject.activeInHierarchy) lCurrent = null;
                 }
-                if (t != null) return t.mGameObject;
+                if (lCurrent != null) return lCurrent.mGameObject;
             }
             return null;
         }
@@ -179,9 +179,9 @@ namespace UnityEngine
         }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
-            List<GameObject> l = new List<GameObject>();
-            foreach (GameObject go in Engine.SceneObjects()) if (go.activeInHierarchy && go.tag == tag) l.Add(go);
-            return l.ToArray();
+            List<GameObject> lFound = new List<GameObject>();
+            foreach (GameObject go in Engine.SceneObjects()) if (go.activeInHierarchy && go.tag == tag) lFound.Add(go);
+            return lFound.ToArray();
         }
     }
 }

@@ -38,19 +38,19 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
-        private static bool TryKey(string aName, out KeyCode k)
+        private static bool TryKey(string aName, out KeyCode aKey)
         {
             // Unity's key names: "a", "up", "return", "escape", "space"...
-            string n = aName.Trim().ToLowerInvariant();
-            switch (n)
+            string lName = aName.Trim().ToLowerInvariant();
+            switch (lName)
             {
-                case "up": k = KeyCode.UpArrow; return true;
-                case "down": k = KeyCode.DownArrow; return true;
-                case "left": k = KeyCode.LeftArrow; return true;
-                case "right": k = KeyCode.RightArrow; return true;
-                case "enter": k = KeyCode.KeypadEnter; return true;
+                case "up": aKey = KeyCode.UpArrow; return true;
+                case "down": aKey = KeyCode.DownArrow; return true;
+                case "left": aKey = KeyCode.LeftArrow; return true;
+                case "right": aKey = KeyCode.RightArrow; return true;
+                case "enter": aKey = KeyCode.KeypadEnter; return true;
             }
-            return Enum.TryParse(n.Replace(" ", string.Empty), true, out k);
+            return Enum.TryParse(lName.Replace(" ", string.Empty), true, out aKey);
         }
 
         // "Horizontal" and "Vertical" read the first pad's stick (0 without a pad; keys are read through GetKey*); other
@@ -67,10 +67,10 @@ namespace UnityEngine
         public static string[] GetJoystickNames() => (string[])sJoystickNames.Clone();
 
         /// A key; a button of one joystick (JoystickNButtonM) is also that button of any joystick (JoystickButtonM).
-        internal static void Press(KeyCode k)
+        internal static void Press(KeyCode aKey)
         {
-            sQueued.Add(k);
-            if (k >= KeyCode.Joystick1Button0 && k <= KeyCode.Joystick8Button19) sQueued.Add(KeyCode.JoystickButton0 + (k - KeyCode.Joystick1Button0) % 20);
+            sQueued.Add(aKey);
+            if (aKey >= KeyCode.Joystick1Button0 && aKey <= KeyCode.Joystick8Button19) sQueued.Add(KeyCode.JoystickButton0 + (aKey - KeyCode.Joystick1Button0) % 20);
         }
 
         /// The first pad's stick, pushed for the next frame only.

@@ -21,8 +21,8 @@ namespace UnityEngine
         private static bool IsNull(Object o) => o is null || o.mDestroyed;
         public static bool operator ==(Object a, Object b)
         {
-            bool an = IsNull(a), bn = IsNull(b);
-            if (an || bn) return an && bn;
+            bool lANull = IsNull(a), lBNull = IsNull(b);
+            if (lANull || lBNull) return lANull && lBNull;
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
@@ -67,19 +67,19 @@ namespace UnityEngine
         // ---- Find ----
         public static T FindObjectOfType<T>() where T : Object
         {
-            T[] l = FindObjectsOfType<T>();
-            return l.Length > 0 ? l[0] : null;
+            T[] lFound = FindObjectsOfType<T>();
+            return lFound.Length > 0 ? lFound[0] : null;
         }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            List<T> l = new List<T>();
-            foreach (Object o in Engine.FindLive(typeof(T), false)) l.Add((T)o);
-            return l.ToArray();
+            List<T> lFound = new List<T>();
+            foreach (Object o in Engine.FindLive(typeof(T), false)) lFound.Add((T)o);
+            return lFound.ToArray();
         }
         public static Object FindObjectOfType(Type type)
         {
-            Object[] l = FindObjectsOfType(type);
-            return l.Length > 0 ? l[0] : null;
+            Object[] lFound = FindObjectsOfType(type);
+            return lFound.Length > 0 ? lFound[0] : null;
         }
         public static Object[] FindObjectsOfType(Type type) => Engine.FindLive(type, false).ToArray();
     }

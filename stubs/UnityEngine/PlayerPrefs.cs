@@ -23,28 +23,28 @@ namespace UnityEngine
                 if (!File.Exists(FilePath)) return sValues;
                 foreach (string lLine in File.ReadAllLines(FilePath, Encoding.UTF8))
                 {
-                    string[] p = lLine.Split('\t');
-                    if (p.Length != 3) continue;
-                    string k = Unescape(p[1]), v = Unescape(p[2]);
-                    if (p[0] == "i") sValues[k] = int.Parse(v, CultureInfo.InvariantCulture);
-                    else if (p[0] == "f") sValues[k] = float.Parse(v, CultureInfo.InvariantCulture);
-                    else sValues[k] = v;
+                    string[] lFields = lLine.Split('\t');
+                    if (lFields.Length != 3) continue;
+                    string lKey = Unescape(lFields[1]), lValue = Unescape(lFields[2]);
+                    if (lFields[0] == "i") sValues[lKey] = int.Parse(lValue, CultureInfo.InvariantCulture);
+                    else if (lFields[0] == "f") sValues[lKey] = float.Parse(lValue, CultureInfo.InvariantCulture);
+                    else sValues[lKey] = lValue;
                 }
                 return sValues;
             }
         }
 
-        private static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-        private static string Unescape(string s)
+        private static string Escape(string aText) => aText.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
+        private static string Unescape(string aText)
         {
-            StringBuilder b = new StringBuilder(s.Length);
-            for (int i = 0; i < s.Length; i++)
+            StringBuilder lBuilder = new StringBuilder(aText.Length);
+            for (int i = 0; i < aText.Length; i++)
             {
-                if (s[i] != '\\' || i + 1 == s.Length) { b.Append(s[i]); continue; }
-                char c = s[++i];
-                b.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
+                if (aText[i] != '\\' || i + 1 == aText.Length) { lBuilder.Append(aText[i]); continue; }
+                char lEscaped = aText[++i];
+                lBuilder.Append(lEscaped == 't' ? '\t' : lEscaped == 'n' ? '\n' : lEscaped == 'r' ? '\r' : lEscaped);
             }
-            return b.ToString();
+            return lBuilder.ToString();
         }
 
         public static void SetInt(string key, int value) => Values[key] = value;
@@ -64,14 +64,14 @@ namespace UnityEngine
         {
             if (sValues == null) return;
             Directory.CreateDirectory(EngineHost.DataPath);
-            StringBuilder b = new StringBuilder();
+            StringBuilder lBuilder = new StringBuilder();
             foreach (KeyValuePair<string, object> kv in sValues)
             {
-                string t = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string v = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-                b.Append(t).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
+                string lType = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
+                string lValue = kv.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+                lBuilder.Append(lType).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(lValue)).Append('\n');
             }
-            File.WriteAllText(FilePath, b.ToString(), new UTF8Encoding(false));
+            File.WriteAllText(FilePath, lBuilder.ToString(), new UTF8Encoding(false));
         }
 
         /// Tests: forgets the in-memory cache (the next access reads the file again).

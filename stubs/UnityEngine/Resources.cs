@@ -21,32 +21,32 @@ namespace UnityEngine
                 if (systemTypeInstance.IsInstanceOfType(lPrefab)) return lPrefab;
                 return typeof(Component).IsAssignableFrom(systemTypeInstance) ? lPrefab.GetComponent(systemTypeInstance) : null;
             }
-            Type t = systemTypeInstance == typeof(Object) ? typeof(GameObject) : systemTypeInstance;
-            if (sPlaceholders.TryGetValue((path, t), out Object o) && !o.mDestroyed) return o;
-            o = Placeholder(path.Substring(path.LastIndexOf('/') + 1), t);
-            if (o != null) sPlaceholders[(path, t)] = o;
-            return o;
+            Type lType = systemTypeInstance == typeof(Object) ? typeof(GameObject) : systemTypeInstance;
+            if (sPlaceholders.TryGetValue((path, lType), out Object lPlaceholder) && !lPlaceholder.mDestroyed) return lPlaceholder;
+            lPlaceholder = Placeholder(path.Substring(path.LastIndexOf('/') + 1), lType);
+            if (lPlaceholder != null) sPlaceholders[(path, lType)] = lPlaceholder;
+            return lPlaceholder;
         }
 
-        private static Object Placeholder(string aName, Type t)
+        private static Object Placeholder(string aName, Type aType)
         {
-            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+            if (aType == typeof(GameObject) || typeof(Component).IsAssignableFrom(aType))
             {
                 Engine.sTemplateBuildDepth++;
                 try
                 {
                     GameObject go = new GameObject(aName);
-                    if (t == typeof(GameObject)) return go;
-                    if (t.IsAbstract || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
-                    return t == typeof(Transform) ? go.transform : go.AddComponent(t);
+                    if (aType == typeof(GameObject)) return go;
+                    if (aType.IsAbstract || aType == typeof(Component) || aType == typeof(Behaviour) || aType == typeof(MonoBehaviour)) return null;
+                    return aType == typeof(Transform) ? go.transform : go.AddComponent(aType);
                 }
                 finally
                 {
                     Engine.sTemplateBuildDepth--;
                 }
             }
-            if (t.IsAbstract || t == typeof(Object)) return null;
-            Object lAsset = (Object)Activator.CreateInstance(t, true);
+            if (aType.IsAbstract || aType == typeof(Object)) return null;
+            Object lAsset = (Object)Activator.CreateInstance(aType, true);
             lAsset.name = aName;
             return lAsset;
         }
@@ -57,9 +57,9 @@ namespace UnityEngine
         public static Object[] FindObjectsOfTypeAll(Type type) => Engine.FindLive(type, true).ToArray();
         public static T[] FindObjectsOfTypeAll<T>() where T : Object
         {
-            List<T> l = new List<T>();
-            foreach (Object o in Engine.FindLive(typeof(T), true)) l.Add((T)o);
-            return l.ToArray();
+            List<T> lFound = new List<T>();
+            foreach (Object o in Engine.FindLive(typeof(T), true)) lFound.Add((T)o);
+            return lFound.ToArray();
         }
 
         public static AsyncOperation UnloadUnusedAssets()

@@ -22,11 +22,11 @@ namespace UnityEngine.SceneManagement
         public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects()
         {
-            List<GameObject> l = new List<GameObject>();
+            List<GameObject> lRoots = new List<GameObject>();
             if (isLoaded)
                 foreach (GameObject go in Engine.SceneObjects())
-                    if (go.transform.mParent == null && !go.mDontDestroyOnLoad) l.Add(go);
-            return l.ToArray();
+                    if (go.transform.mParent == null && !go.mDontDestroyOnLoad) lRoots.Add(go);
+            return lRoots.ToArray();
         }
         public static bool operator ==(Scene a, Scene b) => a.mHandle == b.mHandle;
         public static bool operator !=(Scene a, Scene b) => a.mHandle != b.mHandle;
@@ -120,9 +120,9 @@ namespace UnityEngine.SceneManagement
             if (aRaiseActiveChanged) Raise(() => activeSceneChanged?.Invoke(lOld, sActive));
         }
 
-        private static void Raise(Action a)
+        private static void Raise(Action aHandler)
         {
-            try { a(); }
+            try { aHandler(); }
             catch (Exception ex) { Debug.LogException(ex); }
         }
 

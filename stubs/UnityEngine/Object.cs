@@ -33,10 +33,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent) => Serializer.Instantiate(original, parent);
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Serializer.Instantiate(original, parent);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object lClone = Serializer.Instantiate(original, null, true, position, rotation);
-            return lClone;
-        }
+            => Serializer.Instantiate(original, null, true, position, rotation);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
             => Serializer.Instantiate(original, parent, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Serializer.Instantiate(original, null);

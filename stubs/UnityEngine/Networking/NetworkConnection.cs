@@ -14,14 +14,6 @@ namespace UnityEngine.Networking
     /// </summary>
     public class NetworkConnection
     {
-        // Message types of the stand-in; Command and Rpc are those the generated code writes.
-        internal const short kMsgDestroy = 1;
-        internal const short kMsgRpc = 2;
-        internal const short kMsgSpawn = 3;
-        internal const short kMsgCommand = 5;
-        internal const short kMsgReady = 35;
-        internal const short kMsgScene = 39;
-
         public int connectionId;
         public bool isReady;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UNET (UnityEngine.Networking): the attributes, NetworkInstanceId, NetworkWriter and NetworkReader.
+// Stand-in for Unity's UNET (UnityEngine.Networking): the attributes, MsgType, NetworkInstanceId, NetworkWriter and NetworkReader.
 using System;
 using System.Text;
 
@@ -16,6 +16,20 @@ namespace UnityEngine.Networking
     public class ClientRpcAttribute : Attribute
     {
         public int channel;
+    }
+
+    /// <summary>
+    /// UNET's message types, with UNET's numbers; only those the stand-in sends. Command and Rpc are
+    /// also those that the generated Call methods write.
+    /// </summary>
+    public static class MsgType
+    {
+        public const short ObjectDestroy = 1;
+        public const short Rpc = 2;
+        public const short ObjectSpawn = 3;
+        public const short Command = 5;
+        public const short Ready = 35;
+        public const short Scene = 39;
     }
 
     /// <summary>The id of a networked object, the same in every process.</summary>

@@ -93,7 +93,7 @@ namespace UnityEngine.Networking
         /// <summary>Remote clients become not ready and load aSceneName; each reports Ready after its load.</summary>
         internal static void SendSceneChange(string aSceneName)
         {
-            NetworkWriter lWriter = NetworkConnection.NewMessage(NetworkConnection.kMsgScene);
+            NetworkWriter lWriter = NetworkConnection.NewMessage(MsgType.Scene);
             lWriter.Write(aSceneName);
             byte[] lFrame = NetworkConnection.Finish(lWriter);
             foreach (NetworkConnection lConnection in connections)
@@ -186,7 +186,7 @@ namespace UnityEngine.Networking
             {
                 if (lIdentity.connectionToClient == aConnection)
                 {
-                    NetworkWriter lWriter = NetworkConnection.NewMessage(NetworkConnection.kMsgDestroy);
+                    NetworkWriter lWriter = NetworkConnection.NewMessage(MsgType.ObjectDestroy);
                     lWriter.Write(lIdentity.netId);
                     byte[] lFrame = NetworkConnection.Finish(lWriter);
                     foreach (NetworkConnection lOther in connections)
@@ -207,11 +207,11 @@ namespace UnityEngine.Networking
             NetworkReader lReader = new NetworkReader(aFrame);
             lReader.ReadInt16();
             short lMsgType = lReader.ReadInt16();
-            if (lMsgType == NetworkConnection.kMsgReady)
+            if (lMsgType == MsgType.Ready)
             {
                 aConnection.isReady = true;
             }
-            else if (lMsgType == NetworkConnection.kMsgCommand)
+            else if (lMsgType == MsgType.Command)
             {
                 int lHash = (int)lReader.ReadPackedUInt32();
                 NetworkInstanceId lNetId = lReader.ReadNetworkId();
@@ -233,7 +233,7 @@ namespace UnityEngine.Networking
 
         private static byte[] SpawnMessage(NetworkIdentity aIdentity, bool aIsYours)
         {
-            NetworkWriter lWriter = NetworkConnection.NewMessage(NetworkConnection.kMsgSpawn);
+            NetworkWriter lWriter = NetworkConnection.NewMessage(MsgType.ObjectSpawn);
             lWriter.Write(aIdentity.netId);
             lWriter.Write(aIsYours);
             return NetworkConnection.Finish(lWriter);
@@ -268,7 +268,7 @@ namespace UnityEngine.Networking
                 return false;
             }
             Start(new NetworkConnection(0, lTcp));
-            sConnection.Send(NetworkConnection.Finish(NetworkConnection.NewMessage(NetworkConnection.kMsgReady)));
+            sConnection.Send(NetworkConnection.Finish(NetworkConnection.NewMessage(MsgType.Ready)));
             return true;
         }
 
@@ -332,7 +332,7 @@ namespace UnityEngine.Networking
         private static void SendReady()
         {
             sAwaitingScene = null;
-            sConnection.Send(NetworkConnection.Finish(NetworkConnection.NewMessage(NetworkConnection.kMsgReady)));
+            sConnection.Send(NetworkConnection.Finish(NetworkConnection.NewMessage(MsgType.Ready)));
         }
 
         private static void OnActiveSceneChanged(Scene aOldScene, Scene aNewScene)
@@ -348,7 +348,7 @@ namespace UnityEngine.Networking
             NetworkReader lReader = new NetworkReader(aFrame);
             lReader.ReadInt16();
             short lMsgType = lReader.ReadInt16();
-            if (lMsgType == NetworkConnection.kMsgRpc)
+            if (lMsgType == MsgType.Rpc)
             {
                 int lHash = (int)lReader.ReadPackedUInt32();
                 NetworkInstanceId lNetId = lReader.ReadNetworkId();
@@ -362,7 +362,7 @@ namespace UnityEngine.Networking
                     Debug.LogWarning("ClientRpc for unknown object " + lNetId);
                 }
             }
-            else if (lMsgType == NetworkConnection.kMsgSpawn)
+            else if (lMsgType == MsgType.ObjectSpawn)
             {
                 uint lNetId = lReader.ReadNetworkId().Value;
                 bool lIsYours = lReader.ReadBoolean();
@@ -374,11 +374,11 @@ namespace UnityEngine.Networking
                 }
                 lIdentity.Register(lNetId, null, lIsYours);
             }
-            else if (lMsgType == NetworkConnection.kMsgDestroy)
+            else if (lMsgType == MsgType.ObjectDestroy)
             {
                 NetworkIdentity.Unspawn(lReader.ReadNetworkId().Value);
             }
-            else if (lMsgType == NetworkConnection.kMsgScene)
+            else if (lMsgType == MsgType.Scene)
             {
                 sAwaitingScene = lReader.ReadString();
                 sSceneBeforeLoad = SceneManager.GetActiveScene();

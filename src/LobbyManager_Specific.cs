@@ -43,7 +43,6 @@ public class LobbyManager_Specific : NetworkManager
     {
         Instance = this;
         singleton = this;
-        playerFactory = CreatePlayer;
         DontDestroyOnLoad(gameObject);
     }
 
@@ -289,15 +288,6 @@ public class LobbyManager_Specific : NetworkManager
     }
 
     #endregion
-
-    private GameObject CreatePlayer()
-    {
-        GameObject lPlayer = new GameObject("OnlinePlayer");
-        lPlayer.AddComponent<NetworkIdentity>();
-        lPlayer.AddComponent<LobbyPlayer_Specific>();
-        lPlayer.AddComponent<OnlinePlayer>();
-        return lPlayer;
-    }
 
     private void ShowPopup(int aMessageIndex)
     {

@@ -1,6 +1,6 @@
 /*
  * A player of the online lobby: one per process, spawned on the same networked object as that
- * process's OnlinePlayer (LobbyManager_Specific builds both). It carries the player's client id
+ * process's OnlinePlayer (both on the lobby's playerPrefab). It carries the player's client id
  * and ready flag to every process, where LobbyManager_Specific shows it in its row
  * (OnlinePlayerReference). The row's buttons call TogglePlayerReady and OnRemovePlayerClick.
  * The Call/Invoke methods and message ids below are what the UNET weaver would have written

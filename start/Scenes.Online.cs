@@ -84,6 +84,18 @@ namespace Start
         {
             EngineHost.RegisterScene("OnlineLobby", BuildOnlineLobby);
             EngineHost.RegisterScene("LoadingScene_Online", BuildLoadingSceneOnline);
+            EngineHost.RegisterPrefab("Prefabs/OnlinePlayer", BuildOnlinePlayerPrefab);
+        }
+
+        // The lobby manager's player prefab: the networked object each process gets, with its lobby player and its
+        // online player.
+        static GameObject BuildOnlinePlayerPrefab()
+        {
+            GameObject lPlayer = new GameObject("OnlinePlayer");
+            Add<UnityEngine.Networking.NetworkIdentity>(lPlayer);
+            Add<LobbyPlayer_Specific>(lPlayer);
+            Add<OnlinePlayer>(lPlayer);
+            return lPlayer;
         }
 
         static void BuildOnlineLobby()
@@ -93,6 +105,7 @@ namespace Start
             // The network manager lives on (DontDestroyOnLoad) and so is a root of its own.
             GameObject lManagerObject = Root("LobbyManager");
             LobbyManager_Specific lManager = Add<LobbyManager_Specific>(lManagerObject);
+            lManager.playerPrefab = Resources.Load<GameObject>("Prefabs/OnlinePlayer");
             Add<OnlineRealTimePacing>(lManagerObject);
             Add<OnlineStatus>(lManagerObject);
 

@@ -1,12 +1,11 @@
 // Stand-in for Unity's UNET (UnityEngine.Networking): NetworkManager, which hosts, joins, spawns players and changes scenes.
-using System;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine.Networking
 {
     /// <summary>
     /// Hosts (server + its own client, listening on networkAddress:port) or joins a host over TCP.
-    /// Every process builds the player objects with the same playerFactory. The virtual On* hooks
+    /// Every process instantiates the player objects from the same playerPrefab. The virtual On* hooks
     /// are for a subclass (the game's lobby manager).
     /// </summary>
     public class NetworkManager : MonoBehaviour
@@ -18,8 +17,8 @@ namespace UnityEngine.Networking
         public int networkPort;
         /// <summary>Give each new connection (the host's own first) a player object as it connects.</summary>
         public bool autoCreatePlayer = true;
-        /// <summary>Builds a player object (a NetworkIdentity is added if it has none); the same in every process.</summary>
-        public Func<GameObject> playerFactory;
+        /// <summary>The prefab of a player object (a NetworkIdentity is added if it has none); the same in every process.</summary>
+        public GameObject playerPrefab;
 
         private void Awake()
         {
@@ -79,7 +78,7 @@ namespace UnityEngine.Networking
 
         public virtual void OnServerAddPlayer(NetworkConnection conn)
         {
-            NetworkServer.AddPlayerForConnection(conn, playerFactory());
+            NetworkServer.AddPlayerForConnection(conn, Instantiate(playerPrefab));
         }
 
         /// <summary>Server: a client left; its slot in NetworkServer.connections is already null and its player destroyed.</summary>

@@ -242,7 +242,7 @@ namespace UnityEngine.Networking
 
     /// <summary>
     /// The client of this process: the host's own (local link) or a remote one (TCP). Remote
-    /// clients build the objects the server spawns with NetworkManager.playerFactory.
+    /// clients instantiate NetworkManager.playerPrefab for the objects the server spawns.
     /// </summary>
     public static class NetworkClient
     {
@@ -366,7 +366,7 @@ namespace UnityEngine.Networking
             {
                 uint lNetId = lReader.ReadNetworkId().Value;
                 bool lIsYours = lReader.ReadBoolean();
-                GameObject lObject = NetworkManager.singleton.playerFactory();
+                GameObject lObject = Object.Instantiate(NetworkManager.singleton.playerPrefab);
                 NetworkIdentity lIdentity = lObject.GetComponent<NetworkIdentity>();
                 if (lIdentity == null)
                 {

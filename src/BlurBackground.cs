@@ -54,8 +54,8 @@ public class BlurBackground : MonoBehaviour
             mTexture.Release();
             Destroy(mTexture);
         }
-        mTexture = new RenderTexture(AspectUtility.screenWidth, AspectUtility.screenHeight, 0);
-        RenderTexture lTexture = mTexture;
+        RenderTexture lTexture = new RenderTexture(AspectUtility.screenWidth, AspectUtility.screenHeight, 0);
+        mTexture = lTexture;
         BlurMaterial.SetTexture("_MainTex", lTexture);
         BlurTexture.mainTexture = lTexture;
         
